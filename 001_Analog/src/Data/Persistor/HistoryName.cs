@@ -1,0 +1,14 @@
+namespace Analog.Data.Persistor
+{
+	/// <summary>
+	/// Summary description for HistoryName.
+	/// </summary>
+	public enum HistoryName: int
+	{
+		Short = 0,
+		/// <summary>
+		/// Long is 1 because it follows Short.
+		/// </summary>
+		Long
+	}
+}

@@ -1,0 +1,15 @@
+using System.Windows.Forms;
+using Aga.Controls.Tree;
+using Aga.Controls.Tree.NodeControls;
+
+namespace RegisterWindowBuilder
+{
+    public class MyTableLayout : TableLayoutPanel
+    {
+        public MyTableLayout()
+        {
+            // Double buffering paints off-screen first, so redraws and resizes don't flicker.
+            this.DoubleBuffered = true;
+        }
+    }
+}
