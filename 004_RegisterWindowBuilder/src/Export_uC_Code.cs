@@ -1,17 +1,11 @@
 using Analog.BaseLib.IC;
-using Analog.CS;
-using Analog.BaseLib.Channel;
-using LinkLib;
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using Microsoft.Win32;
-using Analog.BaseLib.Pin;
-using Analog.Algorithm;
-using Analog.BaseLib.DB;
 using Analog.FixInt;
-using RegWin;
+using static RegisterWindowBuilder.RegWin;
 
 namespace RegisterWindowBuilder
 {

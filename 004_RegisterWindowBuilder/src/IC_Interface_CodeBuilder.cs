@@ -5,18 +5,8 @@ using Microsoft.Win32;
 using System.CodeDom.Compiler;
 using System.CodeDom;
 using Microsoft.CSharp;
-using Analog.FixInt;
-using Analog.CS;
-using Analog.BaseLib.SPLib;
-using Analog.BaseLib.Pin;
-using Analog.Algorithm;
-using Analog.BaseLib.Channel;
-using Analog.BaseLib.DB;
 using Analog.BaseLib.IC;
 using Analog.BaseLib;
-using LinkLib;
-using RALDARENCtrls;
-using RegWin;
 
 
 namespace RegisterWindowBuilder

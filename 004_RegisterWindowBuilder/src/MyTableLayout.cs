@@ -1,6 +1,4 @@
 using System.Windows.Forms;
-using Aga.Controls.Tree;
-using Aga.Controls.Tree.NodeControls;
 
 namespace RegisterWindowBuilder
 {

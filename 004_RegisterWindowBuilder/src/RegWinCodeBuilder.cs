@@ -10,7 +10,6 @@ using Microsoft.CSharp;
 using WeldeLin;
 using System.Windows.Forms;
 using System.Drawing;
-using Analog.FixInt;
 
 namespace RegisterWindowBuilder
 {

@@ -1,4 +1,3 @@
-using CustomControls;
 
 namespace RegisterWindowBuilder
 {

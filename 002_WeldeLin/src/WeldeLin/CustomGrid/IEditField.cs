@@ -1,6 +1,5 @@
 using System.Windows.Forms;
 using System.IO.Ports;
-using DataLib;
 
 namespace WeldeLin.CustomGrid
 {

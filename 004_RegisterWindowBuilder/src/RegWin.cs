@@ -1,0 +1,176 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace RegisterWindowBuilder
+{
+    /// <summary>
+    /// The main window. It opens a register map and hosts the register window, the capture window
+    /// and the sequencer that read their settings from it.
+    /// </summary>
+    public class RegWin : Form
+    {
+        /// <summary>
+        /// One register of the map. The field lists are index-aligned with FieldNames; the
+        /// settings lists are flat per register and consumed in field order.
+        /// </summary>
+        public class RegisterInfo
+        {
+            public string Name;
+            public string Alias;
+            public int Address_Start;
+            public int Address_Stop;
+            public int Read;
+            public int Write;
+            public int Bitlength;
+            public List<string> FieldNames = new List<string>();
+            public List<string> Length = new List<string>();
+            public List<string> FieldType = new List<string>();
+            public List<string> Value = new List<string>();
+            public List<string> SettingsTags = new List<string>();
+            public List<string> SettingsValues = new List<string>();
+            public List<string> Description = new List<string>();
+            public List<string> ToolTip = new List<string>();
+            public List<string> UIMaxValue = new List<string>();
+            public List<string> UIMinValue = new List<string>();
+            public List<string> UIIncrementValue = new List<string>();
+            public List<string> UIUnits = new List<string>();
+        }
+
+        /// <summary>
+        /// One tab of the register window.
+        /// </summary>
+        public class RegisterModule
+        {
+            public string Name;
+            public List<RegisterInfo> Register = new List<RegisterInfo>();
+        }
+
+        public string ChipName;
+        public string _icaddress;
+        public string Communication;
+        public int RegisterAddressSize;
+        public bool IsDsp;
+        public bool UseCheckBox;
+        public string MapFile;
+        public List<RegisterModule> Modules = new List<RegisterModule>();
+
+        public RegWin()
+        {
+            this.Text = "Register Window Builder";
+            this.IsMdiContainer = true;
+            this.Size = new System.Drawing.Size(1024, 768);
+            MenuStrip menu = new MenuStrip();
+            ToolStripMenuItem file = new ToolStripMenuItem("&File");
+            file.DropDownItems.Add("&Open...", null, Open_Click);
+            file.DropDownItems.Add("E&xit", null, delegate { Close(); });
+            menu.Items.Add(file);
+            this.MainMenuStrip = menu;
+            this.Controls.Add(menu);
+        }
+
+        private void Open_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dlg = new OpenFileDialog();
+            dlg.Filter = "Register map (*.xml)|*.xml|All files (*.*)|*.*";
+            if (dlg.ShowDialog(this) == DialogResult.OK)
+            {
+                OpenMap(dlg.FileName);
+            }
+        }
+
+        /// <summary>
+        /// Loads the map and shows any error in a message box. Returns false when it fails.
+        /// </summary>
+        public bool OpenMap(string path)
+        {
+            try
+            {
+                LoadMap(path);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(this, "Cannot open the register map " + path + ":\n" + ex.Message, "Open Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return false;
+            }
+            this.Text = "Register Window Builder - " + ChipName;
+            return true;
+        }
+
+        /// <summary>
+        /// Reads a registerMap file into Modules and the chip settings.
+        /// </summary>
+        public void LoadMap(string path)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(path);
+            XmlElement root = doc.DocumentElement;
+            if (root.Name != "registerMap" || root.GetAttribute("chipname") == "")
+                throw new FormatException("The root must be a registerMap element with a chipname.");
+            List<RegisterModule> modules = new List<RegisterModule>();
+            foreach (XmlElement m in root.SelectNodes("module"))
+            {
+                RegisterModule module = new RegisterModule();
+                module.Name = m.GetAttribute("name");
+                foreach (XmlElement rd in m.SelectNodes("registerData"))
+                {
+                    module.Register.Add(ReadRegister(rd));
+                }
+                modules.Add(module);
+            }
+            ChipName = root.GetAttribute("chipname");
+            _icaddress = root.GetAttribute("icaddress");
+            Communication = root.GetAttribute("communication");
+            RegisterAddressSize = int.Parse(root.GetAttribute("regaddresssize"));
+            IsDsp = root.GetAttribute("isdsp") == "1";
+            UseCheckBox = root.GetAttribute("usecheckbox") == "1";
+            MapFile = Path.GetFullPath(path);
+            Modules = modules;
+        }
+
+        private static RegisterInfo ReadRegister(XmlElement rd)
+        {
+            RegisterInfo r = new RegisterInfo();
+            r.Name = rd.GetAttribute("name");
+            r.Alias = rd.GetAttribute("alias");
+            r.Address_Start = int.Parse(rd.GetAttribute("addressStart"));
+            r.Address_Stop = int.Parse(rd.GetAttribute("addressStop"));
+            r.Read = int.Parse(rd.GetAttribute("read"));
+            r.Write = int.Parse(rd.GetAttribute("write"));
+            r.Bitlength = int.Parse(rd.GetAttribute("bitlength"));
+            XmlNodeList fields = rd.SelectNodes("field");
+            // The UI limits are either empty or hold one entry for every field.
+            bool limits = rd.SelectNodes("field[@uimax]").Count > 0;
+            bool units = rd.SelectNodes("field[@uiunits]").Count > 0;
+            foreach (XmlElement f in fields)
+            {
+                r.FieldNames.Add(f.GetAttribute("fname"));
+                r.Length.Add(f.GetAttribute("length"));
+                r.FieldType.Add(f.GetAttribute("type"));
+                r.Value.Add(int.Parse(f.GetAttribute("value")).ToString());
+                r.Description.Add(f.GetAttribute("description"));
+                r.ToolTip.Add(f.GetAttribute("tooltip"));
+                if (limits)
+                {
+                    r.UIMaxValue.Add(f.GetAttribute("uimax"));
+                    r.UIMinValue.Add(f.GetAttribute("uimin"));
+                    r.UIIncrementValue.Add(f.GetAttribute("uiincrement"));
+                }
+                if (units)
+                {
+                    r.UIUnits.Add(f.GetAttribute("uiunits"));
+                }
+                foreach (XmlElement s in f.SelectNodes("setting"))
+                {
+                    r.SettingsTags.Add(s.GetAttribute("tag"));
+                    r.SettingsValues.Add(int.Parse(s.GetAttribute("value")).ToString());
+                }
+            }
+            if (r.FieldNames.Count == 0)
+                throw new FormatException("The register " + r.Name + " has no field.");
+            return r;
+        }
+    }
+}
