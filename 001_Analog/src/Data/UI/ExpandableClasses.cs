@@ -2,8 +2,6 @@ using System;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Forms;
-using Analog.Data.Libs;
-using Analog.Data.Common;
 namespace Analog.Data.UI
 {
 	/// <summary>

@@ -33,24 +33,29 @@ namespace Analog.Data.UI
 	
 		public void Add(object val)
 		{
+			_alarmValues.Add(val);
 		}
 
 		public void Insert(object val, int index)
 		{
+			_alarmValues.Insert(index, val);
 		}
 
 		public void Remove(object val)
 		{
+			_alarmValues.Remove(val);
 		}
 
 		public void RemoveAt(int index)
 		{
+			_alarmValues.RemoveAt(index);
 		}
 	
 		public object this[int index]
 		{
 			set
 			{
+				_alarmValues[index] = value;
 			}
 			get
 			{
@@ -75,7 +80,7 @@ namespace Analog.Data.UI
 				// Other controls fall back to the single-value binding.
 				if (ctrl is ComboBox)
 					return null;
-				else return UIBindingAlarm.QuickBond(ctrl, property, dataSource, dataMember, invertLogic, alarmValues);
+				else return UIBindingAlarm.QuickBond(ctrl, property, dataSource, dataMember, invertLogic, alarmValues[0]);
 			}
 		}
 		/// <summary>
@@ -83,13 +88,22 @@ namespace Analog.Data.UI
 		/// </summary>
 		public int CurrentIndex{get{return _currentIndex;}}
 
+		protected internal override void UpdateCtrlWithAlarm()
+		{
+			_currentIndex = -1;
+			for (int i = 0; i < _alarmValues.Count; i++)
+				if (Compare(_currentValue, _alarmValues[i]) == 0) { _currentIndex = i; break; }
+			base.UpdateCtrlWithAlarm();
+		}
+
 		/// <summary>
 		/// The present alarm value same as current.
 		/// </summary>
-		public object CurrentValue
+		public new object CurrentValue
 		{
 			set
 			{
+				SetData(value);
 			}
 			get
 			{

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data.Common;
-using Analog.Data.Common;
 namespace Analog.Data.UI
 {
 	#region UIBindingCheckBox
@@ -15,11 +14,15 @@ namespace Analog.Data.UI
 		public UIBindingCheckBox(CheckBox box, object dataSource, string dataMember, params object[] alarmValues) :
 			base(box, "CheckState", dataSource, dataMember, alarmValues[0])
 		{
+			CheckedValue = alarmValues[0];
+			InitAlarms(alarmValues);
 		}
 
 		public UIBindingCheckBox(string name, CheckBox box, object dataSource, string dataMember, params object[] alarmValues) :
 			base(name, box, "CheckState", dataSource, dataMember, alarmValues[0])
 		{
+			CheckedValue = alarmValues[0];
+			InitAlarms(alarmValues);
 		}
 		#region UpdatePilot
 		internal override void ClearEvents()

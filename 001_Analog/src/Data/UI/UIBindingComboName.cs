@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using System.Data.Common;
-using Analog.Data.Common;
 
 namespace Analog.Data.UI
 {
