@@ -1,7 +1,6 @@
 namespace RegisterWindowBuilder
 {
     using Aga.Controls.Tree;
-    using MagicLibrary;
 
     /// <summary>
     /// This is a tree row for one captured register access. It keeps the mode, name, address, data
@@ -25,9 +24,12 @@ namespace RegisterWindowBuilder
         /// </summary>
         public object Clone()
         {
-            // Only the constructor fields are copied. Time, cell, value and the flags start out at
-            // their defaults in the copy.
+            // The constructor fields and the row type flags are copied. Time, cell and value start
+            // out at their defaults in the copy.
             CaptureTreeNode node = new CaptureTreeNode(_modeText, _paramName, _paramAddress, _data, _bytes);
+            node._type = _type;
+            node._bIsReadBack = _bIsReadBack;
+            node._bIsSafeLoad = _bIsSafeLoad;
             for (int i = 0; i < Nodes.Count; i++)
             {
                 CaptureTreeNode node2 = (Nodes[i] as CaptureTreeNode).Clone() as CaptureTreeNode;
@@ -200,6 +202,18 @@ namespace RegisterWindowBuilder
             get
             {
                 return !IsSafeLoad && !IsRead && !IsWrite && _type != CaptureText.CaptureType.SingleWrite;
+            }
+        }
+
+        public CaptureText.CaptureType Type
+        {
+            get
+            {
+                return _type;
+            }
+            set
+            {
+                _type = value;
             }
         }
 

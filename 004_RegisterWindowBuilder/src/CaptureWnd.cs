@@ -692,6 +692,8 @@ namespace RegisterWindowBuilder
 				Pname[1] = register.Name;
 				int bytesCount = register.BytesCount;
 				this.node = new CaptureTreeNode(Pname[0], Pname[1], empty, text, bytesCount.ToString());
+				this.node.Type = CaptureText.CaptureType.Read;
+				this.node.IsRead = true;
 				this._model.Nodes.Add(this.node);
 			}
 		}
@@ -822,7 +824,10 @@ namespace RegisterWindowBuilder
 					'\t',
 					','
 				});
-				this._model.Nodes.Add(this.node);
+				this.node = new CaptureTreeNode(captureText.mode, captureText.paramName, captureText.paramAddress, text2, captureText.numBytes);
+				this.node.Type = captureText.type;
+				this.node.IsRead = captureText.type == CaptureText.CaptureType.Read;
+				this.node.IsSafeLoad = captureText.type == CaptureText.CaptureType.SafeLoad;
 				this._model.Nodes.Add(this.node);
 				List<string> list = new List<string>();
 				for (int j = 1; j < array.Length; j++)
@@ -865,6 +870,7 @@ namespace RegisterWindowBuilder
 					{
 						text3 = list2[l];
 					}
+					this.node.Nodes.Add(new CaptureTreeNode("", "", "", text2, ""));
 				}
 				this.treeViewAdv1.EndUpdate();
 				this.treeViewAdv1.EnsureVisible(this.treeViewAdv1.FindNodeByTag(this.node));
@@ -1323,37 +1329,25 @@ namespace RegisterWindowBuilder
 											{
 												if (name == "bytesToolStripMenuItem")
 												{
-													this.showHideColumn(7, bShow);
+													this.showHideColumn(4, bShow);
 												}
 											}
 											else
 											{
-												this.showHideColumn(6, bShow);
+												this.showHideColumn(3, bShow);
 											}
-										}
-										else
-										{
-											this.showHideColumn(5, bShow);
 										}
 									}
 									else
 									{
-										this.showHideColumn(4, bShow);
+										this.showHideColumn(2, bShow);
 									}
 								}
 								else
 								{
-									this.showHideColumn(3, bShow);
+									this.showHideColumn(1, bShow);
 								}
 							}
-							else
-							{
-								this.showHideColumn(2, bShow);
-							}
-						}
-						else
-						{
-							this.showHideColumn(1, bShow);
 						}
 					}
 					else

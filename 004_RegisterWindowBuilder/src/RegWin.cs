@@ -48,6 +48,7 @@ namespace RegisterWindowBuilder
             public List<RegisterInfo> Register = new List<RegisterInfo>();
         }
 
+        public CaptureWnd capture_regwin;
         public string ChipName;
         public string _icaddress;
         public string Communication;
@@ -62,6 +63,13 @@ namespace RegisterWindowBuilder
             this.Text = "Register Window Builder";
             this.IsMdiContainer = true;
             this.Size = new System.Drawing.Size(1024, 768);
+            capture_regwin = new CaptureWnd();
+            capture_regwin.Dock = DockStyle.Bottom;
+            capture_regwin.Height = 220;
+            Splitter captureSplitter = new Splitter();
+            captureSplitter.Dock = DockStyle.Bottom;
+            this.Controls.Add(captureSplitter);
+            this.Controls.Add(capture_regwin);
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
             file.DropDownItems.Add("&Open...", null, Open_Click);

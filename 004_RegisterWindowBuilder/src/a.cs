@@ -2,12 +2,13 @@
 namespace RegisterWindowBuilder
 {
     /// <summary>
-    /// These are the two tick modes.
+    /// These are the three tick modes.
     /// </summary>
     public enum ticks
     {
         linear,
-        arbitrary
+        arbitrary,
+        both
     };
     public enum ticks2
     {

@@ -875,6 +875,7 @@ namespace Analog.WelriRio
             byte[] data = new byte[1];
             if (ok == true)
             {
+                _ctrlEndPt.Value = (ushort)chipAddress;
                 dataset[0] = buf[2];
                 dataset[1] = buf[3];
                 // Two leading bytes are not sent. For example, len 4 sends 2 bytes.
