@@ -6,15 +6,11 @@ namespace RegisterWindowBuilder
     using System.Windows.Forms;
     using System.Drawing;
     using Analog.WelriRio;
-    using Analog.Avt;
     using Analog.BaseLib;
     using Analog.FixInt;
-    using Aga.Controls;
     using Analog.Data;
     using System.Xml;
     using EConTech.Windows.MACUI;
-    using Infragistics.Win.UltraWinExplorerBar;
-    using Infragistics.Win;
     using System.Collections.Generic;
    
     
@@ -193,13 +189,6 @@ namespace RegisterWindowBuilder
                                 // DeclaredOnly means the property must be declared on the assembly
                                 // object's own type; an inherited one is not found.
                                 Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                                // Each field except RegisterError subscribes these handlers again,
-                                // so a register with N such fields gets N copies of each handler.
-                                // DataChanged and ReadBack then reach this form N times per event,
-                                // and the counters in the two handlers let only the first of those
-                                // calls reach the bus.
-                                reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                                reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                                 ckbx_w.TagPointer = count_tags;
                                 ckbx_w.NextTagPointer = count_tags + 1;
                                 innerTble.Controls.Add(label_w_ck,0, 0);
@@ -260,8 +249,6 @@ namespace RegisterWindowBuilder
                                 butsw_w.Names = r.SettingsTags;
 
                                 Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                                reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                                reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                                 butsw_w.TagPointer = count_tags;
                                 butsw_w.NextTagPointer = count_tags + 1;
                                 innerTble.Controls.Add(label_w_butsw, 0, 0);
@@ -301,8 +288,6 @@ namespace RegisterWindowBuilder
                                 ckbx_w.CheckedChanged += new EventHandler(ckbx_CheckedChanged);
                                 ckbx_w.Names = r.SettingsTags;
                                 Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                                reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                                reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                                 ckbx_w.TagPointer = count_tags;
                                 ckbx_w.NextTagPointer = count_tags + 1;
                                 innerTble.Controls.Add(label_w_ck, 0, 0);
@@ -348,8 +333,6 @@ namespace RegisterWindowBuilder
                                 butsw_w.AutoSize = true;
                                 butsw_w.Names = r.SettingsTags;
                                 Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                                reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                                reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                                 butsw_w.TagPointer = count_tags;
                                 butsw_w.NextTagPointer = count_tags + 1;
                                 innerTble.Controls.Add(label_w_butsw, 0, 0);
@@ -380,8 +363,6 @@ namespace RegisterWindowBuilder
                             cbx_w.Name = r.FieldNames[k].Replace(' ', '_') + "cmbx";
                             cbx_w.DropDown += new System.EventHandler(this.cmbx_DropDown);
                             Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                            reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                            reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                             MyTableLayout cbx_w_tbl = new MyTableLayout();
                             cbx_w_tbl.SuspendLayout();
                             cbx_w_tbl.AutoSize = true;
@@ -413,8 +394,6 @@ namespace RegisterWindowBuilder
                             numup_w.Maximum = Convert.ToInt32(range-1);
                             numup_w.Minimum = 0;
                             Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                            reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                            reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);                            
                             MyTableLayout numup_w_tbl = new MyTableLayout();
                             numup_w_tbl.SuspendLayout();
                             numup_w_tbl.AutoSize = true;
@@ -443,10 +422,9 @@ namespace RegisterWindowBuilder
                             macSldr.Font = new Font("Verdana",8.25f, FontStyle.Bold,GraphicsUnit.Point, (Byte)0);
                             macSldr.ForeColor = Color.FromArgb(123, 125, 123);
                             macSldr.IndentHeight = 6;
-                            // Length 3 gives Maximum 8 with a tick every 4. TickFrequency uses
-                            // integer division, so Length 0 gives Maximum 1 and a TickFrequency of
-                            // 0.
-                            macSldr.Maximum = Convert.ToInt32(Math.Pow(2, Int16.Parse(r.Length[k])));
+                            // Length 3 gives Maximum 7, the field's range, with a tick every 3.
+                            // TickFrequency uses integer division.
+                            macSldr.Maximum = Convert.ToInt32(Math.Pow(2, Int16.Parse(r.Length[k]))) - 1;
                             macSldr.Minimum = 0;
                             macSldr.Name = r.FieldNames[k].Replace(' ', '_') + "macSldr";
                             macSldr.Size = new System.Drawing.Size(100, 47);
@@ -465,8 +443,6 @@ namespace RegisterWindowBuilder
                             // value, so FieldNames runs in the reverse order of Fields.
                             macSldr.Field = r.FieldNames.Count - (k + 1);
                             Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                            reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                            reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                             Label label_w_ck = new Label();
                             label_w_ck.AutoSize = true;
 
@@ -494,8 +470,8 @@ namespace RegisterWindowBuilder
                         }
                         else if (r.FieldType[k] == "RegisterError")
                         {                            
-                            // Erroneous fields subscribe no handlers.
-                            count_tags += 1;
+                            // CodeBuilder used the field's two settings before marking it.
+                            count_tags += 2;
                             Label label_not_done = new Label();
                             label_not_done.AutoSize = true;
                             label_not_done.Text = "-- ERROR ON THIS BITFIELD --";
@@ -509,14 +485,14 @@ namespace RegisterWindowBuilder
                             label_not_ok.AutoSize = true;
                             label_not_ok.Text = "-- Reserved --";
                             label_not_ok.ForeColor = Color.Red;
-                            // Reserved fields still subscribe, which keeps them in the
-                            // subscription count the event counters rely on.
-                            Register reg_c = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
-                            reg_c.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
-                            reg_c.ReadBack += new EventHandler(_invoked_register_ReadBack);
                             tbl[j].Controls.Add(label_not_ok, k + 1 + 2, i);
                         }
                     }
+
+                    // The register's transfers are handled once per change, whatever its fields.
+                    Register reg_r = (Register)o.GetType().InvokeMember(r.Name.Replace(' ', '_').ToUpper(), System.Reflection.BindingFlags.DeclaredOnly | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.GetProperty, null, o, null);
+                    reg_r.DataChanged += new EventHandler(_invoked_register_ckbx_DataChanged);
+                    reg_r.ReadBack += new EventHandler(_invoked_register_ReadBack);
 
                     //Create Read/ Write button
                     ////////////start read control
@@ -865,7 +841,7 @@ namespace RegisterWindowBuilder
 
 
         /// <summary>
-        /// Sends the register's current bytes to the device once per DataChanged burst, using the
+        /// Sends the register's current bytes to the device on each DataChanged, using the
         /// protocol named in _communication. Any other protocol string sends nothing.
         /// </summary>
         private void _invoked_register_ckbx_DataChanged(object sender, EventArgs e)
@@ -873,16 +849,10 @@ namespace RegisterWindowBuilder
             Register reg_c = sender as Register;
             if (reg_c != null)
             {
-                // counter is zero at the start of a burst. It is then set to the register's field
-                // count and decremented on every call, this one included. With 3 fields, the first
-                // call transfers and leaves 2, and the next two calls bring it back to 0. The
-                // counter stays in step only if the number of subscriptions equals
-                // reg_c.Fields.Length.
-                if (counter == 0)
+                // The handler is subscribed once per register, so each change is one transfer.
                 {
-                    counter = reg_c.Fields.Length;
                     validate = reg_c.DataString;
-                    IC.Package P = reg_c.CreatePack("register", true);
+                    Analog.BaseLib.IC.Package P = reg_c.CreatePack("register", true);
                     byte[] v = P.values;
                     int regSize = P.values.Length;
                     byte[] pamq = new byte[regSize + _NumRegAddrBytes];
@@ -926,7 +896,7 @@ namespace RegisterWindowBuilder
                             }
                             break;
                         case "SPI_L":
-                            if (!WelriRio.USBi.WriteData(ref pamq, pamq.Length, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_Packet, true))
+                            if (!WelriRio.USBi.WriteData(ref pamq, pamq.Length, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_L, true))
                             {
                                 ShowCommError();
                             }
@@ -936,7 +906,7 @@ namespace RegisterWindowBuilder
                             }
                             break;
                         case "SPI_M":
-                            if (!WelriRio.USBi.WriteData(ref pamq, pamq.Length, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_MultiPacket, false))
+                            if (!WelriRio.USBi.WriteData(ref pamq, pamq.Length, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_M, true))
                             {
                                 ShowCommError();
                             }
@@ -948,13 +918,6 @@ namespace RegisterWindowBuilder
                         default:
                             break;
                     }
-
-
-                    counter--;
-                }
-                else
-                {
-                    counter--;
                 }
             }
 
@@ -973,7 +936,7 @@ namespace RegisterWindowBuilder
         }
 
         /// <summary>
-        /// Reads the register's bytes from the device once per ReadBack burst and loads them into
+        /// Reads the register's bytes from the device on each ReadBack and loads them into
         /// the register. SetBytes exceptions are swallowed, so a bad read leaves the register as it
         /// was.
         /// </summary>
@@ -981,18 +944,15 @@ namespace RegisterWindowBuilder
         {
             Register reg_c = sender as Register;
                         
-            // This uses the same once-per-burst counting as the DataChanged handler, with its own
-            // counter. Reads and writes can interleave without disturbing each other.
-            if (read_couter == 0)
+            // The handler is subscribed once per register, so each request is one read.
             {
-                read_couter = reg_c.Fields.Length;
                 if (WelriRio.USBi.IsDeivceConnected)
                 {
                     if (reg_c != null)
                     {
                         // The package is built for writing only when the register's memory field
                         // writes bytes. Its length sets how many bytes are read back.
-                        IC.Package P = reg_c.CreatePack("register", (reg_c.MemField.BytesWrite == 0 ? 
+                        Analog.BaseLib.IC.Package P = reg_c.CreatePack("register", (reg_c.MemField.BytesWrite == 0 ? 
                                                                 false : true));
                         flag = 1;                        
                         int regSize = P.values.Length;
@@ -1041,7 +1001,7 @@ namespace RegisterWindowBuilder
                                 }
                                 break;
                             case "SPI_M":
-                                if (!WelriRio.USBi.ReadData(ref readBVal, regSize, ref pamq, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_Continuous, true))
+                                if (!WelriRio.USBi.ReadData(ref readBVal, regSize, ref pamq, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_M, true))
                                 {
                                     ShowCommError();
                                     
@@ -1063,17 +1023,11 @@ namespace RegisterWindowBuilder
                 }                
                 else
                 {
-                    // With no device present, the warning appears once per burst because the
-                    // counter still advances.
+                    // With no device present, the warning appears once per read request.
                     MessageBox.Show("Device is not connected, please verify your connection",
                         "Communication Failure",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 }   
-                read_couter--;
-            }
-            else
-            {
-                read_couter--;
             }
         }
 

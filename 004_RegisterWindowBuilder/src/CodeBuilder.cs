@@ -101,10 +101,10 @@ namespace RegisterWindowBuilder
             IC_Interface = new IC_Interface_CodeBuilder();
             USBi_Code = new USBiCodeBuilder();
 
-            // This keeps the directory part including its trailing backslash. With no backslash,
-            // LastIndexOf returns -1 and the directory becomes empty, so the current directory is
+            // This keeps the directory part including its trailing separator. With no separator,
+            // LastIndexOfAny returns -1 and the directory becomes empty, so the current directory is
             // used.
-            int code_here = currentdir.LastIndexOf("\\");
+            int code_here = currentdir.LastIndexOfAny(new[] { '\\', '/' });
             currentdir = currentdir.Substring(0, (code_here + 1));
             // Create a place to save our code
             String ffile = Path.Combine(currentdir, name[0]);
@@ -979,7 +979,7 @@ namespace RegisterWindowBuilder
 
 
             // Load the file as set it as the source
-            StreamReader sr = new StreamReader(currentdir + "\\" + name[1] + "Registers" + m_Suffix);
+            StreamReader sr = new StreamReader(currentdir + name[1] + "Registers" + m_Suffix);
             String makal = sr.ReadToEnd();
             sr.Close();
 
@@ -988,7 +988,7 @@ namespace RegisterWindowBuilder
             cp.OutputAssembly = (currentdir);
             // On compile errors, all messages are shown together and the active MDI child window
             // is closed. _assembly_properties stays null and the source file is left on disk.
-            if (ex.Errors.Count > 0)
+            if (ex.Errors.HasErrors)
             {
                 string[] compile_errors = new string[ex.Errors.Count];
                 for (int j2 = 0; j2 < ex.Errors.Count; j2++)
@@ -997,7 +997,7 @@ namespace RegisterWindowBuilder
                 }
                 String com_er = String.Join("", compile_errors);
                 MessageBox.Show(com_er, "Compilation Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
-                Form.ActiveForm.ActiveMdiChild.Close();
+                Form.ActiveForm?.ActiveMdiChild?.Close();
                 return;
             }
 
@@ -1008,8 +1008,7 @@ namespace RegisterWindowBuilder
             _assembly_properties = ex.CompiledAssembly.CreateInstance("RegisterWindowBuilderIC." + first + "Registers");
 
 
-            // This path has no backslash between directory and name, unlike the read above. It
-            // matches the write path at the top.
+            // This path matches the write path at the top and the read above.
             File.Delete(currentdir + name[1] + "Registers" + m_Suffix);
         }
 

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
 using System.Xml;
+using Analog.FixInt;
 
 namespace RegisterWindowBuilder
 {
@@ -49,6 +51,8 @@ namespace RegisterWindowBuilder
         }
 
         public CaptureWnd capture_regwin;
+        public CellFrame Frame;
+        public CodeBuilder Code;
         public string ChipName;
         public string _icaddress;
         public string Communication;
@@ -73,6 +77,8 @@ namespace RegisterWindowBuilder
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
             file.DropDownItems.Add("&Open...", null, Open_Click);
+            file.DropDownItems.Add("&Save Settings...", null, SaveSettings_Click);
+            file.DropDownItems.Add("&Load Settings...", null, LoadSettings_Click);
             file.DropDownItems.Add("E&xit", null, delegate { Close(); });
             menu.Items.Add(file);
             this.MainMenuStrip = menu;
@@ -90,7 +96,8 @@ namespace RegisterWindowBuilder
         }
 
         /// <summary>
-        /// Loads the map and shows any error in a message box. Returns false when it fails.
+        /// Loads the map, compiles its register model and shows its register window. Errors are
+        /// shown in a message box; the result is false when the window could not be built.
         /// </summary>
         public bool OpenMap(string path)
         {
@@ -103,8 +110,92 @@ namespace RegisterWindowBuilder
                 MessageBox.Show(this, "Cannot open the register map " + path + ":\n" + ex.Message, "Open Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 return false;
             }
+            if (Frame != null)
+                Frame.Close();
+            Frame = new CellFrame();
+            Frame.MdiParent = this;
+            Frame.Text = ChipName;
+            Frame.use_checbox = UseCheckBox;
+            Frame._I2C_address = int.Parse(_icaddress, NumberStyles.HexNumber);
+            Frame._Communication = Communication;
+            Frame.RegAddress_Size = RegisterAddressSize;
+            Frame.IsDsp = IsDsp;
+            Frame.CreateTheCode(MapFile, Path.GetFileName(MapFile), ChipName, _icaddress, Modules, Frame);
+            Code = Frame.C_code;
+            if (Code._assembly_properties == null)
+            {
+                Frame.Close();
+                Frame = null;
+                return false;
+            }
+            Frame.CreateTheRegisterWindow(Modules);
+            foreach (RegisterModule module in Modules)
+            {
+                foreach (RegisterInfo info in module.Register)
+                {
+                    Register reg = (Register)Code._assembly_properties.GetType().GetProperty(info.Name.Replace(' ', '_').ToUpper()).GetValue(Code._assembly_properties, null);
+                    reg.DataChanged += Register_Written;
+                    reg.ReadBack += Register_Read;
+                }
+            }
+            Frame.WindowState = FormWindowState.Maximized;
+            Frame.Show();
             this.Text = "Register Window Builder - " + ChipName;
             return true;
+        }
+
+        private void Register_Written(object sender, EventArgs e)
+        {
+            capture_regwin.DisplayRegisterInfo((Register)sender);
+        }
+
+        /// <summary>
+        /// Runs after the register window's own ReadBack handler has read the device.
+        /// </summary>
+        private void Register_Read(object sender, EventArgs e)
+        {
+            RegisterLooseGroup group = new RegisterLooseGroup(((Register)sender).Name);
+            group.Add((Register)sender);
+            capture_regwin.DisplayInfo(group);
+        }
+
+        private void SaveSettings_Click(object sender, EventArgs e)
+        {
+            SaveFileDialog dlg = new SaveFileDialog();
+            dlg.Filter = "Register settings (*.xml)|*.xml|All files (*.*)|*.*";
+            if (Frame != null && dlg.ShowDialog(this) == DialogResult.OK)
+                SaveSettings(dlg.FileName);
+        }
+
+        private void LoadSettings_Click(object sender, EventArgs e)
+        {
+            OpenFileDialog dlg = new OpenFileDialog();
+            dlg.Filter = "Register settings (*.xml)|*.xml|All files (*.*)|*.*";
+            if (Frame != null && dlg.ShowDialog(this) == DialogResult.OK)
+                LoadSettings(dlg.FileName);
+        }
+
+        /// <summary>
+        /// Writes the field values of the open register window under a registerMap root.
+        /// </summary>
+        public void SaveSettings(string path)
+        {
+            XmlTextWriter writer = new XmlTextWriter(path, System.Text.Encoding.UTF8);
+            writer.Formatting = Formatting.Indented;
+            writer.WriteStartDocument();
+            writer.WriteStartElement("registerMap");
+            writer.WriteAttributeString("chipname", ChipName);
+            Frame.SaveProject(writer);
+            writer.WriteEndElement();
+            writer.Close();
+        }
+
+        /// <summary>
+        /// Loads saved field values into the open register window.
+        /// </summary>
+        public void LoadSettings(string path)
+        {
+            Frame.LoadSettings(new XmlTextReader(path), ChipName);
         }
 
         /// <summary>

@@ -869,15 +869,13 @@ namespace Analog.WelriRio
             if (buf.Length < len)
                 return false;
             int USBBufferlength = 4096;
-            // Layout of buf: bytes 2 and 3 carry the payload, so buf must hold at least four
-            // bytes.
+            // Layout of buf: two address bytes, then the payload.
             byte[] dataset = new byte[buf.Length - 2];
             byte[] data = new byte[1];
             if (ok == true)
             {
                 _ctrlEndPt.Value = (ushort)chipAddress;
-                dataset[0] = buf[2];
-                dataset[1] = buf[3];
+                Array.Copy(buf, 2, dataset, 0, dataset.Length);
                 // Two leading bytes are not sent. For example, len 4 sends 2 bytes.
                 len = len-2; // Write operations are always len(write)-2.
 
