@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Windows.Forms;
 
 namespace Tests
@@ -12,17 +13,24 @@ namespace Tests
         public readonly List<string> Captions = new List<string>();
         private readonly Timer _timer = new Timer();
 
-        public ModalCloser()
+        public ModalCloser() : this(null)
+        {
+        }
+
+        /// <summary>Answers with the button whose text is answer, or closes the box when null.</summary>
+        public ModalCloser(string answer)
         {
             _timer.Interval = 50;
             _timer.Tick += delegate
             {
-                foreach (Form f in new List<Form>(Application.OpenForms.Cast()))
+                foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (f.Modal)
                     {
                         Captions.Add(f.Text);
-                        f.Close();
+                        Button button = Gui.All(f).OfType<Button>().FirstOrDefault(x => x.Text.Replace("&", "") == answer);
+                        if (button != null) button.PerformClick();
+                        else f.Close();
                     }
                 }
             };
@@ -37,11 +45,6 @@ namespace Tests
 
     public static class Gui
     {
-        public static IEnumerable<Form> Cast(this FormCollection forms)
-        {
-            foreach (Form f in forms) yield return f;
-        }
-
         public static IEnumerable<Control> All(Control root)
         {
             foreach (Control c in root.Controls)

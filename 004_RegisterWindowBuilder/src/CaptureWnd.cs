@@ -1092,6 +1092,7 @@ namespace RegisterWindowBuilder
 			this.toolStripButton1.Name = "toolStripButton1";
 			this.toolStripButton1.Size = new Size(23, 22);
 			this.toolStripButton1.Text = "Display Sequence Window";
+			this.toolStripButton1.Click += new EventHandler(this.toolStripButton1_Click);
 			this.ClearBtn.DisplayStyle = ToolStripItemDisplayStyle.Image;
 			this.ClearBtn.Image = (Image)componentResourceManager.GetObject("ClearBtn.Image");
 			this.ClearBtn.ImageTransparentColor = Color.Magenta;
@@ -1374,6 +1375,19 @@ namespace RegisterWindowBuilder
 			remove
 			{
 				this.r = (EventHandler)Delegate.Remove(this.r, value);
+			}
+		}
+
+		/// <summary>
+		/// Raised by the "Display Sequence Window" button; the host shows the sequencer.
+		/// </summary>
+		public event EventHandler DisplaySequenceWindow;
+
+		private void toolStripButton1_Click(object sender, EventArgs e)
+		{
+			if (this.DisplaySequenceWindow != null)
+			{
+				this.DisplaySequenceWindow(this, e);
 			}
 		}
 

@@ -133,6 +133,16 @@ namespace RegisterWindowBuilder
                             ActionObj.Address = 0;
                         }
 
+                        if (r.GetAttribute("CellName") != null)
+                        {
+                            ActionObj.CellName = r.GetAttribute("CellName");
+                        }
+
+                        if (r.GetAttribute("ParamName") != null)
+                        {
+                            ActionObj.ParamName = r.GetAttribute("ParamName");
+                        }
+
                         // Get the Action Object and grab the data field using ReadString
                         // Handles the old version of XML files where no attribute was given
                         if (r.GetAttribute("dataVal") != null)
@@ -154,16 +164,6 @@ namespace RegisterWindowBuilder
                                 ActionObj.Data = entryData.ToString();
                             }
 
-                        }
-
-                        if (r.GetAttribute("CellName") != null)
-                        {
-                            ActionObj.CellName = r.GetAttribute("CellName");
-                        }
-
-                        if (r.GetAttribute("ParamName") != null)
-                        {
-                            ActionObj.ParamName = r.GetAttribute("ParamName");
                         }
 
                         // Create hex strings of the ActionValues

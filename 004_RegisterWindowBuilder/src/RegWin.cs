@@ -52,6 +52,8 @@ namespace RegisterWindowBuilder
 
         public CaptureWnd capture_regwin;
         public CellFrame Frame;
+        public SequenceWnd Sequencer;
+        private Splitter sequencerSplitter = new Splitter();
         public CodeBuilder Code;
         public string ChipName;
         public string _icaddress;
@@ -67,6 +69,9 @@ namespace RegisterWindowBuilder
             this.Text = "Register Window Builder";
             this.IsMdiContainer = true;
             this.Size = new System.Drawing.Size(1024, 768);
+            sequencerSplitter.Dock = DockStyle.Right;
+            sequencerSplitter.Visible = false;
+            this.Controls.Add(sequencerSplitter);
             capture_regwin = new CaptureWnd();
             capture_regwin.Dock = DockStyle.Bottom;
             capture_regwin.Height = 220;
@@ -74,6 +79,7 @@ namespace RegisterWindowBuilder
             captureSplitter.Dock = DockStyle.Bottom;
             this.Controls.Add(captureSplitter);
             this.Controls.Add(capture_regwin);
+            capture_regwin.DisplaySequenceWindow += delegate { ShowSequencer(true); };
             MenuStrip menu = new MenuStrip();
             ToolStripMenuItem file = new ToolStripMenuItem("&File");
             file.DropDownItems.Add("&Open...", null, Open_Click);
@@ -138,10 +144,30 @@ namespace RegisterWindowBuilder
                     reg.ReadBack += Register_Read;
                 }
             }
+            if (Sequencer != null)
+                Sequencer.Dispose();
+            Sequencer = new SequenceWnd(ChipName, RegisterAddressSize);
+            Sequencer.Dock = DockStyle.Right;
+            Sequencer.Width = 520;
+            Sequencer.HideSequence += delegate { ShowSequencer(false); };
+            this.Controls.Add(Sequencer);
+            this.Controls.SetChildIndex(Sequencer, this.Controls.GetChildIndex(sequencerSplitter) + 1);
+            ShowSequencer(true);
             Frame.WindowState = FormWindowState.Maximized;
             Frame.Show();
             this.Text = "Register Window Builder - " + ChipName;
             return true;
+        }
+
+        /// <summary>
+        /// Shows or hides the sequencer beside the register window.
+        /// </summary>
+        public void ShowSequencer(bool show)
+        {
+            if (Sequencer == null)
+                return;
+            Sequencer.Visible = show;
+            sequencerSplitter.Visible = show;
         }
 
         private void Register_Written(object sender, EventArgs e)

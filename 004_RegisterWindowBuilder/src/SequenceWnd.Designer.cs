@@ -10,7 +10,7 @@ namespace RegisterWindowBuilder
     using System.Text;
     using System.Windows.Forms;
     using Aga.Controls.Tree;
-    using Analog.WelriRio.WelriRio;
+    using static Analog.WelriRio.WelriRio;
     using System.Text.RegularExpressions;
     
     
@@ -378,6 +378,8 @@ namespace RegisterWindowBuilder
                 cpText.paramValue = "";
 
                 CaptureTreeNode tn = new CaptureTreeNode(cpText.mode, cpText.paramName, cpText.paramAddress, cpText.paramData, cpText.numBytes);
+                tn.Type = cpText.type;
+                tn.IsRead = cpText.type == CaptureText.CaptureType.Read;
                 if ((index >= 0) && (index < this._model.Nodes.Count))
                     _model.Nodes.Insert(index, tn);
                 else
@@ -424,6 +426,8 @@ namespace RegisterWindowBuilder
                 cpText.paramValue = "";
 
                 CaptureTreeNode tn = new CaptureTreeNode(cpText.mode, cpText.paramName, cpText.paramAddress, cpText.paramData, cpText.numBytes);
+                tn.Type = cpText.type;
+                tn.IsRead = cpText.type == CaptureText.CaptureType.Read;
 
                 if ((index >= 0) && (index < this._model.Nodes.Count))
                     _model.Nodes.Insert(index, tn);
@@ -471,6 +475,8 @@ namespace RegisterWindowBuilder
                 cpText.paramValue = "";
 
                 CaptureTreeNode tn = new CaptureTreeNode(cpText.mode, cpText.paramName, cpText.paramAddress, cpText.paramData, cpText.numBytes);
+                tn.Type = cpText.type;
+                tn.IsRead = cpText.type == CaptureText.CaptureType.Read;
 
                 if ((index >= 0) && (index < this._model.Nodes.Count))
                     _model.Nodes.Insert(index, tn);
@@ -871,9 +877,10 @@ namespace RegisterWindowBuilder
                     {
                         if (cmdInfo.ParamName != null && cmdInfo.ParamName.Length != 0)
                         {
-                            Package pkg = new Package(this, null, cmdInfo.Address, cmdInfo.ByteLenght - 2);
-                            pkg.parameterName = cmdInfo.ParamName;
-                            cmdInfo.Address = pkg.address;
+                            object asp = (this.ParentForm as RegWin).Code._assembly_properties;
+                            System.Reflection.PropertyInfo reg = asp.GetType().GetProperty(cmdInfo.ParamName.Replace(' ', '_').ToUpper());
+                            if (reg != null)
+                                cmdInfo.Address = ((Analog.FixInt.Register)reg.GetValue(asp, null)).Address;
                         }
                     }
                 }
@@ -932,6 +939,8 @@ namespace RegisterWindowBuilder
                         if (copyNode != null)
                         {
                             copyNode.ModeText = header;
+                            copyNode.IsRead = header == "Read";
+                            copyNode.IsSafeLoad = header == "Safeload Write";
                             ROMGenerate.ROMInfo.CommandInfo cmd_data = copyNode.Tag as ROMGenerate.ROMInfo.CommandInfo;
                             switch (copyNode.ModeText)
                             {
@@ -1205,6 +1214,10 @@ namespace RegisterWindowBuilder
                 string sVal = captureText.paramValue.TrimEnd(new char[] { '\n', '\t', ',' });
 
                 CaptureTreeNode tn = new CaptureTreeNode(captureText.mode, captureText.paramName, captureText.paramAddress, sData, captureText.numBytes);
+                tn.Type = captureText.type;
+                tn.IsRead = captureText.type == CaptureText.CaptureType.Read;
+                tn.IsSafeLoad = captureText.type == CaptureText.CaptureType.SafeLoad;
+                tn.CellText = captureText.cellName;
                 _model.Nodes.Add(tn);
 
                 List<string> sAdLst = new List<string>();
@@ -1315,7 +1328,7 @@ namespace RegisterWindowBuilder
             try
             {
                 string sTempDir = Path.GetDirectoryName(fileName);
-                sTempDir = sTempDir + "\\";
+                sTempDir = sTempDir + Path.DirectorySeparatorChar;
                 string fileNameOnly = Path.GetFileNameWithoutExtension(fileName);
 
                 string outputFile = fileNameOnly + ".h";
@@ -2707,8 +2720,15 @@ namespace RegisterWindowBuilder
             LaunchButton.Enabled = !(null == this.xmlROMimage);
         }
 
+        /// <summary>
+        /// Raised by the hide button; the host hides the sequencer.
+        /// </summary>
+        public event EventHandler HideSequence;
+
         private void hideButton_Click(object sender, EventArgs e)
         {
+            if (HideSequence != null)
+                HideSequence(this, e);
         }
 
         private void SequencePane_DragOver(object sender, DragEventArgs e)
@@ -3351,6 +3371,8 @@ namespace RegisterWindowBuilder
             byte bLockMask = 0x02;
             byte tmp = 0;
             int pllbit = 0;
+            RegWin host = this.ParentForm as RegWin;
+            int icAddress = int.Parse(host._icaddress, System.Globalization.NumberStyles.HexNumber);
 
             while (!bLock)
             {
@@ -3360,6 +3382,8 @@ namespace RegisterWindowBuilder
                     return;
                 }
                 
+                byte[] pllAddress = new byte[] { 0x40, 0x02 };
+                USBi.ReadData(ref regs, 6, ref pllAddress, 6, icAddress, CommsFormat.I2C, host.RegisterAddressSize);
                 tmp = regs[5];
                 
                 pllbit = bLockMask & tmp;
@@ -3405,7 +3429,7 @@ namespace RegisterWindowBuilder
                 outData[i + icAddressSize] = data[i];
             }
 
-            if (ParamName != null)
+            if (!string.IsNullOrEmpty(ParamName))
             {
                 RegWin o = (this.ParentForm as RegWin);
 
@@ -3416,22 +3440,8 @@ namespace RegisterWindowBuilder
                                                             System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic |
                                                             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.GetProperty, null, asp, null);
 
-                string bvalue = "";
-                if (o.capture_regwin != null)
-                {
-                    if (o.capture_regwin.hEXToolStripMenuItem1.Checked)
-                    {
-                        bvalue = o.capture_regwin.HexToBin(strData, fr.BytesCount);
-                        fr.DataString = bvalue;
-                    }
-                    else if (o.capture_regwin.dECToolStripMenuItem1.Checked)
-                    {
-                        bvalue = o.capture_regwin.DecimalToBin(Convert.ToInt64(strData), fr.BytesCount);
-                        fr.DataString = bvalue;
-                    }
-                    else if (o.capture_regwin.bINToolStripMenuItem1.Checked)
-                        fr.DataString = "b " + strData;
-                }
+                // The command data is always hex text, whatever the capture window shows.
+                fr.DataString = (o.capture_regwin ?? new CaptureWnd()).HexToBin(strData, fr.BytesCount);
             }
             else
             {
@@ -3453,7 +3463,7 @@ namespace RegisterWindowBuilder
                             break;
                         }
                     case "SPI_M":
-                        USBi.WriteData(ref outData, outData.Length, bytes, address, CommsFormat.SPI_M, false); break;
+                        USBi.WriteData(ref outData, outData.Length, bytes, address, CommsFormat.SPI_M, true); break;
                 }
             }
             return true;
@@ -3475,7 +3485,8 @@ namespace RegisterWindowBuilder
                 {
                     data[i] = (byte)Convert.ToInt32(pvalues[i], 16);
                 }
-                return true;
+                // The safeload protocol is not known here, so the entry is written as a plain write.
+                return regWrite(safeloads[0].Data, (int)address, bytes, safeloads[0].ParamName);
             }
  
             List<byte> bList = new List<byte>();
@@ -3503,12 +3514,18 @@ namespace RegisterWindowBuilder
             addressList.CopyTo(addresses);
             int[] counts = new int[byteCntList.Count];
             byteCntList.CopyTo(counts);
-            return true;
+            bool ok = true;
+            foreach (ROMGenerate.ROMInfo.CommandInfo cmdInfo in safeloads)
+                ok &= regWrite(cmdInfo.Data, (int)cmdInfo.Address, cmdInfo.ByteLenght - 2, cmdInfo.ParamName);
+            return ok;
         }
 
         private bool regRead(int address, int bytes) // bytes is not size of adress.
         {
-            return true;
+            RegWin host = this.ParentForm as RegWin;
+            byte[] data = new byte[bytes];
+            byte[] regAddress = new byte[] { (byte)(address >> 8), (byte)address };
+            return USBi.ReadData(ref data, bytes, ref regAddress, bytes, int.Parse(host._icaddress, System.Globalization.NumberStyles.HexNumber), CommsFormat.I2C, host.RegisterAddressSize);
         }
     }
 }

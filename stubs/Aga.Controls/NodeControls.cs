@@ -33,7 +33,7 @@ namespace Aga.Controls.Tree.NodeControls
         public BaseTextControl()
         {
             Trimming = StringTrimming.None;
-            EditOnDblClick = true;
+            EditEnabled = true;
         }
 
         public string DataPropertyName { get; set; }
