@@ -1010,6 +1010,18 @@ namespace RegisterWindowBuilder
 
             // This path matches the write path at the top and the read above.
             File.Delete(currentdir + name[1] + "Registers" + m_Suffix);
+
+            // With the register model compiled, the plug-in sources and the microcontroller
+            // headers are written beside the map.
+            RegWinCode.SliderCount = _slider_count;
+            RegWinCode.Create_The_Code(currentdir, _register_Class_Name, AllElements);
+            IC_Code.Create_The_Code(currentdir, name[1], cf.IsDsp);
+            IC_Interface.Create_The_Code(currentdir, name[1]);
+            USBi_Code.Create_The_Code(currentdir, name[1], IC_Address, cf.RegAddress_Size);
+            List<RegWin.RegisterInfo> registers = new List<RegWin.RegisterInfo>();
+            foreach (RegWin.RegisterModule module in Modules)
+                registers.AddRange(module.Register);
+            new Export_uC_Code(Path.Combine(currentdir, name[0]), registers, this, name[1], IC_Address);
         }
 
         /// <summary>

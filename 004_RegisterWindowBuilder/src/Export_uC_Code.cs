@@ -35,7 +35,7 @@ namespace RegisterWindowBuilder
             // second guard use.
             FileName = Path.GetFileNameWithoutExtension(FileName) + "_REG.h";
 
-            Stream sm = File.Open(path_name + "\\" + FileName, FileMode.Create, FileAccess.Write);
+            Stream sm = File.Open(Path.Combine(path_name, FileName), FileMode.Create, FileAccess.Write);
             StreamWriter file = new StreamWriter(sm);
 
             file.Write(License_Header(FileName, "Main") + main_stream);
@@ -105,7 +105,7 @@ namespace RegisterWindowBuilder
             String current_Frmw_stream = string.Format("#ifndef __{0}_H__\r\n", SF_Upper_Case_CF);
             current_Frmw_stream += string.Format("#define __{0}_H__\r\n\r\n", SF_Upper_Case_CF);
 
-            Stream current_sm = File.Open(path_name + "\\" + curetn_file_name, FileMode.Create, FileAccess.Write);
+            Stream current_sm = File.Open(Path.Combine(path_name, curetn_file_name), FileMode.Create, FileAccess.Write);
             StreamWriter current_file = new StreamWriter(current_sm);
 
             current_file.Write(License_Header(curetn_file_name, "Current") + current_Frmw_stream);

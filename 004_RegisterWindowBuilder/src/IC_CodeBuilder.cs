@@ -34,10 +34,10 @@ namespace RegisterWindowBuilder
         /// </summary>
         public void Create_The_Code(string currentDir, string register_class, bool IsDSP)
         {
-            // Keeps everything up to and including the last backslash, so a file path becomes its
-            // folder. For example, "C:\proj\board.dsp" gives "C:\proj\". With no backslash the
+            // Keeps everything up to and including the last separator, so a file path becomes its
+            // folder. For example, "C:\proj\board.dsp" gives "C:\proj\". With no separator the
             // index is -1, the prefix is empty, and the file goes into the working directory.
-            int index = currentDir.LastIndexOf("\\");
+            int index = currentDir.LastIndexOfAny(new[] { '\\', '/' });
 
             currentDir = currentDir.Substring(0, index + 1);
 

@@ -26,7 +26,7 @@ namespace RegisterWindowBuilder
         public void Create_The_Code(string currentDir, string register_class)
         {
             // Strip off the last part of the directory path comprised of the executable name
-            int idx = currentDir.LastIndexOf("\\");
+            int idx = currentDir.LastIndexOfAny(new[] { '\\', '/' });
             // Keeps everything up to and including the last backslash, so the generated file goes
             // in the same folder; with no backslash idx is -1 and the path becomes empty, which
             // writes to the working directory.

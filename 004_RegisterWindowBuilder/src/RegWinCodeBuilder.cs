@@ -38,11 +38,11 @@ namespace RegisterWindowBuilder
         public void Create_The_Code(string currentDir, string register_class,
             List<CodeBuilder.RegWinRegisters> RegisterInfo)
         {
-            // Keeps everything up to and including the last backslash, so a file path becomes its
-            // folder. For example "C:\tools\app.exe" becomes "C:\tools\". With no backslash,
-            // LastIndexOf gives -1, the result is empty and the files are written to the working
+            // Keeps everything up to and including the last separator, so a file path becomes its
+            // folder. For example "C:\tools\app.exe" becomes "C:\tools\". With no separator,
+            // LastIndexOfAny gives -1, the result is empty and the files are written to the working
             // directory.
-            int tmp = currentDir.LastIndexOf("\\");
+            int tmp = currentDir.LastIndexOfAny(new[] { '\\', '/' });
             currentDir = currentDir.Substring(0, tmp + 1);
 
             // Reg_Class_Name must be set before this call, because it names both output files, as
@@ -100,6 +100,7 @@ using WeldeLin;
             // The imports must be written before GenerateCodeFromNamespace runs on the same
             // writer, or they would come after the namespace.
             icg.GenerateCodeFromCompileUnit(cscu, outputFile, cop);
+            icg2.GenerateCodeFromCompileUnit(cscu, outputFile_Designer, cop);
 
             CodeNamespace nName = new System.CodeDom.CodeNamespace("RegisterWindowBuilderIC");
             CodeNamespace nName2 = new System.CodeDom.CodeNamespace("RegisterWindowBuilderIC");
@@ -338,6 +339,9 @@ using WeldeLin;
                     //these two counters are the button and checkbox counters used to index 
                     int element_counter = 0;
                     int element_counter2 = 0;
+                    // The UI limits and lengths are listed for sliders only, so they are indexed
+                    // by the register's slider count.
+                    int sl = 0;
 
                     // This is the per-register layout. Labels sit at x 6 and controls at x 56, and
                     // each row is 25 pixels lower, starting at y 15. Checkboxes, switches, combo
@@ -375,20 +379,20 @@ using WeldeLin;
                             if (re.UIMaxValue.Count > 0)
                             {
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
-                                    + ".MaximumY = " + Double.Parse(re.UIMaxValue[j]) + ";"));
+                                    + ".MaximumY = " + Double.Parse(re.UIMaxValue[sl]) + ";"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
-                                    + ".MaxMax = " + Double.Parse(re.UIMaxValue[j]) + ";"));
+                                    + ".MaxMax = " + Double.Parse(re.UIMaxValue[sl]) + ";"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
                                     + ".MinimumX = -12.0;"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
-                                    + ".MinimumY = " + Double.Parse(re.UIMinValue[j]) + ";"));
+                                    + ".MinimumY = " + Double.Parse(re.UIMinValue[sl]) + ";"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
                                     + ".MinMin = -12.0;"));
                                 // Resolution is 2^Length - 1, the largest raw field value. For
                                 // example, a 6-bit field gives 63, the same value the fixed range
                                 // uses.
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
-                                    + ".Resolution = " + (Math.Pow(2, Double.Parse(re.Length[j])) - 1) + ";"));
+                                    + ".Resolution = " + (Math.Pow(2, Double.Parse(re.Length[sl])) - 1) + ";"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
                                     + ".MinorTickDivisions = 4;"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
@@ -404,10 +408,10 @@ using WeldeLin;
                                 // followed by "_sldr".
                                 myConst.Statements.Add(new CodeSnippetStatement("this."
                                     + re.GetFieldParameter[j].Replace(' ', '_') + "_numtx.Maximum = "
-                                    + Double.Parse(re.UIMaxValue[j]) + ";"));
+                                    + Double.Parse(re.UIMaxValue[sl]) + ";"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this."
                                     + re.GetFieldParameter[j].Replace(' ', '_') + "_numtx.Minimum = "
-                                    + Double.Parse(re.UIMinValue[j]) + ";"));
+                                    + Double.Parse(re.UIMinValue[sl]) + ";"));
 
                                 // Each slider gets its own UIData slot, named "slidersData" plus
                                 // its index. The slider and its numeric box both bind to that
@@ -465,7 +469,7 @@ using WeldeLin;
                                 // minimum shifts the same way as a negative one.
                                 cmmSliderOnDataChange.Statements.Add(new CodeSnippetStatement("(slidersData[" +
                                          this.slider_couter + "].Data) = (double)(-"
-                                    + Math.Abs(Double.Parse(re.UIMinValue[j])) + " + " + "(vol.GetField("
+                                    + Math.Abs(Double.Parse(re.UIMinValue[sl])) + " + " + "(vol.GetField("
                                     + '"' + re.GetFieldParameter[j] + '"' + ") as IntField).Data);"));
 
                                 cmmSlider.Name = "slider" + slider_couter + "_DataChanged";
@@ -481,7 +485,7 @@ using WeldeLin;
                                 cmmSlider.Statements.Add(new CodeSnippetStatement("(vol.GetField(" + '"' +
                                     re.GetFieldParameter[j] + '"' + ") as IntField).Data = " +
                                     "(int)(((double)(slidersData[" + this.slider_couter + "].Data)) + "
-                                    + Math.Abs(Double.Parse(re.UIMinValue[j])) + ");"));
+                                    + Math.Abs(Double.Parse(re.UIMinValue[sl])) + ");"));
                             }
                             else
                             {
@@ -498,7 +502,7 @@ using WeldeLin;
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
                                     + ".MinMin = -12.0;"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
-                                    + ".Resolution = 63.0 ;"));
+                                    + ".Resolution = 63;"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
                                     + ".MinorTickDivisions = 4;"));
                                 myConst.Statements.Add(new CodeSnippetStatement("this." + re.CtrlName[j]
@@ -579,6 +583,7 @@ using WeldeLin;
                             // on the same builder continues numbering from where the last one
                             // stopped, and SliderCount must cover those higher indices as well.
                             slider_couter++;
+                            sl++;
 
                             cmmInit.Statements.Add(new CodeSnippetStatement("//"));
                             cmmInit.Statements.Add(new CodeSnippetStatement("//" + re.CtrlName[j]));
@@ -949,6 +954,13 @@ using WeldeLin;
                         }
                         else if (re.CtrlName[j].EndsWith("_cmbx"))
                         {
+                            // A one-bit combo box is a BoolField and has its two captions in
+                            // Setting too.
+                            if (re._Type[j] == "BoolField")
+                            {
+                                element_counter2++;
+                                element_counter++;
+                            }
                             myConst.Statements.Add(new CodeSnippetStatement("(regs." + re.RegisterName.ToUpper()
                                 + ".GetField(" + '"' + re.GetFieldParameter[j] + '"' + ") as " + re._Type[j] + ")."
                                 + re.BindingType[j] + "(this." + re.CtrlName[j] + ");"));
@@ -1007,7 +1019,7 @@ using WeldeLin;
 
                             label_count++;
                         }
-                        else if (re.CtrlName[j].EndsWith("_numtx"))
+                        else if (re.CtrlName[j].EndsWith("_nmtxbx"))
                         {
                             myConst.Statements.Add(new CodeSnippetStatement("(regs." + re.RegisterName.ToUpper()
                                 + ".GetField(" + '"' + re.GetFieldParameter[j] + '"' + ") as " + re._Type[j] + ")."

@@ -59,7 +59,7 @@ namespace RegisterWindowBuilder
         public void Create_The_Code(string currentDir, string register_class, string IC_Address, int RegAddressSize)
         {
             // set up all the compiling and generating code
-            int tempPos = currentDir.LastIndexOf("\\");
+            int tempPos = currentDir.LastIndexOfAny(new[] { '\\', '/' });
             // Keeps the trailing backslash so the file name can be appended directly; with no
             // backslash, tempPos is -1 and the file lands in the working directory.
             currentDir = currentDir.Substring(0, tempPos + 1);
