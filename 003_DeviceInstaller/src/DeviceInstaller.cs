@@ -100,15 +100,15 @@ namespace DeviceInstaller
                     switch(arch)
                     {
                         case "x86":
-                            installPath= installedPath + "\\USB drivers\\x86\\dpinst.exe";
+                            installPath= Path.Combine(installedPath, "USB drivers", "x86", "dpinst.exe");
                             break;
                         // Both "x64" and "AMD64" name the 64-bit x86 platform and share one driver
                         // folder.
                         case "x64":case"AMD64":
-                            installPath= installedPath + "\\USB drivers\\x64\\dpinst.exe";
+                            installPath= Path.Combine(installedPath, "USB drivers", "x64", "dpinst.exe");
                             break;
                         case "IA64":
-                            installPath=installedPath + "\\USB drivers\\IA64\\dpinst.exe";
+                            installPath=Path.Combine(installedPath, "USB drivers", "IA64", "dpinst.exe");
                             break;
                     }
 
