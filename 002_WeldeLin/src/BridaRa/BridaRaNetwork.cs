@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using Northwoods.Go;
 using Northwoods.Go.Xml;
-using DataLib;
 
 
 

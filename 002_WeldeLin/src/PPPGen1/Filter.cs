@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using BridaRa;
-using BridaRa.Tools;
-using DataLib;
 using Northwoods.Go;
 using Northwoods.Go.Xml;
 

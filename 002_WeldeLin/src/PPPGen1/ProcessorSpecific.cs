@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using BridaRa;
-using Core;
 using Northwoods.Go;
 using Northwoods.Go.Xml;
 using System.Xml;
@@ -84,10 +83,10 @@ namespace PPPGen1
 
                         BaseModule parentmod = outtlink.FindParentBaseModule();
                         string name = parentmod.ID;
-                        string[] tempinputarray = name.Split('_');
+                        string[] tempinputarray = SplitId(name);
 
-                        // The module ID is split on '_'. The first part picks the block kind and
-                        // the second part is its index in that kind's array.
+                        // The module ID is split into its kind and its index. The first part picks
+                        // the block kind and the second part is its index in that kind's array.
                         if (tempinputarray[0] == "Filter")
                             FilterConfig[i].sInputConnection = FilterConfig[Convert.ToInt32(tempinputarray[1])];
                         else
@@ -109,7 +108,7 @@ namespace PPPGen1
 
                         BaseModule parentmod = inplink.FindParentBaseModule();
                         string name = parentmod.ID;
-                        string[] tempoutputarray = name.Split('_');
+                        string[] tempoutputarray = SplitId(name);
 
                         if (tempoutputarray[0] == "Filter")
                             FilterConfig[i].sOutputConnection[j] = FilterConfig[Convert.ToInt32(tempoutputarray[1])];
@@ -140,7 +139,7 @@ namespace PPPGen1
 
                         BaseModule parentmod = inplink.FindParentBaseModule();
                         string name = parentmod.ID;
-                        string[] tempoutputarray = name.Split('_');
+                        string[] tempoutputarray = SplitId(name);
 
                         if (tempoutputarray[0] == "Filter")
                             InputConfig[i].sOutputConnection[j] = FilterConfig[Convert.ToInt32(tempoutputarray[1])];
@@ -170,7 +169,7 @@ namespace PPPGen1
 
                         BaseModule parentmod = outtlink.FindParentBaseModule();
                         string name = parentmod.ID;
-                        string[] tempinputarray = name.Split('_');
+                        string[] tempinputarray = SplitId(name);
 
                         if (tempinputarray[0] == "Filter")
                             OutputConfig[i].sInputConnection = FilterConfig[Convert.ToInt32(tempinputarray[1])];
@@ -195,7 +194,7 @@ namespace PPPGen1
             for (int i = 0; i < nPositionIndex; i++)
             {
                 string name = aLayOutInfo[i].sFilterName;
-                string[] varname = name.Split('_');
+                string[] varname = SplitId(name);
                 int num = Convert.ToInt32(varname[1]);
 
                 // Filters with no linked input are left out, so nValidCount[0] can be less than
@@ -204,7 +203,7 @@ namespace PPPGen1
                 {
                     ConnectionOrderInput[nCurrentIndex] = num;
                     string input = aLayOutInfo[i].sInputConnection.sFilterName;
-                    string[] inputarray = input.Split('_');
+                    string[] inputarray = SplitId(input);
                     int temp1 = Convert.ToInt32(inputarray[1]);
 
                     if (inputarray[0] == "Filter")
@@ -224,14 +223,14 @@ namespace PPPGen1
             for (int i = 0; i < nPositionIndex; i++)
             {
                 string name = aLayOutInfo[i].sFilterName;
-                string[] varname = name.Split('_');
+                string[] varname = SplitId(name);
                 int num = Convert.ToInt32(varname[1]);
 
                 if (varname[0] == "Output")
                 {
                     ConnectionOrderOutput[nCurrentIndex2] = num;
                     string input = aLayOutInfo[i].sInputConnection.sFilterName;
-                    string[] inputarray = input.Split('_');
+                    string[] inputarray = SplitId(input);
                     int temp1 = Convert.ToInt32(inputarray[1]);
 
                     if (inputarray[0] == "Filter")
@@ -268,6 +267,15 @@ namespace PPPGen1
                     }
                 }
             }
+        }
+
+        /// <summary>
+        /// Splits a block ID such as "Filter3" into its kind and its index.
+        /// </summary>
+        private static string[] SplitId(string id)
+        {
+            System.Text.RegularExpressions.Match m = System.Text.RegularExpressions.Regex.Match(id, @"^(\D+)_?(\d+)$");
+            return new string[] { m.Groups[1].Value, m.Groups[2].Value };
         }
 
         /// <summary>

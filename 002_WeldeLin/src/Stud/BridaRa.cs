@@ -101,7 +101,7 @@ namespace Stud
             bool skipsUndo = base.SkipsUndoManager;
             base.SkipsUndoManager = true;
             this.Location = loc;
-            int index = loc.LastIndexOf("\\");
+            int index = loc.LastIndexOfAny(new[] { '\\', '/' });
 
             if (index >= 0)
             {
@@ -137,7 +137,7 @@ namespace Stud
             bool skipsUndo = base.SkipsUndoManager;
             base.SkipsUndoManager = true;
             this.Location = loc;
-            int index = loc.LastIndexOf("\\");
+            int index = loc.LastIndexOfAny(new[] { '\\', '/' });
 
             if (index >= 0)
             {
@@ -499,6 +499,19 @@ namespace Stud
         public IP.Components.HostToolbox hostToolbox1;
         private ToolStrip toolStrip1;
         public FxStudCtrl fxStudCtrl2;
+
+        /// <summary>
+        /// A schematic page for a pool of nNumFilters filters between nNumInput inputs and
+        /// nNumOutput outputs: the toolbox is filled from the processor.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public multipletabs(int nNumInput, int nNumOutput, int nNumFilters)
+        {
+            InitializeComponent();
+            fxStudCtrl2.ReceiveToolbox(hostToolbox1);
+            fxStudCtrl2.ReceiveProcessor(typeof(PPPGen1.SpecificProcessor1), nNumInput, nNumOutput, nNumFilters);
+            fxStudCtrl2.PopulateToolBox();
+        }
 
         public FxStudCtrl SelectedControl
         {

@@ -407,7 +407,7 @@ namespace Stud
             foreach (string s in filenames)
             {
                 // checks for specific dlls.
-                if ( s.Contains("BinaryStud") || s.Contains("CustomControls"))
+                if ((s.Contains("BinaryStud") || s.Contains("CustomControls")) && s.EndsWith(".dll", StringComparison.OrdinalIgnoreCase))
                 {
                     filestouse.Add(s);
                 }
@@ -434,7 +434,7 @@ namespace Stud
             foreach (Type _typ in t)
             {
                 // if it's an BStudcDataModElement..
-                if (_typ.IsSubclassOf(typeof(StudFunctions)))
+                if (_typ.IsSubclassOf(typeof(BaseModule)))
                 {
                     // Hashtable.Add throws on a duplicate key, so two elements with the same Name
                     // attribute stop loading.
@@ -443,14 +443,14 @@ namespace Stud
                     _elementtypes.Add(_myattr.Name, _typ);
                 }
                 // if it's an BStudcDataModProcessor..
-                if (_typ.IsSubclassOf(typeof(ProcessorBase)))
+                if (_typ.IsSubclassOf(typeof(ProcBase)))
                 {
                     ProcessorIDAttribute.GetAttr(_typ);
                     // insert a dictionary pair for parsing at the start of loaded .Processor's.
                     _processortypes.Add(_typ.Name, _typ);
                 }
                 // Commentlink is left out of the transformer list handed to Store and Load.
-                if (_typ.IsSubclassOf(typeof(BridaRa.BaseTransformer)) && _typ.Name != "Commentlink")
+                if (_typ.IsSubclassOf(typeof(Northwoods.Go.Xml.GoXmlTransformer)) && _typ.Name != "Commentlink")
                 {
                     _transformers.Add(_typ);
                 }

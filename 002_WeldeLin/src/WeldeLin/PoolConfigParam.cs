@@ -1,10 +1,8 @@
 using System.Windows.Forms;
 using System.Xml.Serialization;
-using DataLib;
 using Northwoods.Go;
 using Northwoods.Go.Xml;
 using System.Drawing.Printing;
-using ActiproSoftware.SyntaxEditor;
 
 namespace WeldeLin
 {
