@@ -1,7 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using Northwoods.Go;
 
 namespace Tests
 {
@@ -52,6 +55,32 @@ namespace Tests
                 yield return c;
                 foreach (Control d in All(c)) yield return d;
             }
+        }
+
+        /// <summary>Runs a control's protected event method, as the user's input would.</summary>
+        public static void Raise(Control c, string method, EventArgs e)
+        {
+            MethodInfo m = null;
+            for (Type t = c.GetType(); m == null; t = t.BaseType)
+                m = t.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, new[] { e.GetType() }, null);
+            m.Invoke(c, new object[] { e });
+        }
+
+        /// <summary>Drops the toolbox item named item on the view at x, y; returns the selection.</summary>
+        public static GoObject Drop(GoView view, IP.Components.HostToolbox toolbox, string item, float x, float y)
+        {
+            IP.Components.Toolbox.Item it = toolbox.Categories.SelectMany(t => t.Items.Cast<IP.Components.Toolbox.Item>()).First(i => i.Text == item);
+            Point screen = view.PointToScreen(new Point((int)x, (int)y));
+            Raise(view, "OnDragDrop", new DragEventArgs(new DataObject(it), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy));
+            return view.Selection.Primary;
+        }
+
+        /// <summary>Presses the mouse on one port and releases it on the other.</summary>
+        public static void Link(GoView view, GoPort from, GoPort to)
+        {
+            Point a = view.ConvertDocToView(from.Center), b = view.ConvertDocToView(to.Center);
+            Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, a.X, a.Y, 0));
+            Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, b.X, b.Y, 0));
         }
 
         /// <summary>The control named name below root.</summary>

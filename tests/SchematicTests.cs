@@ -37,10 +37,7 @@ namespace Tests
 
         static void Raise(Control c, string method, EventArgs e)
         {
-            MethodInfo m = null;
-            for (Type t = c.GetType(); m == null; t = t.BaseType)
-                m = t.GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly, null, new[] { e.GetType() }, null);
-            m.Invoke(c, new object[] { e });
+            Gui.Raise(c, method, e);
         }
 
         Item ToolboxItem(string text)
@@ -50,16 +47,12 @@ namespace Tests
 
         GoObject Drop(string item, float x, float y)
         {
-            Point screen = View.PointToScreen(new Point((int)x, (int)y));
-            Raise(View, "OnDragDrop", new DragEventArgs(new DataObject(ToolboxItem(item)), 0, screen.X, screen.Y, DragDropEffects.Copy, DragDropEffects.Copy));
-            return View.Selection.Primary;
+            return Gui.Drop(View, page.hostToolbox1, item, x, y);
         }
 
         void Link(GoPort from, GoPort to)
         {
-            Point a = View.ConvertDocToView(from.Center), b = View.ConvertDocToView(to.Center);
-            Raise(View, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, a.X, a.Y, 0));
-            Raise(View, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, b.X, b.Y, 0));
+            Gui.Link(View, from, to);
         }
 
         List<BridaRaLink> Links { get { return Ctrl.Doc.Cast<GoObject>().OfType<BridaRaLink>().ToList(); } }

@@ -136,6 +136,49 @@ namespace WeldeLin
         }
 
         /// <summary>
+        /// Sizes the per-tab filter lists and the connection tables from nNumInput, nNumOutput and
+        /// nNumFilters, lists the pool filters and opens the first schematic tab, so a host sets
+        /// those counts before it shows the form. New filters are an LPF at 1000 Hz, Q 0.71, 0 dB,
+        /// the spinners' starting values.
+        /// </summary>
+        protected override void OnLoad(EventArgs e)
+        {
+            this.frequencies = new List<double>[8];
+            this.types = new List<int>[8];
+            this.boosts = new List<double>[8];
+            this.Qs = new List<double>[8];
+            for (int t = 0; t < 8; t++)
+            {
+                this.frequencies[t] = new List<double>();
+                this.types[t] = new List<int>();
+                this.boosts[t] = new List<double>();
+                this.Qs[t] = new List<double>();
+                for (int i = 0; i < this.nNumFilters; i++)
+                {
+                    this.frequencies[t].Add(1000.0);
+                    this.types[t].Add(0);
+                    this.boosts[t].Add(0.0);
+                    this.Qs[t].Add(0.71);
+                }
+            }
+            this.ValidCount = new int[2];
+            this.FilterOrder = new int[this.MaxFilters];
+            this.ConnectionOrderFilter = new int[this.MaxFilters];
+            this.FinalInputConnection = new int[this.MaxFilters];
+            this.ConnectionOrderOutput = new int[16];
+            this.FinalOutputConnection = new int[16];
+            this.CurrFilterForAllMix = new int[8];
+            for (int i = 0; i < this.nNumFilters; i++)
+            {
+                this.cb_FilterSelection.Items.Add("Filter " + i);
+            }
+            this.bt_AddTabClick(this, e);
+            this.bt_RemoveTab.Enabled = false;
+            this.TabControl_FilterDesign_SelectedIndexChanged(null, null);
+            base.OnLoad(e);
+        }
+
+        /// <summary>
         /// Tabs are capped at 8. The page name, page text and child name are all the tab's index,
         /// because every lookup uses Controls["" + index].
         /// </summary>
@@ -795,6 +838,7 @@ namespace WeldeLin
             this.cb_FilterConfig.TabIndex = 1;
             this.cb_FilterConfig.SelectedIndexChanged += new EventHandler(this.cbFilterConfig_SelectedIndexChanged);
             this.cb_FilterSelection.FormattingEnabled = true;
+            this.cb_FilterSelection.SelectedIndexChanged += new EventHandler(this.cbFilterSelection_SelectedIndexChanged);
             this.cb_FilterSelection.Location = new Point(0x1c, 8);
             this.cb_FilterSelection.Name = "cb_FilterSelection";
             this.cb_FilterSelection.Size = new Size(0x5c, 0x15);
@@ -1131,6 +1175,7 @@ namespace WeldeLin
                 // Only boost changes; the point keeps its current frequency (X).
                 this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num2], ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num2]).X, this.mySpinTextBoost.CurrentValue);
                 this.paramEQControl1.composite();
+                this.UpdateFilterConfigChange(sender, e);
                 this.boostchanged = false;
             }
         }
@@ -1165,6 +1210,7 @@ namespace WeldeLin
                 // Only frequency changes; the point keeps its current boost (Y).
                 this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num], this.mySpinTextFreq.CurrentValue, ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num]).Y);
                 this.paramEQControl1.composite();
+                this.UpdateFilterConfigChange(sender, e);
                 this.frequencychanged = false;
             }
         }
@@ -1202,6 +1248,7 @@ namespace WeldeLin
                 this.paramEQControl1.composite();
                 this.paramEQControl1.Invalidate();
                 base.Invalidate();
+                this.UpdateFilterConfigChange(sender, e);
                 this.qchanged = false;
             }
         }
@@ -1708,8 +1755,7 @@ namespace WeldeLin
                     this.TFCurrentFilterSelectedIndex = (this.cb_TFFilterSlection.Items.Count > 0) ? this.cb_TFFilterSlection.SelectedIndex : 0;
                 }
                 this.cb_FilterSelection.SelectedIndex = this.CurrFilterForAllMix[this.CurrentTabIndex];
-                // Called directly because the handler for cb_FilterSelection is not attached by
-                // InitializeComponent, so setting the index alone does not load the values.
+                // Called directly as well, so the values load even when the index is unchanged.
                 this.cbFilterSelection_SelectedIndexChanged(null, null);
                 this.PoolDesign_EnableEvent();
             }
@@ -1727,19 +1773,16 @@ namespace WeldeLin
             this.mySpinTextQTF.ValueChanged -= new EventHandler(this.mySpinTextQTF_ValueChanged);
             this.mySpinTextFreqTF.ValueChanged -= new EventHandler(this.mySpinTextFreqTF_ValueChanged);
             this.cb_TFFilterConfig.SelectedIndexChanged -= new EventHandler(this.cb_TFFilterConfig_SelectedIndexChanged);
-            this.cb_TFChannelSel.SelectedIndexChanged -= new EventHandler(this.cb_TFChannelSel_SelectedIndexChanged);
             this.paramEQControlTF.FilterSelected -= new EventHandler(this.paramEQControlTF_FilterSelected);
         }
 
         private void TF_EnableEvent()
         {
             this.cb_TFChannelSel.SelectedIndexChanged += new EventHandler(this.cb_TFChannelSel_SelectedIndexChanged);
-            this.paramEQControlTF.ParameterChanged += new EventHandler(this.paramEQControlTF_ParameterChanged);
             this.mySpinTextBoostTF.ValueChanged += new EventHandler(this.mySpinTextBoostTF_ValueChanged);
             this.mySpinTextQTF.ValueChanged += new EventHandler(this.mySpinTextQTF_ValueChanged);
             this.mySpinTextFreqTF.ValueChanged += new EventHandler(this.mySpinTextFreqTF_ValueChanged);
             this.cb_TFFilterConfig.SelectedIndexChanged += new EventHandler(this.cb_TFFilterConfig_SelectedIndexChanged);
-            this.cb_TFChannelSel.SelectedIndexChanged += new EventHandler(this.cb_TFChannelSel_SelectedIndexChanged);
             this.paramEQControlTF.FilterSelected += new EventHandler(this.paramEQControlTF_FilterSelected);
         }
         /// <summary>
