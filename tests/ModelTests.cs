@@ -96,6 +96,34 @@ namespace Tests
         }
 
         [Fact]
+        public void TextBindingShowsTheFieldAndTakesTypedText()
+        {
+            IntField f = new IntField("F", false, 8);
+            TextBox box = new TextBox();
+            f.Data = 42;
+            f.BindDataString(box);
+            Assert.Equal("42", box.Text);
+            box.Text = "17";
+            Assert.Equal(17, f.Data);
+            f.Data = 99;
+            Assert.Equal("99", box.Text);
+        }
+
+        [Fact]
+        public void TypeDescriptorReadsAndWritesSettableMembers()
+        {
+            UITypeDescriptor d = new UITypeDescriptor(typeof(NameInt));
+            Assert.Equal(2, d.Count);
+            NameInt item = new NameInt("Low", 1);
+            string name;
+            Assert.Equal("Low", d.GetValue(0, item, out name));
+            Assert.Equal("Name", name);
+            Assert.True(d.SetValue(1, item, 7));
+            Assert.Equal(7, item.Value);
+            Assert.False(d.SetValue(1, item, "seven"));
+        }
+
+        [Fact]
         public void CheckBoxBindingWritesItsCheckedAndUncheckedValues()
         {
             IntField f = new IntField("F", false, 4);

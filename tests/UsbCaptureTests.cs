@@ -74,14 +74,23 @@ namespace Tests
         }
 
         [Fact]
-        public void WithNoBoardWritesFail()
+        public void PlugAndPlayAndBoardCommands()
         {
+            System.Collections.Generic.List<bool> events = new System.Collections.Generic.List<bool>();
+            WelriRio.PnPCallback handler = delegate (bool connected) { events.Add(connected); };
+            Usb.PnPCallbackEvent += handler;
             SimulatedBoard.Connected = false;
             Assert.False(Usb.IsDeivceConnected);
             byte[] buf = { 0x40, 0x00, 0x01 };
             Assert.False(Usb.WriteData(ref buf, buf.Length, 1, 0x70, WelriRio.CommsFormat.I2C, 2));
+            Assert.False(Usb.PowerBoard(true));
             SimulatedBoard.Connected = true;
+            Usb.PnPCallbackEvent -= handler;
             Assert.True(Usb.IsDeivceConnected);
+            Assert.Equal(new[] { false, true }, events);
+
+            Assert.True(Usb.PowerBoard(true) && Usb.EnableLED(false) && Usb.ResetDeviceToggle(true) && Usb.ResetDevice() && Usb.Reset());
+            Assert.Equal(new[] { "B8:1", "B9:0", "BA:1", "B7:0" }, SimulatedBoard.Requests.Select(r => string.Join(":", r.Split(':').Take(2))));
         }
 
         static Register MakeRegister()
