@@ -35,11 +35,6 @@ namespace Tests
             host.Close();
         }
 
-        static void Raise(Control c, string method, EventArgs e)
-        {
-            Gui.Raise(c, method, e);
-        }
-
         Item ToolboxItem(string text)
         {
             return page.hostToolbox1.Categories.SelectMany(t => t.Items.Cast<Item>()).First(i => i.Text == text);
@@ -77,7 +72,7 @@ namespace Tests
 
             View.Selection.Clear();
             View.Selection.Add(f);
-            Raise(View, "OnKeyDown", new KeyEventArgs(Keys.Delete));
+            Gui.Raise(View, "OnKeyDown", new KeyEventArgs(Keys.Delete));
             Assert.Empty(Ctrl.Doc.Cast<GoObject>());
             Assert.True(ToolboxItem("Filter2").Enabled);
         }
@@ -135,7 +130,7 @@ namespace Tests
             int before = link.PointsCount;
             PointF mid = link.GetPoint(1);
             Point click = View.ConvertDocToView(new PointF(mid.X, mid.Y + 20));
-            Raise(View, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, click.X, click.Y, 0));
+            Gui.Raise(View, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, click.X, click.Y, 0));
             GoContextMenu menu = new GoContextMenu(View);
             MenuItem insert = new MenuItem("Insert Waypoint", link.InsertPoint_Command);
             menu.MenuItems.Add(insert);
@@ -148,8 +143,8 @@ namespace Tests
         {
             GoObject f = Drop("Filter0", 100, 100);
             PointF at = f.Position;
-            Raise(View, "OnKeyDown", new KeyEventArgs(Keys.Right));
-            Raise(View, "OnKeyDown", new KeyEventArgs(Keys.Up));
+            Gui.Raise(View, "OnKeyDown", new KeyEventArgs(Keys.Right));
+            Gui.Raise(View, "OnKeyDown", new KeyEventArgs(Keys.Up));
             Assert.Equal(new PointF(at.X + 1, at.Y - 1), f.Position);
 
             View.Undo();

@@ -27,8 +27,8 @@ namespace RegisterWindowBuilder
         {
             // Strip off the last part of the directory path comprised of the executable name
             int idx = currentDir.LastIndexOfAny(new[] { '\\', '/' });
-            // Keeps everything up to and including the last backslash, so the generated file goes
-            // in the same folder; with no backslash idx is -1 and the path becomes empty, which
+            // Keeps everything up to and including the last separator, so the generated file goes
+            // in the same folder; with no separator idx is -1 and the path becomes empty, which
             // writes to the working directory.
             currentDir = currentDir.Substring(0, idx + 1);
 

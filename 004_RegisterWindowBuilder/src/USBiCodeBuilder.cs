@@ -60,8 +60,8 @@ namespace RegisterWindowBuilder
         {
             // set up all the compiling and generating code
             int tempPos = currentDir.LastIndexOfAny(new[] { '\\', '/' });
-            // Keeps the trailing backslash so the file name can be appended directly; with no
-            // backslash, tempPos is -1 and the file lands in the working directory.
+            // Keeps the trailing separator so the file name can be appended directly; with no
+            // separator, tempPos is -1 and the file lands in the working directory.
             currentDir = currentDir.Substring(0, tempPos + 1);
 
             // FileMode.Create replaces any earlier generated file of the same name.

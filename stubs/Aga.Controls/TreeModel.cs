@@ -125,7 +125,6 @@ namespace Aga.Controls.Tree
         public int Level { get { return _level; } }
         public TreeNodeAdv Parent { get { return _parent; } }
         public int Index { get { return _index; } }
-        public ReadOnlyCollection<TreeNodeAdv> Children { get { return _children.AsReadOnly(); } }
 
         public TreeNodeAdv NextNode
         {

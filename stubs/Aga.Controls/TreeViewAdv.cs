@@ -216,8 +216,6 @@ namespace Aga.Controls.Tree
             get { return UseColumns ? HeaderHeight : 0; }
         }
 
-        public TreeNodeAdv Root { get { return _root; } }
-
         public IEnumerable<TreeNodeAdv> AllNodes
         {
             get { return _rows.AsReadOnly(); }

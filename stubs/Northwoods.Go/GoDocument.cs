@@ -95,8 +95,6 @@ namespace Northwoods.Go
             _open = null;
         }
 
-        public bool CanUndo { get { return _steps.Count > 0; } }
-
         internal void Undo()
         {
             if (_steps.Count == 0) return;

@@ -121,7 +121,7 @@ namespace Northwoods.Go
             InvalidateViews();
         }
 
-        public PointF GetSpotLocation(int spot)
+        internal PointF GetSpotLocation(int spot)
         {
             RectangleF r = Bounds;
             switch (spot)
@@ -173,7 +173,7 @@ namespace Northwoods.Go
             InvalidateViews();
         }
 
-        public virtual bool ContainsPoint(PointF p)
+        internal virtual bool ContainsPoint(PointF p)
         {
             return Visible && Bounds.Contains(p);
         }
@@ -629,7 +629,7 @@ namespace Northwoods.Go
             return inside;
         }
 
-        public override bool ContainsPoint(PointF p)
+        internal override bool ContainsPoint(PointF p)
         {
             if (_points.Count < 2) return false;
             PointF q;

@@ -852,7 +852,7 @@ namespace Analog.WelriRio
         /// <param name="regByteLen">The length of the device's registers</param>
         /// <param name="chipAddress">Device's address</param>
         /// <param name="format">The communications format selected</param>
-        /// <param name="ok">True to write two data bytes to the given chip address with bit shifting, false to take the chip address from the buffer</param>
+        /// <param name="ok">True to write the data bytes to the given chip address with bit shifting, false to take the chip address from the buffer</param>
         /// <returns>True if the write was successfully completed over the I2C.</returns>
         public bool WriteData(ref byte[] buf, int len, int regByteLen, int chipAddress, CommsFormat format, bool ok)
         {
