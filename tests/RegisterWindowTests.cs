@@ -186,6 +186,13 @@ namespace Tests
             Assert.Equal("Mid", Find<ComboBox>("Amp_Modecmbx").Text);
             Assert.Equal(5, Find<MACTrackBar>("Amp_GainmacSldr").Value);
             Assert.True(Find<WeldeLin.ButtonSwitch>("Amp_Enbtsw").Pressed);
+
+            OpenSecondMap("SPI");
+            Find<TextBox>("Amp_CoefWritetxbxw").Text = "a1b2c3";
+            Find<Button>("Amp_CoefWritebtnw").PerformClick();
+            Assert.Equal(new byte[] { 0xA1, 0xB2, 0xC3 }, SimulatedBoard.Read(0x11, 3));
+            Find<Button>("Amp_CoefReadbtn").PerformClick();
+            Assert.Equal("0xA1, 0xB2, 0xC3", Find<TextBox>("Amp_CoefReadtxbx").Text);
         }
     }
 }

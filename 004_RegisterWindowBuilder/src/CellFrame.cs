@@ -379,7 +379,6 @@ namespace RegisterWindowBuilder
                         else if (r.FieldType[k] == "NumericTxbx")
                         {
                             NumericUpDown numup_w = new NumericUpDown();
-                            numup_w.AutoSize = true;
                             Label label_w_ck = new Label();
                             if (r.Write == 0)
                             {

@@ -643,20 +643,18 @@ namespace Analog.WelriRio
         }
 
         /// <summary>
-        /// Layout of buf: two address bytes, then data. Only buf[1..2] are sent, with len reduced
-        /// by one, on the direct path.
+        /// Layout of buf: two address bytes, then data. Everything after buf[0] is sent, with len
+        /// reduced by one, on the direct path.
         /// </summary>
         public bool WriteDataSPI(ref byte[] buf, int len, int regByteLen, int chipAddress, CommsFormat format)
         {
             if (!_bIsDeviceConnected || _ctrlEndPt == null)
                 return false;
-            // buf must hold at least three bytes, or the copies below throw.
             byte[] bufShift = new byte[buf.Length - 1];
             _ctrlEndPt.Target = 0;
             _ctrlEndPt.ReqType = 0x40;
             _ctrlEndPt.ReqCode = CMD_WRITE;
-            bufShift[0] = buf[1];
-            bufShift[1] = buf[2];
+            Array.Copy(buf, 1, bufShift, 0, bufShift.Length);
             len--; // force a single byte write
                     
                     _ctrlEndPt.Value = (ushort)(chipAddress);
@@ -740,8 +738,8 @@ namespace Analog.WelriRio
             if (!_bIsDeviceConnected || _ctrlEndPt == null)
                 return false;
 
-            // bufShift holds buf[1..2] and is used when the register address space is a single
-            // byte. buf must hold at least three bytes.
+            // bufShift holds buf without its first byte and is used when the register address
+            // space is a single byte.
             byte[] bufShift = new byte[buf.Length - 1];
             _ctrlEndPt.Target = 0;
             _ctrlEndPt.ReqType = 0x40;
@@ -754,8 +752,7 @@ namespace Analog.WelriRio
             {
                 _ctrlEndPt.Value = (ushort)((chipAddress) >> 1);
             }
-            bufShift[0] = buf[1];
-            bufShift[1] = buf[2];
+            Array.Copy(buf, 1, bufShift, 0, bufShift.Length);
             // if the registers are 2 bytes in length then a reg write to addr 0x2B 0x20, would look like this:
             /* ------ ----- ----- ------ ------
              * | 0x1 | 0x2B | 0x20 | 0x0 | 0x0 |
