@@ -16,7 +16,7 @@ namespace Tests
     public class SequencerTests : IDisposable
     {
         readonly RegWin win = new RegWin();
-        readonly SequenceWnd seq;
+        SequenceWnd seq { get { return win.Sequencer; } }
 
         public SequencerTests()
         {
@@ -25,7 +25,6 @@ namespace Tests
             SimulatedBoard.Registers.Clear();
             win.Show();
             Assert.True(win.OpenMap("SampleMap.xml"));
-            seq = win.Sequencer;
         }
 
         public void Dispose()
@@ -131,14 +130,17 @@ namespace Tests
         }
 
         [Fact]
-        public void CaptureRowsDragIntoTheMode()
+        public void CaptureRowsDragIntoTheModeWhateverTheirFormat()
         {
+            win.capture_regwin.hEXToolStripMenuItem.PerformClick();
+            win.capture_regwin.dECToolStripMenuItem1.PerformClick();
             Gui.Find<ComboBox>(win.Frame, "Clk_Divcmbx").SelectedIndex = 2;
             Gui.Find<Button>(win.Frame, "Clock_CtrlReadbtn").PerformClick();
             TreeViewAdv capture = Gui.Find<TreeViewAdv>(win.capture_regwin, "treeViewAdv1");
             TreeNodeAdv[] rows = capture.AllNodes.ToArray();
             seq.SequencePane_DragDrop(Pane, new DragEventArgs(new DataObject(rows), 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy));
 
+            Assert.Equal("0x40, 0x00", rows[0].Tag.GetType().GetProperty("ParamAddress").GetValue(rows[0].Tag));
             Assert.Equal(new[] { "writeXbytes", "read" }, Commands(0));
             Assert.Equal(16384u, Mode(0).Commands[0].Address);
             Assert.Equal("Clock Ctrl", Mode(0).Commands[0].ParamName);
@@ -197,6 +199,16 @@ namespace Tests
             Assert.Equal(0x2A, SimulatedBoard.Registers[0x4003]);
             Assert.Equal(0x07, SimulatedBoard.Registers[0x4004]);
             Assert.Equal(2, SimulatedBoard.Requests.Count(r => r.StartsWith("B3")));
+        }
+
+        [Fact]
+        public void DownloadReadsOverTheMapsCommunication()
+        {
+            Assert.True(win.OpenMap("SecondMap.xml"));
+            Mode(0).Commands.Add(Command("read", 0x10, "00", null));
+            SimulatedBoard.Requests.Clear();
+            Field<ToolStripButton>(seq, "downloadButton").PerformClick();
+            Assert.Equal(new[] { "B3:52:101:1" }, SimulatedBoard.Requests.Where(r => r.StartsWith("B3")));
         }
 
         [Fact]

@@ -2841,6 +2841,16 @@ namespace RegisterWindowBuilder
 
                             copy = copyNode.Clone() as CaptureTreeNode;
 
+                            // The row is taken back to the capture window's default formats
+                            // (address DEC, data HEX) whatever it shows.
+                            CaptureWnd capture = (this.ParentForm as RegWin).capture_regwin;
+                            if (copy.ParamAddress.Contains("x"))
+                                copy.ParamAddress = capture.HexToDec(copy.ParamAddress, capture.GetNumBytes(copy.ParamAddress));
+                            else if (copy.ParamAddress.Contains("b"))
+                                copy.ParamAddress = capture.BinToDecimal(copy.ParamAddress).ToString();
+                            if (!copy.DataText.Contains("x") && !copy.DataText.Contains("b"))
+                                copy.DataText = capture.DecimalToHex(Convert.ToInt64(copy.DataText), Convert.ToInt16(copy.ByteText));
+
                             if (copy.ParamAddress.Contains("0x") && !this._bHexAddressDisplay)
                             {
                                 string s = copy.ParamAddress.Replace("0x", "");
@@ -3137,7 +3147,7 @@ namespace RegisterWindowBuilder
             if (mode != null)
             {
                 mode.Settings.AllowEdit = Infragistics.Win.DefaultableBoolean.True;
-                ROMGenerate.ROMInfo romInfo = new ROMGenerate.ROMInfo();
+                ROMGenerate.ROMInfo romInfo = mode.Tag as ROMGenerate.ROMInfo ?? new ROMGenerate.ROMInfo();
                 romInfo.ModeType = mode.Text;
                 mode.Tag = romInfo;
             }
@@ -3371,8 +3381,6 @@ namespace RegisterWindowBuilder
             byte bLockMask = 0x02;
             byte tmp = 0;
             int pllbit = 0;
-            RegWin host = this.ParentForm as RegWin;
-            int icAddress = int.Parse(host._icaddress, System.Globalization.NumberStyles.HexNumber);
 
             while (!bLock)
             {
@@ -3382,8 +3390,7 @@ namespace RegisterWindowBuilder
                     return;
                 }
                 
-                byte[] pllAddress = new byte[] { 0x40, 0x02 };
-                USBi.ReadData(ref regs, 6, ref pllAddress, 6, icAddress, CommsFormat.I2C, host.RegisterAddressSize);
+                regRead(0x4002, regs);
                 tmp = regs[5];
                 
                 pllbit = bLockMask & tmp;
@@ -3522,10 +3529,27 @@ namespace RegisterWindowBuilder
 
         private bool regRead(int address, int bytes) // bytes is not size of adress.
         {
+            return regRead(address, new byte[bytes]);
+        }
+
+        /// <summary>Reads data.Length bytes over the map's communication, as the register window's Read does.</summary>
+        private bool regRead(int address, byte[] data)
+        {
             RegWin host = this.ParentForm as RegWin;
-            byte[] data = new byte[bytes];
+            int bytes = data.Length;
+            int icAddress = int.Parse(host._icaddress, System.Globalization.NumberStyles.HexNumber);
             byte[] regAddress = new byte[] { (byte)(address >> 8), (byte)address };
-            return USBi.ReadData(ref data, bytes, ref regAddress, bytes, int.Parse(host._icaddress, System.Globalization.NumberStyles.HexNumber), CommsFormat.I2C, host.RegisterAddressSize);
+            switch (host.Communication)
+            {
+                case "I2C":
+                    return USBi.ReadData(ref data, bytes, ref regAddress, bytes, icAddress, CommsFormat.I2C, host.RegisterAddressSize);
+                case "SPI":
+                    regAddress = new byte[] { (byte)address };
+                    return USBi.SPIReadData(ref data, bytes, ref regAddress, bytes, icAddress, CommsFormat.SPI);
+                case "SPI_M":
+                    return USBi.ReadData(ref data, bytes, ref regAddress, bytes, address, CommsFormat.SPI_M, true);
+            }
+            return false;
         }
     }
 }

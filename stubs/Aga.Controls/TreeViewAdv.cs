@@ -302,6 +302,13 @@ namespace Aga.Controls.Tree
         }
         #endregion
 
+        /// <summary>The arrow keys reach KeyDown, as the sequencer's Ctrl+Up and Ctrl+Down need.</summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            Keys key = keyData & Keys.KeyCode;
+            return key == Keys.Up || key == Keys.Down || key == Keys.Left || key == Keys.Right || base.IsInputKey(keyData);
+        }
+
         #region Mouse
         protected override void OnMouseDown(MouseEventArgs e)
         {
