@@ -98,6 +98,13 @@ namespace Tests
             pool.cb_FilterSelection.SelectedIndex = 0;
             Assert.Equal(1000, Field<MySpinText>("mySpinTextFreq").CurrentValue);
             Assert.Equal(0, pool.GetCurrentFiltForParamUpdate(0));
+
+            MySpinText q = Field<MySpinText>("mySpinTextQ");
+            Button up = q.Controls.OfType<Button>().Single(b => b.Text == ">");
+            Gui.Raise(up, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            for (DateTime t = DateTime.Now; DateTime.Now - t < TimeSpan.FromMilliseconds(150); ) Application.DoEvents();
+            Gui.Raise(up, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 1, 1, 0));
+            Assert.Equal(0.72, q.CurrentValue);
         }
 
         [Fact]

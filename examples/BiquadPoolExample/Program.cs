@@ -21,10 +21,22 @@ namespace BiquadPoolExample
             host.Text = "Biquad pool host";
             host.ClientSize = new System.Drawing.Size(160, 70);
             host.Controls.Add(count);
-            count.nNumfilterChanged += delegate { Console.WriteLine("Pool size: " + count.nNumFilter); };
+            BiquadPoolConfig pool = null;
+            Action open = delegate
+            {
+                if (pool != null) pool.Close();
+                pool = OpenPool(host, count.nNumFilter);
+            };
+            count.nNumfilterChanged += delegate { Console.WriteLine("Pool size: " + count.nNumFilter); open(); };
+            host.Shown += delegate { open(); };
+            Application.Run(host);
+        }
 
+        /// <summary>Shows a pool window of nNumFilters filters; it reads the count when it loads.</summary>
+        static BiquadPoolConfig OpenPool(Form host, int nNumFilters)
+        {
             BiquadPoolConfig pool = new BiquadPoolConfig();
-            pool.nNumFilters = count.nNumFilter;
+            pool.nNumFilters = nNumFilters;
             pool.FilterConfigChanged += delegate { Console.WriteLine("Filter " + pool.GetCurrentFiltForParamUpdate(pool.CurrentTabIndex) + " changed"); };
             pool.ConnectionChanged += delegate
             {
@@ -36,8 +48,8 @@ namespace BiquadPoolExample
                 Console.WriteLine("FinalInputConnection: " + string.Join(" ", input.Take(valid[0])));
                 Console.WriteLine("FinalOutputConnection: " + string.Join(" ", output.Take(pool.nNumOutput)));
             };
-            host.Shown += delegate { pool.Show(host); };
-            Application.Run(host);
+            pool.Show(host);
+            return pool;
         }
     }
 }

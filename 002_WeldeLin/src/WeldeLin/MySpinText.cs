@@ -7,9 +7,10 @@ namespace WeldeLin
 {
     /// <summary>
     /// A number box with two arrow buttons. CurrentValue is kept within SetMin..SetMax and shown
-    /// with Decimals decimals; the arrows step it by Increment and repeat every SetSpeed ms while
-    /// held; typed text is taken on Enter or when the box loses focus. ValueChanged is raised
-    /// whenever the value changes, by the user or by code.
+    /// with Decimals decimals; a click on an arrow steps it once by Increment, and a held arrow
+    /// repeats after a pause, SetSpeed times every 100 ms; typed text is taken on Enter or when
+    /// the box loses focus. ValueChanged is raised whenever the value changes, by the user or by
+    /// code.
     /// </summary>
     public class MySpinText : UserControl
     {
@@ -44,7 +45,7 @@ namespace WeldeLin
         public MySpinText()
         {
             Increment = 1;
-            SetSpeed = 100;
+            SetSpeed = 1;
             textBox.BorderStyle = BorderStyle.FixedSingle;
             textBox.TextAlign = HorizontalAlignment.Right;
             textBox.KeyDown += delegate (object s, KeyEventArgs e) { if (e.KeyCode == Keys.Enter) TakeText(); };
@@ -54,12 +55,17 @@ namespace WeldeLin
                 b.FlatStyle = FlatStyle.Flat;
                 b.FlatAppearance.BorderSize = 0;
                 b.TabStop = false;
+                b.Font = new Font(FontFamily.GenericSansSerif, 6);
                 b.MouseDown += Arrow_MouseDown;
                 b.MouseUp += delegate { repeat.Stop(); };
                 Controls.Add(b);
             }
             Controls.Add(textBox);
-            repeat.Tick += delegate { Step(step); };
+            repeat.Tick += delegate
+            {
+                repeat.Interval = Math.Max(1, 100 / Math.Max(1, SetSpeed));
+                Step(step);
+            };
             Size = new Size(90, 20);
             Arrange();
             ShowValue();
@@ -106,7 +112,7 @@ namespace WeldeLin
 
         public double Increment { get; set; }
 
-        /// <summary>The repeat interval in milliseconds while an arrow is held.</summary>
+        /// <summary>How fast a held arrow repeats: SetSpeed steps every 100 ms.</summary>
         public int SetSpeed { get; set; }
 
         public ButtonPos ButtonPosition
@@ -168,13 +174,15 @@ namespace WeldeLin
         {
             step = sender == up ? 1 : -1;
             Step(step);
-            repeat.Interval = Math.Max(1, SetSpeed);
+            // A click steps once; the repeat starts only if the arrow is still held after this pause.
+            repeat.Interval = 400;
             repeat.Start();
         }
 
-        protected override void OnResize(EventArgs e)
+        /// <summary>Runs on a resize and after the form's scaling, which moves the children.</summary>
+        protected override void OnLayout(LayoutEventArgs e)
         {
-            base.OnResize(e);
+            base.OnLayout(e);
             Arrange();
         }
 
@@ -201,7 +209,6 @@ namespace WeldeLin
             }
             int tx = buttonPosition == ButtonPos.left ? arrows : 0;
             textBox.Bounds = new Rectangle(tx, 0, Math.Max(10, Width - arrows), h);
-            up.Font = down.Font = new Font(FontFamily.GenericSansSerif, 6);
         }
     }
 }
