@@ -148,7 +148,10 @@ namespace Tests
             Assert.Equal(new PointF(at.X + 1, at.Y - 1), f.Position);
 
             View.Undo();
+            Assert.Equal(new PointF(at.X + 1, at.Y), f.Position);
             View.Undo();
+            Assert.Equal(at, f.Position);
+            Assert.Contains(f, Ctrl.Doc.Cast<GoObject>());
             View.Undo();
             Assert.Empty(Ctrl.Doc.Cast<GoObject>());
             Assert.True(ToolboxItem("Filter0").Enabled);

@@ -195,7 +195,6 @@ namespace Northwoods.Go
             if (old == position) return;
             obj.Position = position;
             IsModified = true;
-            RecordUndo(delegate { obj.Position = old; });
         }
 
         public void Undo()

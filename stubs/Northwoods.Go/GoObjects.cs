@@ -87,10 +87,16 @@ namespace Northwoods.Go
             }
         }
 
+        /// <summary>Moving a top-level object is an undoable edit of its document.</summary>
         public PointF Position
         {
             get { return Bounds.Location; }
-            set { Bounds = new RectangleF(value, Bounds.Size); }
+            set
+            {
+                PointF old = Position;
+                Bounds = new RectangleF(value, Bounds.Size);
+                if (_parent == null && _document != null && old != value) _document.RecordUndo(delegate { Position = old; });
+            }
         }
 
         public PointF Location
