@@ -23,6 +23,7 @@ namespace Tests
         public void Dispose()
         {
             win.Close();
+            Directory.Delete(dir, true);
         }
 
         string Open(string map, Func<string, string> change = null)

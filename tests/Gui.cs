@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
@@ -81,6 +82,30 @@ namespace Tests
             Point a = view.ConvertDocToView(from.Center), b = view.ConvertDocToView(to.Center);
             Raise(view, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, a.X, a.Y, 0));
             Raise(view, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, b.X, b.Y, 0));
+        }
+
+        /// <summary>
+        /// Runs show, which opens a context menu over owner, and clicks the menu's item named text.
+        /// Mono shows a context menu modally and offers no public way to reach it, so its popup
+        /// window is looked up among the toolkit's windows.
+        /// </summary>
+        public static void ChooseFromContextMenu(Control owner, string text, Action show)
+        {
+            owner.BeginInvoke((MethodInvoker)delegate
+            {
+                Hashtable windows = (Hashtable)typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd").GetField("windows", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                foreach (object hwnd in new ArrayList(windows.Values))
+                {
+                    Control popup = Control.FromHandle((IntPtr)hwnd.GetType().GetProperty("Handle").GetValue(hwnd, null));
+                    if (popup == null || popup.GetType().Name != "PopUpWindow") continue;
+                    Menu menu = (Menu)popup.GetType().GetField("menu", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(popup);
+                    foreach (MenuItem item in menu.MenuItems)
+                        if (item.Text == text) item.PerformClick();
+                    popup.Hide();
+                    return;
+                }
+            });
+            show();
         }
 
         /// <summary>The control named name below root.</summary>

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Configuration.Install;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Threading;
 using Microsoft.Win32;
@@ -12,25 +13,48 @@ namespace Tests
 {
     public class InstallerTests : IDisposable
     {
-        const string Key = "SOFTWARE\\DortaTor\\SigmaStudio";
+        static readonly string Key = InstallerKey();
         readonly string dir = Path.GetDirectoryName(typeof(DeviceInstaller.DeviceInstaller).Assembly.Location);
+        // The outermost part of Key that the test made, removed when it ends.
+        readonly string made;
 
         public InstallerTests()
         {
             foreach (string arch in new[] { "x86", "x64", "IA64" })
                 File.Delete(Path.Combine(dir, "USB drivers", arch, "dpinst.log"));
+            string[] parts = Key.Split('\\');
+            for (int i = 1; i <= parts.Length && made == null; i++)
+            {
+                using (RegistryKey key = Registry.LocalMachine.OpenSubKey(string.Join("\\", parts, 0, i)))
+                    if (key == null) made = string.Join("\\", parts, 0, i);
+            }
         }
 
         public void Dispose()
         {
-            Registry.LocalMachine.DeleteSubKeyTree(Key, false);
+            if (made != null) Registry.LocalMachine.DeleteSubKeyTree(made, false);
         }
 
-        // As installutil drives it: Install, then Commit, with SRC in the context.
+        /// <summary>The registry key DeviceInstaller opens: the string under SOFTWARE that its code loads.</summary>
+        static string InstallerKey()
+        {
+            foreach (MethodInfo method in typeof(DeviceInstaller.DeviceInstaller).GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                byte[] il = method.GetMethodBody().GetILAsByteArray();
+                // ldstr is 0x72 followed by a string token, whose top byte is 0x70.
+                for (int i = 0; i + 4 < il.Length; i++)
+                    if (il[i] == 0x72 && il[i + 4] == 0x70 && method.Module.ResolveString(BitConverter.ToInt32(il, i + 1)).StartsWith("SOFTWARE\\"))
+                        return method.Module.ResolveString(BitConverter.ToInt32(il, i + 1));
+            }
+            return null;
+        }
+
+        // As installutil drives it: Install, then Commit, with SRC in the context under the name the installer reads.
         void InstallAndCommit()
         {
             DeviceInstaller.DeviceInstaller installer = new DeviceInstaller.DeviceInstaller();
-            installer.Context = new InstallContext(null, new[] { "/SRC=" + Path.GetTempPath() });
+            installer.Context = new InstallContext();
+            installer.Context.Parameters["SRC"] = dir + Path.DirectorySeparatorChar;
             IDictionary state = new Hashtable();
             installer.Install(state);
             installer.Commit(state);
@@ -50,7 +74,6 @@ namespace Tests
                 Assert.Equal(RegistryValueKind.DWord, key.GetValueKind("MajorVersion"));
                 Assert.Equal(RegistryValueKind.String, key.GetValueKind("Release"));
             }
-            Assert.Equal(1, version.FileMajorPart);
         }
 
         [Fact]

@@ -38,6 +38,7 @@ namespace Tests
             File.WriteAllText(bad, "<registerMap chipname=\"X\" regaddresssize=\"2\"><module name=\"M\"><registerData name=\"R\" alias=\"R\" addressStart=\"1\" addressStop=\"1\" read=\"1\" write=\"1\" bitlength=\"8\"/></module></registerMap>");
 
             Assert.Throws<FormatException>(() => win.LoadMap(bad));
+            File.Delete(bad);
             Assert.Throws<FileNotFoundException>(() => win.LoadMap(bad + ".missing"));
             Assert.Equal("DEMOCODEC", win.ChipName);
             Assert.Equal(2, win.Modules.Count);

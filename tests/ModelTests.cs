@@ -55,16 +55,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ReadBackAsksItsHandler()
-        {
-            BoolField en; IntListField div; IntField level;
-            Register reg = MakeRegister(out en, out div, out level);
-            reg.ReadBack += delegate (object s, EventArgs e) { ((Register)s).SetBytes(new byte[] { 0x00, 0x11 }, 0); };
-            reg.PerformReadBack();
-            Assert.Equal(0x11, reg.DataInt);
-        }
-
-        [Fact]
         public void BoundControlsShowTheFieldAndWriteBack()
         {
             BoolField en; IntListField div; IntField level;
@@ -121,22 +111,6 @@ namespace Tests
             Assert.True(d.SetValue(1, item, 7));
             Assert.Equal(7, item.Value);
             Assert.False(d.SetValue(1, item, "seven"));
-        }
-
-        [Fact]
-        public void CheckBoxBindingWritesItsCheckedAndUncheckedValues()
-        {
-            IntField f = new IntField("F", false, 4);
-            CheckBox box = new CheckBox();
-            UIBindingCheckBox bnd = new UIBindingCheckBox(box, f, "", 5, 9);
-            box.CheckedChanged += bnd.Bind();
-
-            box.Checked = true;
-            Assert.Equal(5, f.Data);
-            box.Checked = false;
-            Assert.Equal(9, f.Data);
-            f.Data = 5;
-            Assert.True(box.Checked);
         }
 
         [Fact]

@@ -168,6 +168,7 @@ namespace Tests
             Assert.Equal("Div3", Find<ComboBox>("Clk_Divcmbx").Text);
             Assert.Equal(12m, Find<NumericUpDown>("Word_Lengthnmtxbx").Value);
             Assert.Equal(0x08, SimulatedBoard.Registers[0x4000]);
+            File.Delete(path);
         }
 
         [Fact]

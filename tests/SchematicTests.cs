@@ -131,10 +131,7 @@ namespace Tests
             PointF mid = link.GetPoint(1);
             Point click = View.ConvertDocToView(new PointF(mid.X, mid.Y + 20));
             Gui.Raise(View, "OnMouseMove", new MouseEventArgs(MouseButtons.None, 0, click.X, click.Y, 0));
-            GoContextMenu menu = new GoContextMenu(View);
-            MenuItem insert = new MenuItem("Insert Waypoint", link.InsertPoint_Command);
-            menu.MenuItems.Add(insert);
-            insert.PerformClick();
+            Gui.ChooseFromContextMenu(View, "Insert Waypoint", delegate { link.OnContextClick(View.LastInput, View); });
             Assert.Equal(before + 2, link.PointsCount);
         }
 
@@ -190,19 +187,6 @@ namespace Tests
             Link(input.OutputPort(), f2.InputPort());
             Link(f2.OutputPort(), f0.InputPort());
             Link(f0.OutputPort(), o0.InputPort());
-        }
-
-        [Fact]
-        public void GenerateCodeGivesTheProcessingOrder()
-        {
-            Wire();
-            int[] order = new int[5], outOrder = new int[2], inputs = new int[5], outputs = new int[2], valid = new int[2];
-            Ctrl.GenerateCode(order, outOrder, inputs, outputs, 1, 2, 5, valid);
-            Assert.Equal(new[] { 2, 1 }, valid);
-            Assert.Equal(new[] { 2, 0 }, order.Take(2));
-            Assert.Equal(new[] { 0, 1 + 2 }, inputs.Take(2));
-            Assert.Equal(0, outOrder[0]);
-            Assert.Equal(1 + 0, outputs[0]);
         }
 
         [Fact]

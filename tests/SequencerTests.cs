@@ -17,6 +17,7 @@ namespace Tests
     {
         readonly RegWin win = new RegWin();
         SequenceWnd seq { get { return win.Sequencer; } }
+        readonly string tmp = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
 
         public SequencerTests()
         {
@@ -25,12 +26,14 @@ namespace Tests
             SimulatedBoard.Registers.Clear();
             win.Show();
             Assert.True(win.OpenMap("SampleMap.xml"));
+            Directory.CreateDirectory(tmp);
         }
 
         public void Dispose()
         {
             win.Close();
             SimulatedBoard.Connected = true;
+            Directory.Delete(tmp, true);
         }
 
         static T Field<T>(object o, string name)
@@ -153,7 +156,7 @@ namespace Tests
             Mode(0).Commands.Add(Command("writeXbytes", 16384, "0D", "Clock Ctrl"));
             Mode(0).Commands.Add(Command("delay", 0, "00 0A", null));
             Mode(0).Commands.Add(Command("read", 16385, "00 00", null));
-            string path = Path.GetTempFileName();
+            string path = Path.Combine(tmp, "seq.xml");
             seq.DoSave(path);
             Assert.False(seq.IsModified);
             seq.DoOpen(path);
@@ -173,12 +176,10 @@ namespace Tests
         {
             Modes.Items[0].Text = "Init";
             Mode(0).Commands.Add(Command("writeXbytes", 16384, "0D", "Clock Ctrl"));
-            string dir = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
-            Directory.CreateDirectory(dir);
-            typeof(SequenceWnd).GetMethod("writeSequenceDataFiles", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(seq, new object[] { Path.Combine(dir, "seq.h") });
+            typeof(SequenceWnd).GetMethod("writeSequenceDataFiles", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(seq, new object[] { Path.Combine(tmp, "seq.h") });
 
-            Assert.Equal(new[] { "Init_Modes_DEMOCODEC.h", "seq.c", "seq.h" }, Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
-            Assert.Contains("0x0D", File.ReadAllText(Path.Combine(dir, "Init_Modes_DEMOCODEC.h")));
+            Assert.Equal(new[] { "Init_Modes_DEMOCODEC.h", "seq.c", "seq.h" }, Directory.GetFiles(tmp).Select(Path.GetFileName).OrderBy(f => f, StringComparer.Ordinal));
+            Assert.Contains("0x0D", File.ReadAllText(Path.Combine(tmp, "Init_Modes_DEMOCODEC.h")));
         }
 
         [Fact]
@@ -229,7 +230,7 @@ namespace Tests
         {
             seq.Clear();
             Mode0And1();
-            seq.DoSave(Path.GetTempFileName());
+            seq.DoSave(Path.Combine(tmp, "seq.xml"));
             Field<ToolStripButton>(seq, "LaunchButton").PerformClick();
             Form launch = Application.OpenForms.Cast<Form>().Single(f => f.Text == "Sequencer Window");
             Button[] buttons = Gui.All(launch).OfType<Button>().ToArray();

@@ -372,7 +372,7 @@ using WeldeLin;
                             CodeMemberMethod cmmSliderOnDataChange = new CodeMemberMethod();
 
                             // If UIMaxValue has any entries, this register's slider limits come
-                            // from UIMaxValue[j], UIMinValue[j] and Length[j]. Otherwise the fixed
+                            // from UIMaxValue[sl], UIMinValue[sl] and Length[sl]. Otherwise the fixed
                             // range -57 to 6 is used. These strings are parsed with the current
                             // culture, and the doubles are written back into code with the current
                             // culture as well.
