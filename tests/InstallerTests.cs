@@ -43,8 +43,10 @@ namespace Tests
                 byte[] il = method.GetMethodBody().GetILAsByteArray();
                 // ldstr is 0x72 followed by a string token, whose top byte is 0x70.
                 for (int i = 0; i + 4 < il.Length; i++)
-                    if (il[i] == 0x72 && il[i + 4] == 0x70 && method.Module.ResolveString(BitConverter.ToInt32(il, i + 1)).StartsWith("SOFTWARE\\"))
-                        return method.Module.ResolveString(BitConverter.ToInt32(il, i + 1));
+                {
+                    string loaded = il[i] == 0x72 && il[i + 4] == 0x70 ? method.Module.ResolveString(BitConverter.ToInt32(il, i + 1)) : "";
+                    if (loaded.StartsWith("SOFTWARE\\")) return loaded;
+                }
             }
             return null;
         }
