@@ -148,6 +148,14 @@ namespace Tests
             Assert.Equal(16384u, Mode(0).Commands[0].Address);
             Assert.Equal("Clock Ctrl", Mode(0).Commands[0].ParamName);
             Assert.Equal("08", Mode(0).Commands[0].Data.Trim());
+
+            Modes.CheckedItem = null;
+            seq.SequencePane_DragDrop(Pane, new DragEventArgs(new DataObject(rows), 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy));
+            Modes.CheckedItem = Modes.Items[0];
+            win.capture_regwin.bINToolStripMenuItem1.PerformClick();
+            seq.SequencePane_DragDrop(Pane, new DragEventArgs(new DataObject(rows), 0, -1, -1, DragDropEffects.Copy, DragDropEffects.Copy));
+            Assert.Equal(4, Pane.AllNodes.Count(n => n.Level == 1));
+            Assert.Equal("0x08", Row(2).Tag.GetType().GetProperty("DataText").GetValue(Row(2).Tag));
         }
 
         [Fact]

@@ -1034,7 +1034,7 @@ namespace RegisterWindowBuilder
                         if (strArg.Length == 0)
                             continue;
 
-                        if (idx > 0)
+                        if (retVal.Length > 0)
                             retVal += ", ";
 
                         nRet = Convert.ToInt32(strArg, 2);

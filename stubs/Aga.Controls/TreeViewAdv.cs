@@ -98,7 +98,7 @@ namespace Aga.Controls.Tree
         private readonly List<object> _selected = new List<object>();
         private object _current;
         private object _anchor;
-        private int _updateCount;
+        private bool _updating;
         private int _scroll;
         private readonly VScrollBar _vbar = new VScrollBar();
         private Point _dragStart;
@@ -157,17 +157,18 @@ namespace Aga.Controls.Tree
 
         private void ModelChanged(object sender, EventArgs e)
         {
-            if (_updateCount == 0) Rebuild();
+            if (!_updating) Rebuild();
         }
 
         public void BeginUpdate()
         {
-            _updateCount++;
+            _updating = true;
         }
 
         public void EndUpdate()
         {
-            if (_updateCount > 0 && --_updateCount == 0) Rebuild();
+            _updating = false;
+            Rebuild();
         }
 
         #region Rows
