@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
+using System.Windows.Forms;
 using CyUSB;
 using RegisterWindowBuilder;
 using Xunit;
@@ -85,6 +86,12 @@ namespace Tests
             foreach (string ctrl in new[] { "Clk_Div_cmbx", "PLL_Lock_ckbx", "PLL_En_ckbx", "Master_Mode_cmbx", "Word_Length_nmtxbx", "Dac_Level_sldr", "Adc_Mute_ckbx", "Adc_Gain_sldr" })
                 Assert.Single(Regex.Matches(designer, @"private \w+ " + ctrl + ";"));
             Assert.StartsWith("using System;", designer.TrimStart());
+            Assert.Contains("this.groupBox2.Location = new System.Drawing.Point(152,2);", designer);
+
+            // A combo box with fewer settings than its bits allow keeps the last of them.
+            Open("SampleMap.xml", t => t.Replace("fname=\"Reserved15\" length=\"8\"", "fname=\"Reserved15\" length=\"6\"").Replace("fname=\"Master Mode\" length=\"1\"", "fname=\"Master Mode\" length=\"3\"")
+                .Replace("<setting tag=\"Master\" value=\"1\"/>", "<setting tag=\"Master\" value=\"1\"/><setting tag=\"Auto\" value=\"2\"/><setting tag=\"Ext\" value=\"3\"/><setting tag=\"Test\" value=\"4\"/>"));
+            Assert.Equal(new object[] { "Slave", "Master", "Auto", "Ext", "Test" }, Gui.Find<ComboBox>(win.Frame, "Master_Modecmbx").Items.Cast<object>());
         }
 
         [Fact]

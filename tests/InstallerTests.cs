@@ -13,7 +13,7 @@ namespace Tests
 {
     public class InstallerTests : IDisposable
     {
-        static readonly string Key = InstallerKey();
+        static readonly string Key = Loaded(s => s.StartsWith("SOFTWARE\\"));
         readonly string dir = Path.GetDirectoryName(typeof(DeviceInstaller.DeviceInstaller).Assembly.Location);
         // The outermost part of Key that the test made, removed when it ends.
         readonly string made;
@@ -35,8 +35,8 @@ namespace Tests
             if (made != null) Registry.LocalMachine.DeleteSubKeyTree(made, false);
         }
 
-        /// <summary>The registry key DeviceInstaller opens: the string under SOFTWARE that its code loads.</summary>
-        static string InstallerKey()
+        /// <summary>The first string DeviceInstaller's code loads that matches, such as the registry key it opens.</summary>
+        static string Loaded(Func<string, bool> match)
         {
             foreach (MethodInfo method in typeof(DeviceInstaller.DeviceInstaller).GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {
@@ -45,18 +45,18 @@ namespace Tests
                 for (int i = 0; i + 4 < il.Length; i++)
                 {
                     string loaded = il[i] == 0x72 && il[i + 4] == 0x70 ? method.Module.ResolveString(BitConverter.ToInt32(il, i + 1)) : "";
-                    if (loaded.StartsWith("SOFTWARE\\")) return loaded;
+                    if (match(loaded)) return loaded;
                 }
             }
             return null;
         }
 
         // As installutil drives it: Install, then Commit, with SRC in the context under the name the installer reads.
-        void InstallAndCommit()
+        void InstallAndCommit(string src = null)
         {
             DeviceInstaller.DeviceInstaller installer = new DeviceInstaller.DeviceInstaller();
             installer.Context = new InstallContext();
-            installer.Context.Parameters["SRC"] = dir + Path.DirectorySeparatorChar;
+            installer.Context.Parameters["SRC"] = (src ?? dir) + Path.DirectorySeparatorChar;
             IDictionary state = new Hashtable();
             installer.Install(state);
             installer.Commit(state);
@@ -75,6 +75,29 @@ namespace Tests
                     new[] { key.GetValue("MajorVersion"), key.GetValue("MinorVersion"), key.GetValue("BuildVersion"), key.GetValue("Release") });
                 Assert.Equal(RegistryValueKind.DWord, key.GetValueKind("MajorVersion"));
                 Assert.Equal(RegistryValueKind.String, key.GetValueKind("Release"));
+            }
+        }
+
+        [Fact]
+        public void TheCompanionSetupStartsOnce()
+        {
+            Registry.LocalMachine.CreateSubKey(Key).Close();
+            string src = Path.Combine(Path.GetTempPath(), "companion-" + Guid.NewGuid());
+            Directory.CreateDirectory(src);
+            try
+            {
+                // The driver installer's stand-in logs each start in dpinst.log beside itself.
+                File.Copy(Path.Combine(dir, "USB drivers", "x86", "dpinst.exe"), Path.Combine(src, Loaded(s => s.EndsWith(".exe") && s != "dpinst.exe")));
+                InstallAndCommit(src);
+                string log = Path.Combine(src, "dpinst.log");
+                for (int i = 0; i < 100 && !File.Exists(log); i++)
+                    Thread.Sleep(100);
+                Thread.Sleep(2000);
+                Assert.Single(File.ReadAllLines(log));
+            }
+            finally
+            {
+                Directory.Delete(src, true);
             }
         }
 

@@ -143,6 +143,12 @@ namespace Tests
             Package other = new Package(null, null, 0x11u, 2);
             other.values = new byte[] { 0x12, 0x34 };
             Assert.Equal("Different Addess", Package.Compare(written, other));
+
+            written.deviceAddress = 0x70;
+            written.repnumber = 2;
+            written.RegisterByteLength = 2;
+            Package copy = new Package(written);
+            Assert.Equal(new[] { 0x70, 2, 2 }, new[] { copy.deviceAddress, copy.repnumber, copy.RegisterByteLength });
         }
     }
 }

@@ -181,10 +181,10 @@ namespace Tests
                 WeldeLin.ButtonSwitch sw = Find<WeldeLin.ButtonSwitch>("Amp_Enbtsw");
                 typeof(Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(sw, new object[] { EventArgs.Empty });
                 Assert.Equal(0x31, SimulatedBoard.Registers[0x10]);
+                SimulatedBoard.Registers[0x10] = 0x59;
+                Find<Button>("Amp_CtrlReadbtn").PerformClick();
+                Assert.Equal("Mid", Find<ComboBox>("Amp_Modecmbx").Text);
             }
-            SimulatedBoard.Registers[0x10] = 0x59;
-            Find<Button>("Amp_CtrlReadbtn").PerformClick();
-            Assert.Equal("Mid", Find<ComboBox>("Amp_Modecmbx").Text);
             Assert.Equal(5, Find<MACTrackBar>("Amp_GainmacSldr").Value);
             Assert.True(Find<WeldeLin.ButtonSwitch>("Amp_Enbtsw").Pressed);
 

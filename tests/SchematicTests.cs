@@ -172,6 +172,12 @@ namespace Tests
             page.RemoveFilter();
             Assert.Equal(new[] { "Filter0", "Filter1", "Filter2", "Filter3" }, page.hostToolbox1.Categories.Single(t => t.Text == "Filter").Items.Cast<Item>().Select(i => i.Text));
             Assert.Empty(Ctrl.Doc.Cast<GoObject>());
+
+            Drop("Filter2", 100, 100);
+            Drop("Filter3", 200, 100);
+            Ctrl.RemoveFilterFromCtrl(2);
+            Assert.Equal(new[] { "Filter0", "Filter1" }, page.hostToolbox1.Categories.Single(t => t.Text == "Filter").Items.Cast<Item>().Select(i => i.Text));
+            Assert.Empty(Ctrl.Doc.Cast<GoObject>());
             page.RemoveOutput();
             page.RemoveInput();
             Assert.Equal(new[] { "Output0" }, page.hostToolbox1.Categories.Single(t => t.Text == "Output").Items.Cast<Item>().Select(i => i.Text));
@@ -201,6 +207,8 @@ namespace Tests
             host.Controls.Add(other);
             other.fxStudCtrl2.Load(new MemoryStream(saved.ToArray()), "/tmp/schematic.fsf");
             FxStudDoc doc = other.fxStudCtrl2.Doc;
+            Assert.False(doc.IsModified);
+            other.fxStudCtrl2.fxView1.Undo();
             Assert.Equal("schematic.fsf", doc.Name);
             Assert.Equal(new[] { "Input0", "Filter2", "Filter0", "Output0" }, doc.Cast<GoObject>().OfType<BaseModule>().Select(m => m.ID));
             Assert.Equal("Controller", doc.Cast<GoObject>().OfType<Comment>().Single().Text);

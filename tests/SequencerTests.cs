@@ -130,6 +130,18 @@ namespace Tests
             }
             ROMGenerate.ROMInfo.CommandInfo read = Mode(0).Commands[1];
             Assert.Equal(new object[] { 0x4001u, 4, "12 34", "Clock Cell", "Serial Port" }, new object[] { read.Address, read.ByteLenght, read.Data.Trim(), read.CellName, read.ParamName });
+
+            // Eight bytes show over two lines; editing the second line keeps the bytes of the first.
+            Mode(0).Commands.Add(Command("writeXbytes", 0x4003, "01 02 03 04 05 06 07 08", null));
+            Modes.CheckedItem = null;
+            Modes.CheckedItem = Modes.Items[0];
+            Pane.SelectedNode = Pane.AllNodes.Single(n => n.Level == 2);
+            Field<NodeTextBox>(seq, "nodeTextBox6").BeginEdit();
+            Pane.Controls.OfType<TextBox>().Single().Text = "0x17, 0x18";
+            Pane.EndEdit(true);
+            ROMGenerate.ROMInfo.CommandInfo block = Mode(0).Commands[3];
+            Assert.Equal("01 02 03 04 05 06 17 18", string.Join(" ", block.Data.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries)));
+            Assert.Equal(10, block.ByteLenght);
         }
 
         [Fact]
@@ -173,6 +185,16 @@ namespace Tests
             ROMGenerate.ROMInfo.CommandInfo w = Mode(0).Commands[0];
             Assert.Equal(new object[] { 16384u, "0D", 3, "Clock Ctrl", "Cell Clock Ctrl" }, new object[] { w.Address, w.Data.Trim(), w.ByteLenght, w.ParamName, w.CellName });
             Assert.Equal(3, Pane.AllNodes.Count(n => n.Level == 1));
+
+            // A save that cannot be written says so; a prompt whose save is cancelled keeps the sequence.
+            using (ModalCloser closer = new ModalCloser())
+            {
+                seq.DoSave(Path.Combine(tmp, "missing", "seq.xml"));
+                Assert.Equal(new[] { "Save Sequence" }, closer.Captions);
+            }
+            Assert.True(seq.IsModified);
+            using (new ModalCloser("Yes"))
+                Assert.False(seq.PromptForSave());
 
             File.WriteAllText(path, "<ROM><page modetype=\"Broken\"><action instr=");
             seq.DoOpen(path);
@@ -231,6 +253,14 @@ namespace Tests
                 Assert.Equal(new[] { "Communication Failure" }, closer.Captions);
             }
             Assert.False(SimulatedBoard.Registers.ContainsKey(0x4000));
+
+            SimulatedBoard.Connected = true;
+            Mode(0).Commands.Add(Command("writeXbytes", 0x4003, "zz", null));
+            using (ModalCloser closer = new ModalCloser())
+            {
+                Field<ToolStripButton>(seq, "downloadButton").PerformClick();
+                Assert.Equal(new[] { "Sequence Download" }, closer.Captions);
+            }
         }
 
         [Fact]

@@ -71,6 +71,19 @@ namespace Tests
             byte[] addr = { 0x10, 0x00 };
             Assert.True(Usb.ReadData(ref read, 5000, ref addr, 1, 0x70, WelriRio.CommsFormat.I2C, 2));
             Assert.Equal(data, read);
+
+            // SPI chunks keep the SPI chip address and status polls, and carry every data byte.
+            Usb.bitshift = false;
+            SimulatedBoard.Requests.Clear();
+            addr = new byte[] { 0x10, 0x00 };
+            Assert.True(Usb.SPIReadData(ref read, 5000, ref addr, 1, 0x01, WelriRio.CommsFormat.SPI));
+            Assert.Equal(data, read);
+            Assert.All(SimulatedBoard.Requests.Where(r => r.StartsWith("B3") || r.StartsWith("B4")), r => Assert.Contains(":1:101:", r));
+            SimulatedBoard.Requests.Clear();
+            Assert.True(Usb.WriteDataSPI(ref buf, buf.Length, 1, 0x01, WelriRio.CommsFormat.SPI));
+            string[] writes = SimulatedBoard.Requests.Where(r => r.StartsWith("B2")).ToArray();
+            Assert.All(writes, r => Assert.StartsWith("B2:1:101:", r));
+            Assert.Equal(5000, writes.Sum(r => int.Parse(r.Split(':')[3]) - 1));
         }
 
         [Fact]
@@ -143,6 +156,16 @@ namespace Tests
 
             wnd.DisplayRegisterInfo(reg);
             Assert.StartsWith("b", (string)P(Row(wnd, 2), "DataText"));
+
+            // Addresses above 32767 show in every address format.
+            Register high = new Register(new SigmaRegisters(), "High Reg", new MemoryField(40000, 40000, 1, 1, "HIGH"), new IntField("V", false, 8));
+            wnd.dECToolStripMenuItem.PerformClick();
+            wnd.DisplayRegisterInfo(high);
+            wnd.hEXToolStripMenuItem.PerformClick();
+            Assert.Equal("0x9C, 0x40", P(Row(wnd, 3), "ParamAddress"));
+            wnd.bINToolStripMenuItem.PerformClick();
+            wnd.DisplayRegisterInfo(high);
+            Assert.Equal(P(Row(wnd, 3), "ParamAddress"), P(Row(wnd, 4), "ParamAddress"));
         }
 
         [Fact]
@@ -168,6 +191,13 @@ namespace Tests
             tree.FindNodeByTag(row).IsSelected = true;
             string copied = typeof(CaptureWnd).GetMethod("getCaptureWndText", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(wnd, null).ToString();
             Assert.Equal("Block Write\r\nParam Name:  Coefs\r\nParam Address:  16\r\nBytes:  6\r\nParam Data:\r\n0x01, 0x02\r\n0x03, 0x04\r\n0x05, 0x06\r\n\n\r\n\r", copied);
+
+            // A text that fails (here with no value text) adds nothing, and the rows added after it show.
+            CaptureText bad = new CaptureText();
+            bad.paramData = "0x01";
+            wnd.AddText(ref bad);
+            wnd.DisplayRegisterInfo(MakeRegister());
+            Assert.Equal(4, tree.AllNodes.Count());
         }
 
         [Fact]

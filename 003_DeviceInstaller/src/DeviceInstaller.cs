@@ -119,6 +119,7 @@ namespace DeviceInstaller
                     // This receives the full assembly file path rather than the folder, because
                     // the version is read from the file before the folder is taken off.
                     InstallSStudio4Sharc(asmInfo.Location);
+                    stateSaver["CompanionStarted"] = true;
                 }
             }
             catch(Exception /*e*/)
@@ -191,8 +192,8 @@ namespace DeviceInstaller
         [System.Security.Permissions.SecurityPermissionAttribute(System.Security.Permissions.SecurityAction.Demand)]
         public override void Commit(IDictionary savedState)
         {
-            // Commit repeats the version write and the companion launch, so the companion setup is
-            // started once during Install and again during Commit.
+            // Commit repeats the version write; the companion setup is started here only when
+            // Install did not start it.
             base.Commit (savedState);
             try
             {
@@ -247,7 +248,7 @@ namespace DeviceInstaller
                 string ssForSHARCPath;
                 ssForSHARCPath = SourceSetup + "SigmaStudioForSHARC.exe";
 
-                if(installedPath.Length > 0)
+                if(installedPath.Length > 0 && !savedState.Contains("CompanionStarted"))
                 {
                 
                     installedPath = System.IO.Path.GetDirectoryName(installedPath); 

@@ -225,12 +225,10 @@ namespace RegisterWindowBuilder
 					}
 					else
 					{
-						// Decimal addresses are parsed as Int16. Values outside -32768..32767
-						// throw here.
-						captureTreeNode.ParamAddress = this.DecimalToHex((long)Convert.ToInt16(captureTreeNode.ParamAddress), this.GetNumBytes(captureTreeNode.ParamAddress));
+						captureTreeNode.ParamAddress = this.DecimalToHex(Convert.ToInt64(captureTreeNode.ParamAddress), this.GetNumBytes(captureTreeNode.ParamAddress));
 						foreach (CaptureTreeNode childNode in captureTreeNode.Nodes)
 						{
-							childNode.ParamAddress = this.DecimalToHex((long)Convert.ToInt16(childNode.ParamAddress), this.GetNumBytes(childNode.ParamAddress));
+							childNode.ParamAddress = this.DecimalToHex(Convert.ToInt64(childNode.ParamAddress), this.GetNumBytes(childNode.ParamAddress));
 						}
 					}
 					break;
@@ -263,10 +261,10 @@ namespace RegisterWindowBuilder
 					}
 					else if (!captureTreeNode.ParamAddress.Contains("b"))
 					{
-						captureTreeNode.ParamAddress = this.DecimalToBin((long)Convert.ToInt16(captureTreeNode.ParamAddress), this.GetNumBytes(captureTreeNode.ParamAddress));
+						captureTreeNode.ParamAddress = this.DecimalToBin(Convert.ToInt64(captureTreeNode.ParamAddress), this.GetNumBytes(captureTreeNode.ParamAddress));
 						foreach (CaptureTreeNode childNode in captureTreeNode.Nodes)
 						{
-							childNode.ParamAddress = this.DecimalToBin((long)Convert.ToInt16(childNode.ParamAddress), this.GetNumBytes(childNode.ParamAddress));
+							childNode.ParamAddress = this.DecimalToBin(Convert.ToInt64(childNode.ParamAddress), this.GetNumBytes(childNode.ParamAddress));
 						}
 					}
 					break;
@@ -686,7 +684,7 @@ namespace RegisterWindowBuilder
 				}
 				else if (this.bINToolStripMenuItem.Checked)
 				{
-					empty = this.DecimalToBin((long)Convert.ToInt16(register.Address), this.GetNumBytes(register.Address.ToString()));
+					empty = this.DecimalToBin((long)register.Address, this.GetNumBytes(register.Address.ToString()));
 				}
 				Pname[0] = "Register Read";
 				Pname[1] = register.Name;
@@ -729,7 +727,7 @@ namespace RegisterWindowBuilder
 			}
 			else if (this.bINToolStripMenuItem.Checked)
 			{
-				empty = this.DecimalToBin((long)Convert.ToInt16(reg_info.Address), this.GetNumBytes(reg_info.Address.ToString()));
+				empty = this.DecimalToBin((long)reg_info.Address, this.GetNumBytes(reg_info.Address.ToString()));
 			}
 			string Pname = "Register Write";
 			string name = reg_info.Name;
@@ -877,6 +875,7 @@ namespace RegisterWindowBuilder
 			}
 			catch
 			{
+				this.treeViewAdv1.EndUpdate();
 			}
 		}
 

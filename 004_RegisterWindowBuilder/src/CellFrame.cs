@@ -999,8 +999,9 @@ namespace RegisterWindowBuilder
                                     } catch { }
                                 }
                                 break;
+                            case "SPI_L":
                             case "SPI_M":
-                                if (!WelriRio.USBi.ReadData(ref readBVal, regSize, ref pamq, regSize, (int)reg_c.Address, WelriRio.CommsFormat.SPI_M, true))
+                                if (!WelriRio.USBi.ReadData(ref readBVal, regSize, ref pamq, regSize, (int)reg_c.Address, _communication == "SPI_L" ? WelriRio.CommsFormat.SPI_L : WelriRio.CommsFormat.SPI_M, true))
                                 {
                                     ShowCommError();
                                     
@@ -1181,6 +1182,7 @@ namespace RegisterWindowBuilder
                             }
                             else if (capture_wnd.dECToolStripMenuItem1.Checked)
                             {
+                                tbx.Text = reg_c.DataString;
                                 tbx.Text = capture_wnd.FormatIntoEight(tbx.Text);
                                 long aux_l = capture_wnd.BinToDecimal(tbx.Text);
                                 tbx.Text = aux_l.ToString();

@@ -429,12 +429,11 @@ namespace RegisterWindowBuilder
                                                 else
                                                 {
                                                     // When the ToolTip and Description counts differ,
-                                                    // the descriptions are appended to the input's own
-                                                    // ToolTip list. For example, with 0 tooltips and 3
-                                                    // descriptions, index ab then reads the description.
-                                                    // After this the counts stay unequal, so later
-                                                    // fields repeat the append.
-                                                    m.ToolTip.AddRange(m.Description);
+                                                    // the input's own ToolTip list is replaced by the
+                                                    // descriptions. For example, with 0 tooltips and 3
+                                                    // descriptions, index ab then reads the description,
+                                                    // and later fields find the counts equal.
+                                                    m.ToolTip = new List<string>(m.Description);
                                                     _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                                 }
                                                 // UI limits and Length are added only when the
@@ -471,7 +470,7 @@ namespace RegisterWindowBuilder
                                                 }
                                                 else
                                                 {
-                                                    m.ToolTip.AddRange(m.Description);
+                                                    m.ToolTip = new List<string>(m.Description);
                                                     _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                                 }
 
@@ -531,7 +530,7 @@ namespace RegisterWindowBuilder
                                                 }
                                                 else
                                                 {
-                                                    m.ToolTip.AddRange(m.Description);
+                                                    m.ToolTip = new List<string>(m.Description);
                                                     _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                                 }
                                                 // Two tags are stored per boolean field, so Setting
@@ -601,7 +600,7 @@ namespace RegisterWindowBuilder
                                         }
                                         else
                                         {
-                                            m.ToolTip.AddRange(m.Description);
+                                            m.ToolTip = new List<string>(m.Description);
                                             _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                         }
                                         if (m.UIMaxValue.Count > 0) //This only happens if the slider has a max value
@@ -634,7 +633,7 @@ namespace RegisterWindowBuilder
                                         }
                                         else
                                         {
-                                            m.ToolTip.AddRange(m.Description);
+                                            m.ToolTip = new List<string>(m.Description);
                                             _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                         }
                                         continue;
@@ -682,7 +681,7 @@ namespace RegisterWindowBuilder
                                             }
                                             else
                                             {
-                                                m.ToolTip.AddRange(m.Description);
+                                                m.ToolTip = new List<string>(m.Description);
                                                 _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                             }
                                         }
@@ -732,7 +731,7 @@ namespace RegisterWindowBuilder
                                     }
                                     else
                                     {
-                                        m.ToolTip.AddRange(m.Description);
+                                        m.ToolTip = new List<string>(m.Description);
                                         _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                     }
                                 }
@@ -754,7 +753,7 @@ namespace RegisterWindowBuilder
                                     }
                                     else
                                     {
-                                        m.ToolTip.AddRange(m.Description);
+                                        m.ToolTip = new List<string>(m.Description);
                                         _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                     }
                                     if (m.UIMaxValue.Count > 0) //This only happens if the slider has a max value
@@ -785,11 +784,10 @@ namespace RegisterWindowBuilder
                                             {
                                                 if (op2 != 1)
                                                 {
-                                                    // The stop test uses Count-1. Once op reaches the
-                                                    // last settings index, the trailing ",\n" is removed
-                                                    // and ");" closes the list instead of adding another
-                                                    // entry.
-                                                    if (op < (m.SettingsTags.Count-1))
+                                                    // Once op passes the last settings index, the
+                                                    // trailing ",\n" is removed and ");" closes the list
+                                                    // instead of adding another entry.
+                                                    if (op < m.SettingsTags.Count)
                                                     {
                                                         // Entries tagged NO_VALUE are left out of the
                                                         // generated list. op still advances through the
@@ -815,12 +813,12 @@ namespace RegisterWindowBuilder
                                                 }
                                                 else
                                                 {
-                                                    if (!m.SettingsTags[op].Contains("NO_VALUE"))
+                                                    if (op < m.SettingsTags.Count && !m.SettingsTags[op].Contains("NO_VALUE"))
                                                     {
                                                         cmb = cmb + "new " + ni + "(" + '"' + m.SettingsTags[op] + '"' + ", " + m.SettingsValues[op] + "));";
                                                     }
                                                     else {
-                                                        // When the final slot is NO_VALUE, the dangling
+                                                        // When the final slot is NO_VALUE or past the list, the dangling
                                                         // ",\n" from the previous entry is removed and the
                                                         // call is closed.
                                                         cmb = cmb.Remove(cmb.Length - 2);
@@ -844,7 +842,7 @@ namespace RegisterWindowBuilder
                                             }
                                             else
                                             {
-                                                m.ToolTip.AddRange(m.Description);
+                                                m.ToolTip = new List<string>(m.Description);
                                                 _register_elements.ToolTip.Add(m.ToolTip[ab]);
                                             }
                                         }

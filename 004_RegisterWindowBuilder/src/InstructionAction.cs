@@ -110,7 +110,7 @@ namespace RegisterWindowBuilder
             // The length excludes the two address bytes.
             int actuallength = writelength - 2;
             byte[] addresscopy = new byte[actuallength];
-            ReadBack(addresscopy, actuallength, addr, actuallength);
+            Analog.WelriRio.WelriRio.USBi.WriteData(ref buf, writelength, actuallength, ICaddress, Analog.WelriRio.WelriRio.CommsFormat.I2C, 2);
         }
         private void PllWait()
         {

@@ -86,6 +86,8 @@ namespace RegisterWindowBuilder
                 string[] consts = new string[2];
                 _RomContents = new List<string>(); // not exact size
                 this.Bytes_per_Page = new List<int>();  // collection of byte widths for the ROM file page
+                this.filevalues = new ArrayList();
+                this.LUTvalues = new ArrayList();
             
 
                 while (r.Read())
@@ -205,9 +207,9 @@ namespace RegisterWindowBuilder
                                 case "delay":
                                     _RomContents.Add("02");
                                     numHexBytes++;
-                                    // Unlike writeXbytes, empty pieces are kept here, so a double
-                                    // space adds an empty entry.
-                                    string[] arrayofbytes2 = ActionObj.Data.Split(' ');
+                                    // As with writeXbytes, empty pieces from a double or trailing
+                                    // space are left out.
+                                    string[] arrayofbytes2 = ActionObj.Data.Split(new char[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
                                     foreach (string bytes in arrayofbytes2)
                                     {
                                         _RomContents.Add(bytes);

@@ -1106,7 +1106,7 @@ using WeldeLin;
                         }
 
                     }
-                    // Group boxes step 60 pixels along x within a tab.
+                    // Group boxes step 150 pixels along x within a tab, their own width.
                     cmmInit.Statements.Add(new CodeSnippetStatement("this.groupBox" + group_box_count3
                         + ".Location = new System.Drawing.Point(" + label_top + ","
                         + label_left + ");"));
@@ -1117,10 +1117,10 @@ using WeldeLin;
 
                     // These values change after this box's Location is emitted, so they only
                     // affect the next box.
-                    label_top += 60;
+                    label_top += 150;
                     // After boxes 11, 21, 31 and so on, x returns to 2 and y moves down 200. The
                     // test uses the form-wide box number, while the position restarts with each
-                    // module. For example, in the first module, box 11 is at (602, 2) and box 12
+                    // module. For example, in the first module, box 11 is at (1502, 2) and box 12
                     // is at (2, 202).
                     if (((group_box_count3 - 1) % 10) == 0 && group_box_count3 != 1)
                     {

@@ -1007,7 +1007,10 @@ namespace RegisterWindowBuilder
                     return false;
 
                 else if (dr == DialogResult.Yes)
+                {
                     DoSave(null);
+                    return !IsModified;
+                }
             }
 
             return true;
@@ -1778,6 +1781,8 @@ namespace RegisterWindowBuilder
 
                     ROMGenerate xmlROMimage = new ROMGenerate(al);
                     IsModified = !xmlROMimage.WriteXmlFile(filename);
+                    if (IsModified)
+                        MessageBox.Show("The sequence could not be saved to " + filename, "Save Sequence");
 
                     this.xmlROMimage = xmlROMimage;
                     LaunchButton.Enabled = !(null == xmlROMimage);
@@ -2487,12 +2492,12 @@ namespace RegisterWindowBuilder
                             if (s1.Contains("b"))
                                 s1 = convertBinaryString(s1, true);
 
-                            s = s + s1;
+                            s = s + ", " + s1;
                         }
 
                         s = s.Replace("0x", "");
                         ri.Data = s.Replace(",", "");
-                        
+                        count = ri.Data.Split(new char[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries).Length;
                         ctn.ByteText = count.ToString();
                         ri.ByteLenght = count + 2;
                     }
@@ -3346,8 +3351,9 @@ namespace RegisterWindowBuilder
                     }
                 }
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show(ex.Message, "Sequence Download");
             }
             finally
             {

@@ -1055,16 +1055,16 @@ namespace RegisterWindowBuilder
 
 			// Traces a rounded rectangle clockwise starting from the top edge, using 90-degree
 			// corner arcs of the given radius.
-			path.AddLine(rect.X + radius, rect.Y + 0.0F , L-radius, 0.0F);
+			path.AddLine(rect.X + radius, rect.Y + 0.0F , rect.X + L-radius, rect.Y);
 			path.AddArc(rect.X + L - (radius * 2), rect.Y + 0.0F , radius*2, radius*2, 270, 90);
 
-			path.AddLine(rect.X+ L, rect.Y + radius , rect.X+L, H-radius);
+			path.AddLine(rect.X+ L, rect.Y + radius , rect.X+L, rect.Y + H-radius);
 			path.AddArc(rect.X + L - (radius * 2), rect.Y + H -(radius * 2), radius*2, radius*2, 0, 90);
 
-			path.AddLine(rect.X + L-radius, rect.Y+H , rect.X+radius, H);
+			path.AddLine(rect.X + L-radius, rect.Y+H , rect.X+radius, rect.Y + H);
 			path.AddArc(rect.X + 0 , rect.Y + H - (radius * 2), radius*2, radius*2, 90, 90);
 
-			path.AddLine(rect.X, rect.Y + H-radius , rect.X, radius);
+			path.AddLine(rect.X, rect.Y + H-radius , rect.X, rect.Y + radius);
 			path.AddArc(rect.X + 0 , rect.Y + 0 , radius * 2, radius*2, 180, 90);
 			
 			path.CloseFigure();

@@ -212,7 +212,7 @@ namespace RegisterWindowBuilder
             // bytesPerWord or the trailing bytes are not sent.
             method2.Statements.Add(new CodeSnippetStatement("int pages = pack.values.Length / bytesPerWord;"));
             method2.Statements.Add(new CodeSnippetStatement("addresses = GetAddresses(pack, pages, true);"));
-            method2.Statements.Add(new CodeSnippetStatement("return WriteSafeLoad(0, pages, 0, addresses, pack);"));
+            method2.Statements.Add(new CodeSnippetStatement("return WriteSafeLoad(0, pages, zeroPadding, addresses, pack);"));
             method2.Statements.Add(new CodeSnippetStatement("}"));
             method2.Statements.Add(new CodeSnippetStatement("else"));
             method2.Statements.Add(new CodeSnippetStatement("{"));
@@ -261,11 +261,12 @@ namespace RegisterWindowBuilder
             method3.Statements.Add(new CodeSnippetStatement("{"));
             method3.Statements.Add(new CodeSnippetStatement("for (int z = 0; z < safeLoadDataMemField.BytesWrite; z++)"));
             method3.Statements.Add(new CodeSnippetStatement("{"));
-            // With one pack, words are read in sequence from its values at register-width steps;
-            // with several packs, each pack supplies exactly one word from its first bytes.
-            method3.Statements.Add(new CodeSnippetStatement("safeLoadData[k] = (packs.Length == 1) ?"));
-            method3.Statements.Add(new CodeSnippetStatement("packs[0].values[((pageNum * numSafeLoad + i) * safeLoadDataMemField.BytesWrite) + z]"));
-            method3.Statements.Add(new CodeSnippetStatement(": packs[pageNum * numSafeLoad + i].values[z];"));
+            // Each register gets zeroPading zero bytes, then one word. With one pack, words are read
+            // in sequence from its values at word-width steps; with several packs, each pack
+            // supplies exactly one word from its first bytes.
+            method3.Statements.Add(new CodeSnippetStatement("safeLoadData[k] = (z < zeroPading) ? (byte)0 : (packs.Length == 1) ?"));
+            method3.Statements.Add(new CodeSnippetStatement("packs[0].values[((pageNum * numSafeLoad + i) * (safeLoadDataMemField.BytesWrite - zeroPading)) + z - zeroPading]"));
+            method3.Statements.Add(new CodeSnippetStatement(": packs[pageNum * numSafeLoad + i].values[z - zeroPading];"));
             method3.Statements.Add(new CodeSnippetStatement("k++;"));
             method3.Statements.Add(new CodeSnippetStatement("}"));
             method3.Statements.Add(new CodeSnippetStatement("}"));

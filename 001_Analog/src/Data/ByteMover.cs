@@ -341,8 +341,8 @@ namespace Analog.Data
 				// partial or full byte is written after the loop.
 				if (j != 0 && j%8==0) // at eight bits, move up
 				{
-					if(destination[k] != assember) result = true;
-					destination[k] = (byte)assember;
+					if(k < destination.Length && destination[k] != assember) result = true;
+					if(k < destination.Length) destination[k] = (byte)assember;
 					assember = 0;
 					k++;
 					j=0;
@@ -382,9 +382,10 @@ namespace Analog.Data
 			
 			// graph is special case of binary string format
 			formatUp = formatUp.Remove(0,1);
-			// After the leading character is dropped, only formats starting with D or X are kept;
+			// After the leading character is dropped, only formats starting with B, D or X are kept;
 			// anything else becomes empty.
-			if (!(formatUp.StartsWith("D")
+			if (!(formatUp.StartsWith("B")
+				|| formatUp.StartsWith("D")
 				|| formatUp.StartsWith("X")))
 			{
 				formatUp = "";
@@ -404,10 +405,10 @@ namespace Analog.Data
 				}
 				return result;
 			}
-			endBitPosition = Int32.Parse(formatUp);
+			endBitPosition = formatUp.Length > 1 ? Int32.Parse(formatUp.Remove(0,1)) : 0;
 			if(endBitPosition > 0)
 			{
-				formatUp.Remove(0,endBitPosition > 9 ? 2 : 1);
+				formatUp = formatUp.Remove(1,endBitPosition > 9 ? 2 : 1);
 			}
 			j = 0;
 			int buffer = 0;

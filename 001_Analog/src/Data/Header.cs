@@ -29,9 +29,7 @@ namespace Analog.Data
             // Upper-casing replaces the caller's string, so later parsing sees only upper-case
             // text.
             source = source.ToUpper();
-            // The check looks at the start of the string, not at the offset, so a "T" elsewhere is
-            // not found.
-            if (source.StartsWith("T"))
+            if (source[sourceOffset] == 'T')
             {
                 sourceOffset++;
                 return true;
@@ -81,11 +79,11 @@ namespace Analog.Data
 
         public static int FindName(string name, string source, int sourceOffset) 
         { 
-            // The match may lie anywhere after the offset, but the offset moves on by the name
-            // length as if the name began there.
-            if(source.IndexOf(name, sourceOffset) >= 0)
+            // The match may lie anywhere after the offset; the offset moves on to the end of the match.
+            int at = source.IndexOf(name, sourceOffset);
+            if(at >= 0)
             {
-                sourceOffset += name.Length;
+                sourceOffset = at + name.Length;
                 AfterEqual(source, ref sourceOffset, 5);
             }
             return sourceOffset;
@@ -158,10 +156,10 @@ namespace Analog.Data
                                 case 'X':
                                     // The hex digits after "\X" up to the closing bracket give a
                                     // single byte; more than two digits overflow and throw.
-                                    byte x = (plus > 2) ? (byte)byte.Parse(sourceUp.Substring(minus + 3, plus - 3), NumberStyles.HexNumber) : (byte)32;
+                                    byte x = (plus > 3) ? (byte)byte.Parse(sourceUp.Substring(minus + 3, plus - 3), NumberStyles.HexNumber) : (byte)32;
                                     return (char)x;
                                 case 'U':
-                                    ushort u = (plus > 2) ? (ushort)int.Parse(sourceUp.Substring(minus + 3, plus - 3), NumberStyles.HexNumber) : (ushort)32;
+                                    ushort u = (plus > 3) ? (ushort)int.Parse(sourceUp.Substring(minus + 3, plus - 3), NumberStyles.HexNumber) : (ushort)32;
                                     return (char)u;
                                 default:
                                     return sourceUp[minus + 2];

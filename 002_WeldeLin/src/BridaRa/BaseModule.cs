@@ -298,11 +298,11 @@ namespace BridaRa
         }
 
         /// <summary>
-        /// The result is whatever TypeDescriptor.GetConverter returns for this module.
+        /// The result is whatever TypeDescriptor.GetEditor returns for this module and editor type.
         /// </summary>
         public object GetEditor(Type editorBaseType)
         {
-            return TypeDescriptor.GetConverter(this, true);
+            return TypeDescriptor.GetEditor(this, editorBaseType, true);
         }
 
         public EventDescriptorCollection GetEvents(Attribute[] attributes)

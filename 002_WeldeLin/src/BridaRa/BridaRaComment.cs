@@ -94,7 +94,7 @@ namespace BridaRa
 
         public object GetEditor(Type editorBaseType)
         {
-            return TypeDescriptor.GetConverter(this, true);
+            return TypeDescriptor.GetEditor(this, editorBaseType, true);
         }
 
         public EventDescriptorCollection GetEvents(Attribute[] attributes)

@@ -83,7 +83,7 @@ namespace BridaRa
             // module's processor decides, and ProcBase itself answers false.
             if (toPort is BridaRaOutPort)
             {
-                ok = FindParentBaseModule().processor.ArePinsCompatible(this, toPort as BridaRaOutPort);
+                ok = FindParentBaseModule().processor != null && FindParentBaseModule().processor.ArePinsCompatible(this, toPort as BridaRaOutPort);
             }
             return ok;
         }

@@ -108,9 +108,9 @@ namespace BridaRa
             PointF[] pts;
             if (l != null)
             {
-                // Without a Points attribute the link gets an empty array.
-                pts = this.PointFArrayAttr("Points", new PointF[] { });
-                l.SetPoints(pts);
+                // Without a Points attribute the link keeps the route its ports give it.
+                pts = this.PointFArrayAttr("Points", null);
+                if (pts != null) l.SetPoints(pts);
             }
             // The End style is applied after the points are set. A stored false leaves the style
             // untouched.
@@ -244,7 +244,7 @@ namespace BridaRa
                         }
                     }
                     else
-                        if (((ToPort is BridaRaOutPort) && (FromPort is BridaRaInPort)) || ((ToPort is BridaRaInPort) && (FromPort is BridaRaCtrlPort)))
+                        if (((ToPort is BridaRaOutPort) && (FromPort is BridaRaInPort)) || ((ToPort is BridaRaOutPort) && (FromPort is BridaRaCtrlPort)))
                         {
                             if (ToMod.processor != null)
                             {
@@ -358,7 +358,7 @@ namespace BridaRa
                 {
                     // Compatibility is decided by the processor of this port's module, with the
                     // input port passed first.
-                    r = this.FindParentBaseModule().processor.ArePinsCompatible(this, toPort as BridaRaOutPort);
+                    r = this.FindParentBaseModule().processor != null && this.FindParentBaseModule().processor.ArePinsCompatible(this, toPort as BridaRaOutPort);
                 }
             }
 
@@ -505,7 +505,7 @@ namespace BridaRa
                     return false;
                 }
                 
-                if (toPort.LinksCount == 0)
+                if (toPort.LinksCount == 0 && this.FindParentBaseModule().processor != null)
                 {
                     r = this.FindParentBaseModule().processor.ArePinsCompatible(toPort as BridaRaInPort, this);
                 }
@@ -514,7 +514,7 @@ namespace BridaRa
                 
                 if (toPort is BridaRaCtrlPort)
                 {
-                    if (toPort.LinksCount == 0)
+                    if (toPort.LinksCount == 0 && this.FindParentBaseModule().processor != null)
                     {
                         // The control port is passed first, in the same position as an input port.
                         r = this.FindParentBaseModule().processor.ArePinsCompatible(toPort as BridaRaCtrlPort, this);

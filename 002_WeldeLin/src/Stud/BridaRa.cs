@@ -147,8 +147,6 @@ namespace Stud
             {
                 base.Name = loc;
             }
-            base.IsModified = false;
-            base.SkipsUndoManager = skipsUndo;
             // Updates stay suspended while the document is cleared and read, then the views are
             // invalidated once.
             base.SuspendsUpdates = true;
@@ -179,6 +177,8 @@ namespace Stud
                 }
             }
             fxview.Selection.Clear();
+            base.IsModified = false;
+            base.SkipsUndoManager = skipsUndo;
         }
         /// <summary>
         /// Reattaches each placed module to the toolbox item whose tab text equals its Category and

@@ -255,10 +255,10 @@ namespace Stud
             foreach (IP.Components.Toolbox.Tab t in iptoolbox.Categories)
             {
                 int i = 0;
-                if ( t.Text == "Filter")
+                while ( t.Text == "Filter")
                 {
-                    // This removes the last item in the tab, so the tab must hold at least one
-                    // item and ids must have at least one entry.
+                    // Each pass removes the last item in the tab, so the tab must hold at least as
+                    // many items as ids has entries.
                     int maxidx = t.Items.Count;
                     t.Items.RemoveAt(maxidx - 1); // remove one at a time.
                     Doc.RemoveObjItem(ids[i]); // remove one at the time
@@ -283,10 +283,10 @@ namespace Stud
             foreach (IP.Components.Toolbox.Tab t in iptoolbox.Categories)
             {
                 int i = 0;
-                if (t.Text == "Input")
+                while (t.Text == "Input")
                 {
-                    // This removes the last item in the tab, so the tab must hold at least one
-                    // item and ids must have at least one entry.
+                    // Each pass removes the last item in the tab, so the tab must hold at least as
+                    // many items as ids has entries.
                     int maxidx = t.Items.Count;
                     t.Items.RemoveAt(maxidx - 1); // remove one at a time.
                     Doc.RemoveObjItem(ids[i]); // remove one at the time
@@ -309,10 +309,10 @@ namespace Stud
             foreach (IP.Components.Toolbox.Tab t in iptoolbox.Categories)
             {
                 int i = 0;
-                if (t.Text == "Output")
+                while (t.Text == "Output")
                 {
-                    // This removes the last item in the tab, so the tab must hold at least one
-                    // item and ids must have at least one entry.
+                    // Each pass removes the last item in the tab, so the tab must hold at least as
+                    // many items as ids has entries.
                     int maxidx = t.Items.Count;
                     t.Items.RemoveAt(maxidx - 1); // remove one at a time.
                     Doc.RemoveObjItem(ids[i]); // remove one at the time

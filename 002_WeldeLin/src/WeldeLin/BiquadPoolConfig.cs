@@ -278,6 +278,7 @@ namespace WeldeLin
                 }
                 finally
                 {
+                    stream.Close();
                     if (loadedSchematics != null)
                     {
                         loadedSchematics.Close();
@@ -405,6 +406,7 @@ namespace WeldeLin
                         }
                     }
                 }
+                stream.Close();
             }
         }
 
@@ -1629,6 +1631,7 @@ namespace WeldeLin
         {
             this.TF_panel.Controls.Remove(this.paramEQControlTF);
             this.paramEQControlTF.ParameterChanged -= new EventHandler(this.paramEQControlTF_ParameterChanged);
+            this.paramEQControlTF.Dispose();
             this.paramEQControlTF = new ParamEQControl();
             this.TF_panel.Controls.Add(this.paramEQControlTF);
             this.paramEQControlTF.AutoSizeMode = AutoSizeMode.GrowAndShrink;

@@ -132,6 +132,11 @@ namespace Analog.BaseLib.IC
 			FriendlyName = packFrom.FriendlyName ;
 			parameterName = packFrom.parameterName ;
 			address = packFrom.address ;
+			RegisterByteLength = packFrom.RegisterByteLength ;
+			deviceAddress = packFrom.deviceAddress ;
+			algbaseaddress = packFrom.algbaseaddress ;
+			algbaseaddressoffset = packFrom.algbaseaddressoffset ;
+			repnumber = packFrom.repnumber ;
 			packFrom.CopyValueTo( this ) ;
 			data = null ;
 			read = packFrom.read ;
@@ -171,6 +176,7 @@ namespace Analog.BaseLib.IC
 			if ( packRet == null ) return "Last read unsuccessfull" ;
 
 			if ( packRet.ReturnBytes == null ) return "No read Bytes" ;
+			if ( refPack.values == null || packRet.ReturnBytes.Length > refPack.values.Length ) return "Different Length" ;
 			int index = 0 ;
 			foreach( byte read in packRet.ReturnBytes )
 			{
@@ -194,6 +200,7 @@ namespace Analog.BaseLib.IC
 			if ( pack == null ) return "Object to compare to Last write reference null" ;
 			if ( pack.address != refPack.address ) return "Different Addess" ;
 			if ( pack.chip != refPack.chip ) return "Different Chip" ;
+			if ( pack.values == null || refPack.values == null ) return pack.values == refPack.values ? string.Empty : "Different Length" ;
 			if ( pack.values.Length !=  refPack.values.Length ) return "Different Length" ;
 			
 			foreach( byte b in pack.values )

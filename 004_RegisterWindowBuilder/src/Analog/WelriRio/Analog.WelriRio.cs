@@ -137,6 +137,7 @@ namespace Analog.WelriRio
             else
             {
                 _bIsDeviceConnected = false;       
+                _ctrlEndPt = null;
             }
 
         }
@@ -322,9 +323,8 @@ namespace Analog.WelriRio
                     byteAddress[0] = (byte)(startreg >> 8);
                     byteAddress[1] = (byte)(startreg & 0xFF);
                     int buflength = Math.Min(USBBufferamt, len - counter);
-                    // Each chunk goes through the I2C/2-byte-address ReadData overload, not the
-                    // SPI path below.
-                    if (!ReadData(ref dataset, buflength, ref byteAddress, regByteLen, chipAddress, format, 2))
+                    // Each chunk goes through the SPI path below.
+                    if (!SPIReadData(ref dataset, buflength, ref byteAddress, regByteLen, chipAddress, format))
                         return false;
                     // transfer the data from the data set to the buffer
 
@@ -680,8 +680,9 @@ namespace Analog.WelriRio
                 ushort startreg = (ushort)((buf[0] << 8) | (buf[1]));
 
 
-                // The chunk count is taken over data bytes only, excluding the two-byte header.
-                int numloops = (int)Math.Ceiling((float)(len - 2) / (float)(USBBufferamt - 2));
+                // The chunk count is taken over data bytes only, excluding the two-byte header;
+                // len is one less than the buffer here.
+                int numloops = (int)Math.Ceiling((float)(len - 1) / (float)(USBBufferamt - 2));
 
                 byte[] dataset = new byte[USBBufferamt];
                 int buffercount = 2;
@@ -696,13 +697,13 @@ namespace Analog.WelriRio
                     writecount = 2; // takes care of the starting address header in the first two bytes of the buffer
                     // buffercount starts at 2 to skip the caller's address header. The chunk is
                     // filled until it is full or the data runs out.
-                    for (; writecount < USBBufferamt && buffercount < len; writecount++)
+                    for (; writecount < USBBufferamt && buffercount <= len; writecount++)
                     {
                         dataset[writecount] = buf[buffercount++];
                     }
 
-                    // Chunks are sent through the I2C int overload with a 2-byte address space.
-                    if (!WriteData(ref dataset, writecount, regByteLen, chipAddress, format, 2))
+                    // Each chunk goes through the SPI path below.
+                    if (!WriteDataSPI(ref dataset, writecount, regByteLen, chipAddress, format))
                         return false;
 
                     startreg += (ushort)((writecount - 2) / regByteLen);
@@ -889,11 +890,11 @@ namespace Analog.WelriRio
                
             }
             
-            // Above 4096 bytes, this path returns true without sending anything.
+            // Above 4096 bytes, this path sends nothing and fails.
             if (len > USBBufferlength)
             {
                 
-                return true;
+                return false;
                 
             }
             else if (ok == true)
