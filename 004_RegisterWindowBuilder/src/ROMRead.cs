@@ -31,6 +31,7 @@ namespace RegisterWindowBuilder
         {
             StreamReader sr = new StreamReader(romfile);
             string textheader = sr.ReadToEnd();
+            sr.Close();
 
             // Addresses index tokens, and StringSplitOptions.None keeps the empty tokens left by
             // adjacent separators.

@@ -1183,6 +1183,7 @@ using WeldeLin;
             cmmcmbxDropDownHandler.Statements.Add(new CodeSnippetStatement("}"));
             cmmcmbxDropDownHandler.Statements.Add(new CodeSnippetStatement("}"));
             cmmcmbxDropDownHandler.Statements.Add(new CodeSnippetStatement("comboBox.DropDownWidth = width;"));
+            cmmcmbxDropDownHandler.Statements.Add(new CodeSnippetStatement("g.Dispose();"));
 
             myClass.Members.Add(cmmcmbxDropDownHandler);
 

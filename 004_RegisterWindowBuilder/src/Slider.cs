@@ -867,6 +867,7 @@ namespace RegisterWindowBuilder
 			
 			textbox1.Location = new System.Drawing.Point(this.Size.Width/2-textbox1.Width/2, this.Size.Height-22);
 
+			if (BackGround != null) { b1.Dispose(); b2.Dispose(); b3.Dispose(); b4.Dispose(); BackGround.Dispose(); }
 			b1 = new Bitmap(36,17);
 			b2 = new Bitmap(36,17);
 			b3 = new Bitmap(36,17);
@@ -925,6 +926,7 @@ namespace RegisterWindowBuilder
 			Graphics g = Graphics.FromImage(BackGround);
 			g.SmoothingMode = SmoothingMode.AntiAlias;
 			PaintLine(g);
+			g.Dispose();
 		
 
 			int vtop = points[2].Y - points[0].Y - 8;
@@ -1044,6 +1046,9 @@ namespace RegisterWindowBuilder
 			g.FillEllipse(slgb, 6*xblock, 2*yblock, 16*xblock, 16*yblock);
 			g.FillPath(clgb, GetRoundRect(new RectangleF(16*xblock, 0*yblock, 20*xblock, 20*yblock),5*yblock));
 			g.FillPath(new SolidBrush(arrowcolor), arrows);
+			g.Dispose();
+			slgb.Dispose();
+			clgb.Dispose();
 		}
 
 		protected System.Drawing.Drawing2D.GraphicsPath GetRoundRect(RectangleF rect, float radius)
