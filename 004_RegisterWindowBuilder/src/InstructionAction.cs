@@ -109,7 +109,6 @@ namespace RegisterWindowBuilder
             int writelength = buf.Length;
             // The length excludes the two address bytes.
             int actuallength = writelength - 2;
-            byte[] addresscopy = new byte[actuallength];
             Analog.WelriRio.WelriRio.USBi.WriteData(ref buf, writelength, actuallength, ICaddress, Analog.WelriRio.WelriRio.CommsFormat.I2C, 2);
         }
         private void PllWait()
