@@ -5,15 +5,8 @@ namespace Analog.BaseLib.IC
 	/// </summary>
 	public enum PriorityLevel: int
 	{
-		// Summary:
-		//     High.
 		High   = 0, 
-
-		// Summary:
-		//     Normal.
 		Medium = 1,
-		// Summary:
-		//     Low.
 		Low = 2
 	}
 }

@@ -9,11 +9,11 @@ namespace Analog.Data.Persistor
 		/// <summary>
 		/// Chooses what gets written: whole items, names with values, names only, or values only.
 		/// </summary>
-		UIData         = (int) 0, 
-		HirachyNameValues  = (int) 1, 
-		HirachyName        = (int) 2, 
-		NameValues         = (int) 3, 
-		Values             = (int) 4,
-		Custom             = (int) 5
+		UIData         = 0, 
+		HirachyNameValues  = 1, 
+		HirachyName        = 2, 
+		NameValues         = 3, 
+		Values             = 4,
+		Custom             = 5
 	}
 }

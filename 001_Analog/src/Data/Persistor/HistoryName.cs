@@ -6,9 +6,6 @@ namespace Analog.Data.Persistor
 	public enum HistoryName: int
 	{
 		Short = 0,
-		/// <summary>
-		/// Long is 1 because it follows Short.
-		/// </summary>
 		Long
 	}
 }

@@ -1,7 +1,6 @@
 using System;
 using WForms = System.Windows.Forms;
 using Drawing = System.Drawing;
-using Analog.Data.UI;
 
 namespace Analog.Data.UI
 {
@@ -94,8 +93,21 @@ namespace Analog.Data.UI
         {
             // Click is handled as well as CheckedChanged; both handlers end the current edit and
             // resume binding on the bound property manager.
-            button.Click += new EventHandler(this.clickInControl2);
-            button.CheckedChanged += new EventHandler(this.clickInControl);
+            button.Click += new EventHandler(this.clickInControl);
+            button.CheckedChanged += new EventHandler(this.checkedChangedInControl);
+        }
+
+        protected internal void checkedChangedInControl(object sender, EventArgs e) 
+        {
+            WForms.Control mydata = Control;
+            if (sender==mydata) 
+            {
+                // Handlers fire for every control, so only the bound control's own clicks or check
+                // changes commit its edit.
+                WForms.PropertyManager theBindingMngr = (WForms.PropertyManager)BindingManagerBase;
+                theBindingMngr.EndCurrentEdit();
+                theBindingMngr.ResumeBinding();
+            }
         }
 
         protected internal void clickInControl(object sender, EventArgs e) 
@@ -103,21 +115,6 @@ namespace Analog.Data.UI
             WForms.Control mydata = Control;
             if (sender==mydata) 
             {
-                // Handlers fire for every control, so only the bound control's own clicks or check
-                // changes commit its edit.
-                bool notParsing = isNotParsing;
-                WForms.PropertyManager theBindingMngr = (WForms.PropertyManager)BindingManagerBase;
-                theBindingMngr.EndCurrentEdit();
-                theBindingMngr.ResumeBinding();
-            }
-        }
-
-        protected internal void clickInControl2(object sender, EventArgs e) 
-        {
-            WForms.Control mydata = Control;
-            if (sender==mydata) 
-            {
-                bool notParsing = isNotParsing;
                 WForms.PropertyManager theBindingMngr = (WForms.PropertyManager)BindingManagerBase;
                 theBindingMngr.EndCurrentEdit();
                 theBindingMngr.ResumeBinding();
@@ -149,12 +146,10 @@ namespace Analog.Data.UI
     
         protected override void OnFormat(WForms.ConvertEventArgs Cevent)
         {
-            object value = Cevent.Value;
             base.OnFormat(Cevent);
         }
         protected override void OnParse(WForms.ConvertEventArgs Cevent)
         {
-            object value = Cevent.Value;
             base.OnParse(Cevent);
         }
 

@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Data.SqlClient;
-using System.Data.Common;
 namespace Analog.Data.UI
 {
 	#region UIBindingCheckBox
@@ -38,12 +36,12 @@ namespace Analog.Data.UI
 			// With three or more entries the last one, not index 2, becomes the indeterminate
 			// value.
 			if (alarmValues.Length > 2) IndeterminateValue = alarmValues[alarmValues.Length-1];
-			int _nv = 0;
+			int nonNullCount = 0;
 			foreach (object o in alarmValues)
-				if (o != null) _nv++;
+				if (o != null) nonNullCount++;
 			// Counts non-null entries over the whole array; more than two throws, so with three
 			// slots one must stay null.
-			if (_nv > 2) throw new Exception("Less than 3 non null value as to be define to leave room for current value");
+			if (nonNullCount > 2) throw new Exception("Less than 3 non null value as to be define to leave room for current value");
 		}
 		#endregion
 		#region UpdateSource

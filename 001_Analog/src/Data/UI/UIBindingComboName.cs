@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using System.Data.SqlClient;
-using System.Data.Common;
 
 namespace Analog.Data.UI
 {
@@ -30,19 +28,15 @@ namespace Analog.Data.UI
 		public void DisplayListChange(ComboBox comboBox, object[] displayList, string format)
 		{
 			comboBox.Items.Clear();
-			object o;
-			string  s;
-			foreach (object c in displayList)
+			foreach (object o in displayList)
 			{
-				o = c;
 				if (o != null)
 				{
 					// Only with format "T" does a NameInt show its Name; every other value, and a
 					// NameInt under any other format, shows its ToString() text.
 					if ((o is NameInt) && (format == "T"))
 					{
-						s = ((NameInt)o).Name;
-						comboBox.Items.Add(s);
+						comboBox.Items.Add(((NameInt)o).Name);
 					}
 					else comboBox.Items.Add(o.ToString());
 				}
