@@ -245,8 +245,7 @@ namespace DeviceInstaller
                     SourceSetup = "\\" + SourceSetup; 
                 }
 
-                string ssForSHARCPath;
-                ssForSHARCPath = SourceSetup + "SigmaStudioForSHARC.exe";
+                string ssForSHARCPath = SourceSetup + "SigmaStudioForSHARC.exe";
 
                 if(installedPath.Length > 0 && !savedState.Contains("CompanionStarted"))
                 {
