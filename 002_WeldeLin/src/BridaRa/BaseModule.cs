@@ -22,7 +22,7 @@ namespace BridaRa
 
         // Category marks the modules on the toolbox for sorting for easy access
         // all modules have to have a category
-        private string ca;
+        private string category;
 
         // Name of the module, can be changed at will
         public string _name;
@@ -227,7 +227,7 @@ namespace BridaRa
         {
             StandardFontSize = 7;
             StandardTextColor = Color.Black;
-            ca = "";
+            category = "";
             _name = "";
             // Copyable is off, so the view does not copy modules.
             this.Copyable = false;
@@ -246,8 +246,8 @@ namespace BridaRa
         #endregion
         public string Category
         {
-            get { return ca; }
-            set { ca = value; }
+            get { return category; }
+            set { category = value; }
         }
 
         public IP.Components.Toolbox.Item ToolboxItem

@@ -130,28 +130,28 @@ namespace BridaRa
     public class BridaRaLink : GoLink
     {
 
-        Pen OrangePen;
-        Pen HighlightPenYellow;
-        Pen RedPen;
-        Pen HighlightPenBlue;
+        Pen YellowPen;
+        Pen HighlightPenRed;
+        Pen BluePen;
+        Pen HighlightPenGreen;
         /// <summary>
         /// Drawn with a yellow dashed pen and a red highlight until SetColor marks it compatible.
         /// </summary>
         public BridaRaLink()
             : base()
         {         
-            OrangePen = new Pen(Color.Yellow,1);
-            HighlightPenYellow = new Pen(Color.Red, 2);
-            RedPen = new Pen(Color.Blue, 1);
-            HighlightPenBlue = new Pen(Color.Green, 2);
+            YellowPen = new Pen(Color.Yellow,1);
+            HighlightPenRed = new Pen(Color.Red, 2);
+            BluePen = new Pen(Color.Blue, 1);
+            HighlightPenGreen = new Pen(Color.Green, 2);
 
             Orthogonal = true;            
             Style = GoStrokeStyle.LineWithJumpOvers;
-            OrangePen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot;
-            RedPen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot;
-            Pen = OrangePen;
+            YellowPen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot;
+            BluePen.DashStyle = System.Drawing.Drawing2D.DashStyle.DashDotDot;
+            Pen = YellowPen;
             Highlight = true;
-            HighlightPen = HighlightPenYellow;
+            HighlightPen = HighlightPenRed;
         }
 
         public override bool OnContextClick(GoInputEventArgs evt, GoView view)
@@ -203,13 +203,13 @@ namespace BridaRa
         {
             if (a)
             {
-                HighlightPen = HighlightPenBlue;
-                Pen = RedPen;
+                HighlightPen = HighlightPenGreen;
+                Pen = BluePen;
             }
             else
             {
-                HighlightPen = HighlightPenYellow;
-                Pen = OrangePen;
+                HighlightPen = HighlightPenRed;
+                Pen = YellowPen;
             }
             InvalidateViews();
         }

@@ -18,7 +18,7 @@ namespace BridaRa
         private Type type;
         private string identifier;
         private int indexid;
-        private string ca;
+        private string category;
         private IP.Components.Toolbox.Tab tab;
         private IP.Components.Toolbox.Item toolboxitem;
         private string _internalid;
@@ -41,8 +41,8 @@ namespace BridaRa
         }
         public string Category
         {
-            get { return ca; }
-            set { ca = value; }
+            get { return category; }
+            set { category = value; }
         }
         public int IndexIdentifier
         {

@@ -236,8 +236,7 @@ namespace BridaRa
         public virtual Boolean AreModulesCompatible(String input, String output)
         {
             // The base processor treats every pair of module names as incompatible.
-            Boolean ok = false;
-            return ok;
+            return false;
         }
         #endregion
     }

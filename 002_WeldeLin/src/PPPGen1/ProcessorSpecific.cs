@@ -69,8 +69,7 @@ namespace PPPGen1
                 {
                     BaseModule mod = (BaseModule)mymod;
 
-                    GoPortLinkEnumerator agw = mod.InputPort().Links;
-                    IGoLink link = agw.First;
+                    IGoLink link = mod.InputPort().Links.First;
                     BridaRaOutPort outtlink = null;
 
                     // An input pin is read as having one source: only the first link is used.
@@ -157,8 +156,7 @@ namespace PPPGen1
                 {
                     BaseModule mod = (BaseModule)mymod;
 
-                    GoPortLinkEnumerator agw = mod.InputPort().Links;
-                    IGoLink link = agw.First;
+                    IGoLink link = mod.InputPort().Links.First;
                     BridaRaOutPort outtlink = null;
                     if (mod.InputPort().LinksCount > 0)
                     {
@@ -195,21 +193,21 @@ namespace PPPGen1
             {
                 string name = aLayOutInfo[i].sFilterName;
                 string[] varname = SplitId(name);
-                int num = Convert.ToInt32(varname[1]);
+                int blockIndex = Convert.ToInt32(varname[1]);
 
                 // Filters with no linked input are left out, so nValidCount[0] can be less than
                 // the number of filters.
                 if (varname[0] == "Filter" && aLayOutInfo[i].sInputConnection != null)
                 {
-                    ConnectionOrderInput[nCurrentIndex] = num;
+                    ConnectionOrderInput[nCurrentIndex] = blockIndex;
                     string input = aLayOutInfo[i].sInputConnection.sFilterName;
                     string[] inputarray = SplitId(input);
-                    int temp1 = Convert.ToInt32(inputarray[1]);
+                    int sourceIndex = Convert.ToInt32(inputarray[1]);
 
                     if (inputarray[0] == "Filter")
-                        FilterInputConnection[nCurrentIndex] = temp1 + nNumInput;
+                        FilterInputConnection[nCurrentIndex] = sourceIndex + nNumInput;
                     else
-                        FilterInputConnection[nCurrentIndex] = temp1;
+                        FilterInputConnection[nCurrentIndex] = sourceIndex;
 
                     nCurrentIndex++;
                 }
@@ -224,19 +222,19 @@ namespace PPPGen1
             {
                 string name = aLayOutInfo[i].sFilterName;
                 string[] varname = SplitId(name);
-                int num = Convert.ToInt32(varname[1]);
+                int blockIndex = Convert.ToInt32(varname[1]);
 
                 if (varname[0] == "Output")
                 {
-                    ConnectionOrderOutput[nCurrentIndex2] = num;
+                    ConnectionOrderOutput[nCurrentIndex2] = blockIndex;
                     string input = aLayOutInfo[i].sInputConnection.sFilterName;
                     string[] inputarray = SplitId(input);
-                    int temp1 = Convert.ToInt32(inputarray[1]);
+                    int sourceIndex = Convert.ToInt32(inputarray[1]);
 
                     if (inputarray[0] == "Filter")
-                        OutputConnection[nCurrentIndex2] = temp1 + nNumInput;
+                        OutputConnection[nCurrentIndex2] = sourceIndex + nNumInput;
                     else
-                        OutputConnection[nCurrentIndex2] = temp1;
+                        OutputConnection[nCurrentIndex2] = sourceIndex;
 
                     nCurrentIndex2++;
                 }
@@ -339,15 +337,11 @@ namespace PPPGen1
         /// </summary>
         public override bool ArePinsCompatible(BridaRaCtrlPort input, BridaRaOutPort output)
         {
-            BaseModule imod  = input.FindParentBaseModule();
-            BaseModule omod  = output.FindParentBaseModule();
-
             return true;
         }
 
         public override bool ArePinsCompatible(BridaRaInPort input, BridaRaOutPort output)
         {
-            BaseModule imod = input.FindParentBaseModule();
             BaseModule omod = output.FindParentBaseModule();
 
             // Links that start at an output block are refused, so output blocks are never sources.
@@ -368,12 +362,8 @@ namespace PPPGen1
         /// </summary>
         public override List<string> GetCompatibleOutputModules(BaseModule mod)
         {
-            string temp = "";
-
-            temp = mod.ID;
-
-            if (compatibilitylists != null && compatibilitylists.ContainsKey(temp))
-                return compatibilitylists[temp];
+            if (compatibilitylists != null && compatibilitylists.ContainsKey(mod.ID))
+                return compatibilitylists[mod.ID];
 
             else
                 return null;
@@ -518,7 +508,7 @@ namespace PPPGen1
         }
 
 
-        public override List<string> RemoveOutput(int nOuput, List<ModuleDescription> modules)
+        public override List<string> RemoveOutput(int nOutput, List<ModuleDescription> modules)
         {
             // Outputs sit just after the inputs. With 2 inputs and 3 outputs, index starts at 6
             // and the first RemoveAt(5) drops Output2. Removing outputs while filters exist shifts
@@ -526,14 +516,14 @@ namespace PPPGen1
             int index = nNumInput + nNumOutput + 1;
             List<string> temp = new List<string>();
 
-            for (int i = 0; i < nOuput; i++)
+            for (int i = 0; i < nOutput; i++)
             {
                 string ss = "Output" + (nNumOutput - i - 1);
                 temp.Add(ss);
                 modules.RemoveAt(--index);
                 ProcessorSpecificPostModuleDeletion(index - 1);
             }
-            nNumOutput -= nOuput;
+            nNumOutput -= nOutput;
 
             return temp;
         }

@@ -12,7 +12,6 @@ namespace Stud
     using System.Linq;
     using System.Reflection;
     using System.Windows.Forms;
-    using System.Runtime.CompilerServices;
 
     [Serializable]
     public class FxStudDoc : GoDocument, IDocument
@@ -25,7 +24,6 @@ namespace Stud
 
         public Northwoods.Go.GoLayerCollectionObjectEnumerator GetObjects
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return base.GetEnumerator();
@@ -36,12 +34,10 @@ namespace Stud
         #region PROPERTIES
         public ProcBase ActiveProcessor
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return currentprocessor;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 currentprocessor = value;
@@ -50,7 +46,6 @@ namespace Stud
         #endregion 
 
         #region CTORS
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public FxStudDoc(FxView view)
         {
             myLocation = "";
@@ -65,7 +60,6 @@ namespace Stud
         #endregion 
 
         #region METHODS
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ReceivePropertyGrid(PropertyGrid ppt)
         {
             pptygrd = ppt;
@@ -76,12 +70,10 @@ namespace Stud
 
         public string Location
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return this.myLocation;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 // Assigning the current value is a no-op.
@@ -95,7 +87,6 @@ namespace Stud
         #endregion
 
         #region GOXMLREADERINTEGRATION
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Store(Stream file, string loc, List<Type> ts)
         {
             bool skipsUndo = base.SkipsUndoManager;
@@ -131,7 +122,6 @@ namespace Stud
             writer.Generate(file);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void Load(Stream file, string loc, List<Type> ts)
         {
             bool skipsUndo = base.SkipsUndoManager;
@@ -185,7 +175,6 @@ namespace Stud
         /// whose item text equals its _name, and disables that item. With several matches the last
         /// one wins; with none, ToolboxItem is left as it was.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RecreateToolboxDependencies(IP.Components.HostToolbox toolbox)
         {
             object current;
@@ -219,12 +208,10 @@ namespace Stud
         /// </summary>
         public int Version
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get
             {
                 return 1;
             }
-            [MethodImpl(MethodImplOptions.NoInlining)]
             set
             {
                 if (value != Version)
@@ -234,19 +221,18 @@ namespace Stud
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnChanged(GoChangedEventArgs evt)
         {
             base.OnChanged(evt);
             // Hint 902 on a module disables its toolbox item and needs both ToolboxItem and its
             // Owner set. Hint 903 re-enables the item and tolerates a null Owner, but not a null
             // ToolboxItem.
-            if (((evt.Hint == 902) && (evt.Object is BaseModule)))
+            if (evt.Hint == 902 && evt.Object is BaseModule)
             {
                 (evt.Object as BaseModule).ToolboxItem.Enabled = false;
                 (evt.Object as BaseModule).ToolboxItem.Owner.Invalidate();
             }
-            if (((evt.Hint == 903) && (evt.Object is BaseModule)))
+            if (evt.Hint == 903 && evt.Object is BaseModule)
             {
                 (evt.Object as BaseModule).ToolboxItem.Enabled = true;
                 if ((evt.Object as BaseModule).ToolboxItem.Owner != null)
@@ -256,14 +242,12 @@ namespace Stud
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveObjItem(string ID)
         {
             GoObject node = base.FindNode(ID);
             base.Remove(node);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RefreshPropertyGrid()
         {
             // ReceivePropertyGrid must have been called first, or this throws
@@ -278,13 +262,11 @@ namespace Stud
     {
         private System.ComponentModel.IContainer components;
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public FxView()
         {
             this.InitializeComponent();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public FxView(System.ComponentModel.IContainer container)
         {
             container.Add(this);
@@ -294,7 +276,6 @@ namespace Stud
             this.InitializeComponent();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override GoDocument CreateDocument()
         {
             FxStudDoc document = new FxStudDoc(this);
@@ -304,13 +285,11 @@ namespace Stud
             return document;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public override void Undo()
         {
             base.Document.Undo();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override IGoCollection DoExternalDrop(DragEventArgs evt)
         {
             IDataObject data = evt.Data;
@@ -392,37 +371,32 @@ namespace Stud
             return base.DoExternalDrop(evt);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnDragDrop(DragEventArgs evt)
         {
             base.OnDragDrop(evt);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomIn()
         {
             // The scale is divided by 0.9 and rounded to two decimals, e.g. 1.0 -> 1.11. ZoomOut
             // then gives 1.11 * 0.9 = 0.999 -> 1.00, so in and out return to the start.
-            float factor = (float)(Math.Round((double)((this.DocScale / 0.9f) * 100f)) / 100.0);
+            float factor = (float)(Math.Round(this.DocScale / 0.9f * 100f) / 100.0);
             this.DocScale = factor;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomOut()
         {
             // The scale is multiplied by 0.9 and rounded to two decimals, e.g. 1.0 -> 0.90 ->
             // 0.81.
-            float factor = (float)(Math.Round((double)((this.DocScale * 0.9f) * 100f)) / 100.0);
+            float factor = (float)(Math.Round(this.DocScale * 0.9f * 100f) / 100.0);
             this.DocScale = factor;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void ZoomNormal()
         {
             this.DocScale = 1f;
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void OnKeyDown(KeyEventArgs evt)
         {
             switch (evt.KeyCode)
@@ -470,17 +444,15 @@ namespace Stud
             base.OnKeyDown(evt);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
-            if ((disposing && (this.components != null)))
+            if (disposing && (this.components != null))
             {
                 this.components.Dispose();
             }
             base.Dispose(disposing);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             this.components = new System.ComponentModel.Container();
@@ -504,7 +476,6 @@ namespace Stud
         /// A schematic page for a pool of nNumFilters filters between nNumInput inputs and
         /// nNumOutput outputs: the toolbox is filled from the processor.
         /// </summary>
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public multipletabs(int nNumInput, int nNumOutput, int nNumFilters)
         {
             InitializeComponent();
@@ -515,7 +486,6 @@ namespace Stud
 
         public FxStudCtrl SelectedControl
         {
-            [MethodImpl(MethodImplOptions.NoInlining)]
             get 
             {
                 // Assumes the selected tab's first control is an FxStudCtrl; otherwise this
@@ -524,7 +494,6 @@ namespace Stud
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void treeView1_ItemDrag(object sender, ItemDragEventArgs e)
         {
             // Exact type match, so subclasses of TreeNode are not dragged. The payload matches the
@@ -536,7 +505,6 @@ namespace Stud
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void toolStripButton2_Click(object sender, EventArgs e)
         {
             // An empty name adds no tab. The text box is cleared only after its text has named the
@@ -558,22 +526,18 @@ namespace Stud
             }
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void tabPage1_Enter(object sender, EventArgs e)
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void tabControl1_SelectedIndexChanged(object sender, EventArgs e)
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void panel1_Paint(object sender, PaintEventArgs e)
         {
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void AddFilter()
         {
             // These four methods always act on fxStudCtrl2 on the first page, not on the selected
@@ -582,28 +546,24 @@ namespace Stud
             fxStudCtrl2.PopulateToolBox();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveFilter()
         {
             fxStudCtrl2.RemoveFilterFromCtrl(1);
             fxStudCtrl2.PopulateToolBox();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveInput()
         {
             fxStudCtrl2.RemoveInputFromCtrl(1);
             fxStudCtrl2.PopulateToolBox();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         public void RemoveOutput()
         {
             fxStudCtrl2.RemoveOutputFromCtrl(1);
             fxStudCtrl2.PopulateToolBox();
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
             if (disposing && (this.components != null))
@@ -613,7 +573,6 @@ namespace Stud
             base.Dispose(disposing);
         }
 
-        [MethodImpl(MethodImplOptions.NoInlining)]
         private void InitializeComponent()
         {
             System.ComponentModel.ComponentResourceManager manager = new System.ComponentModel.ComponentResourceManager(typeof(multipletabs));
@@ -638,7 +597,7 @@ namespace Stud
             this.tabControl2.Name = "Io3rXqtQS7W1r9Al3s";
             this.tabControl2.Padding = new System.Drawing.Point(0, 0);
             this.tabControl2.SelectedIndex = 0;
-            this.tabControl2.Size = new System.Drawing.Size(0x2d6, 0x231);
+            this.tabControl2.Size = new System.Drawing.Size(726, 561);
             this.tabControl2.TabIndex = 3;
             this.tabPage2.Controls.Add(this.fxStudCtrl2);
             this.tabPage2.Controls.Add(this.splitter2);
@@ -647,14 +606,14 @@ namespace Stud
             this.tabPage2.Location = new System.Drawing.Point(4, 4);
             this.tabPage2.Name = "A46MpvBTJa0sg274Na";
             this.tabPage2.Padding = new System.Windows.Forms.Padding(3);
-            this.tabPage2.Size = new System.Drawing.Size(0x2ce, 0x217);
+            this.tabPage2.Size = new System.Drawing.Size(718, 535);
             this.tabPage2.TabIndex = 0;
             this.tabPage2.Text = "K%8IXfyPx5uCn598E5";
             this.tabPage2.UseVisualStyleBackColor = true;
-            this.splitter2.Location = new System.Drawing.Point(0x6d, 3);
+            this.splitter2.Location = new System.Drawing.Point(109, 3);
             this.splitter2.Name = "FyQsDf5Ds54ks0nB1b";
-            this.splitter2.Size = new System.Drawing.Size(3, 0x211);
-            this.splitter2.TabIndex = 0x10;
+            this.splitter2.Size = new System.Drawing.Size(3, 529);
+            this.splitter2.TabIndex = 16;
             this.splitter2.TabStop = false;
             this.hostToolbox1.AllowDrop = true;
             this.hostToolbox1.Dock = System.Windows.Forms.DockStyle.Left;
@@ -662,37 +621,37 @@ namespace Stud
             this.hostToolbox1.Name = "I4PhFKrbqW9u76oSpX";
             this.hostToolbox1.SelectedCategory = "";
             this.hostToolbox1.ShowPointer = false;
-            this.hostToolbox1.Size = new System.Drawing.Size(0x5f, 0x211);
+            this.hostToolbox1.Size = new System.Drawing.Size(95, 529);
             this.hostToolbox1.TabIndex = 14;
             this.toolStrip1.Location = new System.Drawing.Point(3, 3);
             this.toolStrip1.Name = "toolStrip1";
-            this.toolStrip1.Size = new System.Drawing.Size(0x2c8, 0x19);
+            this.toolStrip1.Size = new System.Drawing.Size(712, 25);
             this.toolStrip1.TabIndex = 3;
             this.toolStrip1.Text = "toolStrip1";
             this.toolStrip1.Visible = false;
             this.toolStripButton2.Image = (System.Drawing.Image)manager.GetObject("rpJgrotoKaNllzRDAP");
             this.toolStripButton2.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolStripButton2.Name = "YVwSWOSiuTOPiB9Rqn";
-            this.toolStripButton2.Size = new System.Drawing.Size(0x55, 0x16);
+            this.toolStripButton2.Size = new System.Drawing.Size(85, 22);
             this.toolStripButton2.Text = "Add new tab";
             this.toolStripButton2.Click += new System.EventHandler(this.toolStripButton2_Click);
             this.toolStripButton1.Image = (System.Drawing.Image)manager.GetObject("HXxkpDok1AylAVSIw5");
             this.toolStripButton1.ImageTransparentColor = System.Drawing.Color.Magenta;
             this.toolStripButton1.Name = "QV3ZvGQhYvZVAUgUzX";
-            this.toolStripButton1.Size = new System.Drawing.Size(0x6a, 0x16);
+            this.toolStripButton1.Size = new System.Drawing.Size(106, 22);
             this.toolStripButton1.Text = "Add New Filter";
             this.toolStripTextBox1.Name = "EjXS32LwKktUSBzcpr";
-            this.toolStripTextBox1.Size = new System.Drawing.Size(100, 0x19);
+            this.toolStripTextBox1.Size = new System.Drawing.Size(100, 25);
             this.fxStudCtrl2.Dock = System.Windows.Forms.DockStyle.Fill;
-            this.fxStudCtrl2.Location = new System.Drawing.Point(0x70, 3);
+            this.fxStudCtrl2.Location = new System.Drawing.Point(112, 3);
             this.fxStudCtrl2.Name = "G0a1fhGBn8frglNyj9";
-            this.fxStudCtrl2.Size = new System.Drawing.Size(0x25b, 0x211);
-            this.fxStudCtrl2.TabIndex = 0x11;
+            this.fxStudCtrl2.Size = new System.Drawing.Size(603, 529);
+            this.fxStudCtrl2.TabIndex = 17;
             base.AutoScaleDimensions = new System.Drawing.SizeF(6f, 13f);
             base.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             base.Controls.Add(this.tabControl2);
             base.Name = "MrEIktLhA8gTWhLtd0";
-            base.Size = new System.Drawing.Size(0x2d6, 0x231);
+            base.Size = new System.Drawing.Size(726, 561);
             this.tabControl2.ResumeLayout(false);
             this.tabPage2.ResumeLayout(false);
             this.tabPage2.PerformLayout();

@@ -482,14 +482,14 @@ namespace Stud
 
         private void fxView1_ObjectGotSelection(object sender, GoSelectionEventArgs e)
         {
-            if (fxView1.Selection.Primary is BaseModule || fxView1.Selection.Primary is BaseModule || fxView1.Selection.Primary is BaseModule)
+            if (fxView1.Selection.Primary is BaseModule)
             {
                 this.selectedfromview = true;
                 this.selectedfromview = false;
             }
             else if (fxView1.Selection.Primary != null)
             {
-                if (fxView1.Selection.Primary.Parent is BaseModule || fxView1.Selection.Primary.Parent is BaseModule || fxView1.Selection.Primary.Parent is BaseModule)
+                if (fxView1.Selection.Primary.Parent is BaseModule)
                 {
                     this.selectedfromview = true;
                     this.selectedfromview = false;
@@ -528,7 +528,7 @@ namespace Stud
             this.fxView1.GridLineDashStyle = System.Drawing.Drawing2D.DashStyle.Dot;
             this.fxView1.GridLineWidth = 0.5F;
             this.fxView1.GridMajorLineColor = System.Drawing.Color.White;
-            this.fxView1.GridSnapCellSpot = 1;
+            this.fxView1.GridSnapCellSpot = Northwoods.Go.GoObject.Middle;
             this.fxView1.GridSnapDrag = Northwoods.Go.GoViewSnapStyle.Jump;
             this.fxView1.Location = new System.Drawing.Point(0, 0);
             this.fxView1.Name = "fxView1";
