@@ -98,16 +98,16 @@ namespace WeldeLin
             // Clamps to the existing tabs. Example: with 3 tabs, 5 selects 2 and -1 selects 0.
             set
             {
-                int num = value;
-                if (num < 0)
+                int index = value;
+                if (index < 0)
                 {
-                    num = 0;
+                    index = 0;
                 }
-                if (num >= this.tabControl1.TabCount)
+                if (index >= this.tabControl1.TabCount)
                 {
-                    num = this.tabControl1.TabCount - 1;
+                    index = this.tabControl1.TabCount - 1;
                 }
-                this.tabControl1.SelectedIndex = num;
+                this.tabControl1.SelectedIndex = index;
             }
         }
 
@@ -187,10 +187,10 @@ namespace WeldeLin
             if (this.tabControl1.TabCount < 8)
             {
                 TabPage page = new TabPage();
-                page.Location = new Point(4, 0x16);
+                page.Location = new Point(4, 22);
                 page.Name = "" + this.tabControl1.TabCount;
                 page.Padding = new Padding(3);
-                page.Size = new Size(0x453, 0x2a3);
+                page.Size = new Size(1107, 675);
                 page.TabIndex = 0;
                 page.Text = "" + this.tabControl1.TabCount;
                 page.UseVisualStyleBackColor = true;
@@ -292,7 +292,7 @@ namespace WeldeLin
         /// by the name equal to their index, so these names must stay in step with the tab
         /// positions.
         /// </summary>
-        private void bt_RemoveComponents(int nFilt, int nInput, int nOuput)
+        private void bt_RemoveComponents(int nFilt, int nInput, int nOutput)
         {
             for (int i = 0; i < this.tabControl1.TabCount; i++)
             {
@@ -308,7 +308,7 @@ namespace WeldeLin
                     {
                         tabletabs.RemoveInput();
                     }
-                    for (int m = 0; m < nOuput; m++)
+                    for (int m = 0; m < nOutput; m++)
                     {
                         tabletabs.RemoveOutput();
                     }
@@ -384,14 +384,13 @@ namespace WeldeLin
                         Stud.FxStudCtrl currentControl = tabletabs.SelectedControl;
                         currentControl.Store(saveStream, fileName);
                         currentControl.Store(fio, fileName);
-                        byte[] myString = new byte[fio.Length];
-                        int index = 0;
+                        byte[] savedBytes = new byte[fio.Length];
                         fio.Seek(0L, SeekOrigin.Begin);
-                        fio.Read(myString, index, (int)fio.Length);
+                        fio.Read(savedBytes, 0, (int)fio.Length);
                         // Truncated first, so a shorter save leaves no trailing bytes from an
                         // older one.
                         stream.SetLength(0L);
-                        stream.Write(myString, 0, myString.Length);
+                        stream.Write(savedBytes, 0, savedBytes.Length);
                         stream.Close();
                     }
                     catch (Exception ex)
@@ -547,15 +546,15 @@ namespace WeldeLin
                 this.boostchanged = true;
                 // The pool design graph holds one filter (NumFilters = 1), so slot 0 always shows
                 // whichever pool filter is chosen in cb_FilterSelection.
-                int num = 0;
+                int slot = 0;
                 int selectedIndex = this.cb_FilterSelection.SelectedIndex;
                 // The pool list is indexed by the selected pool filter, while the graph entry is
                 // always slot 0.
                 this.types[this.CurrentTabIndex][selectedIndex] = this.cb_FilterConfig.SelectedIndex;
-                this.paramEQControl1.Typearray[num] = this.cb_FilterConfig.SelectedIndex;
+                this.paramEQControl1.Typearray[slot] = this.cb_FilterConfig.SelectedIndex;
                 // Items 3 and 4 in the type list are NOTCH and SHELF. For these, boost is
                 // disabled, then forced to 0 and the point moved to 0 on the graph.
-                if ((this.paramEQControl1.Typearray[num] == 3) || (this.paramEQControl1.Typearray[num] == 4))
+                if ((this.paramEQControl1.Typearray[slot] == 3) || (this.paramEQControl1.Typearray[slot] == 4))
                 {
                     this.mySpinTextBoost.Enabled = false;
                 }
@@ -563,15 +562,15 @@ namespace WeldeLin
                 {
                     this.mySpinTextBoost.Enabled = true;
                 }
-                this.mySpinTextFreq.CurrentValue = this.paramEQControl1.Frequencyarray[num];
-                this.mySpinTextQ.CurrentValue = this.paramEQControl1.Qarray[num];
-                if ((this.paramEQControl1.Typearray[num] == 4) || (this.paramEQControl1.Typearray[num] == 3))
+                this.mySpinTextFreq.CurrentValue = this.paramEQControl1.Frequencyarray[slot];
+                this.mySpinTextQ.CurrentValue = this.paramEQControl1.Qarray[slot];
+                if ((this.paramEQControl1.Typearray[slot] == 4) || (this.paramEQControl1.Typearray[slot] == 3))
                 {
                     this.mySpinTextBoost.CurrentValue = 0.0;
-                    this.paramEQControl1.Boostarray[num] = 0.0;
-                    this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num], this.mySpinTextFreq.CurrentValue, 0.0);
+                    this.paramEQControl1.Boostarray[slot] = 0.0;
+                    this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot], this.mySpinTextFreq.CurrentValue, 0.0);
                 }
-                this.paramEQControl1.Redraw(num);
+                this.paramEQControl1.Redraw(slot);
                 this.paramEQControl1.composite();
                 this.paramEQControl1.Invalidate();
                 base.Invalidate();
@@ -590,19 +589,19 @@ namespace WeldeLin
             this.CurrFilterForAllMix[this.CurrentTabIndex] = this.cb_FilterSelection.SelectedIndex;
             if (!this.frequencychanged && !this.filterchangedfromgraph)
             {
-                int num = 0;
+                int slot = 0;
                 int selectedIndex = this.cb_FilterSelection.SelectedIndex;
                 // Copies the chosen pool filter into graph slot 0 before the controls are updated,
                 // because they read their values back from the graph arrays.
-                this.paramEQControl1.Frequencyarray[num] = this.frequencies[this.CurrentTabIndex][selectedIndex];
-                this.paramEQControl1.Qarray[num] = this.Qs[this.CurrentTabIndex][selectedIndex];
-                this.paramEQControl1.Boostarray[num] = this.boosts[this.CurrentTabIndex][selectedIndex];
-                this.paramEQControl1.Typearray[num] = this.types[this.CurrentTabIndex][selectedIndex];
+                this.paramEQControl1.Frequencyarray[slot] = this.frequencies[this.CurrentTabIndex][selectedIndex];
+                this.paramEQControl1.Qarray[slot] = this.Qs[this.CurrentTabIndex][selectedIndex];
+                this.paramEQControl1.Boostarray[slot] = this.boosts[this.CurrentTabIndex][selectedIndex];
+                this.paramEQControl1.Typearray[slot] = this.types[this.CurrentTabIndex][selectedIndex];
                 // Set before cb_FilterConfig changes, so cbFilterConfig_SelectedIndexChanged
                 // returns without writing the type back.
                 this.filterchangedfromgraph = true;
-                this.cb_FilterConfig.SelectedIndex = this.paramEQControl1.Typearray[num];
-                if ((this.paramEQControl1.Typearray[num] == 3) || (this.paramEQControl1.Typearray[num] == 4))
+                this.cb_FilterConfig.SelectedIndex = this.paramEQControl1.Typearray[slot];
+                if ((this.paramEQControl1.Typearray[slot] == 3) || (this.paramEQControl1.Typearray[slot] == 4))
                 {
                     this.mySpinTextBoost.Enabled = false;
                 }
@@ -611,19 +610,19 @@ namespace WeldeLin
                     this.mySpinTextBoost.Enabled = true;
                 }
                 this.frequencychanged = true;
-                this.mySpinTextFreq.CurrentValue = this.paramEQControl1.Frequencyarray[num];
+                this.mySpinTextFreq.CurrentValue = this.paramEQControl1.Frequencyarray[slot];
                 this.qchanged = true;
-                this.mySpinTextQ.CurrentValue = this.paramEQControl1.Qarray[num];
+                this.mySpinTextQ.CurrentValue = this.paramEQControl1.Qarray[slot];
                 this.boostchanged = true;
-                this.mySpinTextBoost.CurrentValue = this.paramEQControl1.Boostarray[num];
-                if ((this.paramEQControl1.Typearray[num] == 4) || (this.paramEQControl1.Typearray[num] == 3))
+                this.mySpinTextBoost.CurrentValue = this.paramEQControl1.Boostarray[slot];
+                if ((this.paramEQControl1.Typearray[slot] == 4) || (this.paramEQControl1.Typearray[slot] == 3))
                 {
                     this.mySpinTextBoost.CurrentValue = 0.0;
-                    this.paramEQControl1.Boostarray[num] = 0.0;
-                    this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num], this.mySpinTextFreq.CurrentValue, 0.0);
+                    this.paramEQControl1.Boostarray[slot] = 0.0;
+                    this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot], this.mySpinTextFreq.CurrentValue, 0.0);
                 }
-                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num], this.mySpinTextFreq.CurrentValue, this.mySpinTextBoost.CurrentValue);
-                this.paramEQControl1.Redraw(num);
+                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot], this.mySpinTextFreq.CurrentValue, this.mySpinTextBoost.CurrentValue);
+                this.paramEQControl1.Redraw(slot);
                 this.paramEQControl1.composite();
                 this.paramEQControl1.Invalidate();
                 base.Invalidate();
@@ -664,7 +663,7 @@ namespace WeldeLin
         /// </summary>
         public int GetCurrentFiltForParamUpdate(int nCurrenttab)
         {
-            if (this.TabControl_FilterDesign.SelectedIndex == 1L)
+            if (this.TabControl_FilterDesign.SelectedIndex == 1)
             {
                 return this.GetFilterIndexTF(this.cb_TFFilterSlection.SelectedItem.ToString());
             }
@@ -678,9 +677,8 @@ namespace WeldeLin
         /// </summary>
         private int GetFilterIndexTF(string FilterName)
         {
-            string[] strArray = FilterName.ToString().Split(new char[0]);
-            int num = Convert.ToInt32(strArray[1]);
-            return num;
+            string[] strArray = FilterName.Split(new char[0]);
+            return Convert.ToInt32(strArray[1]);
         }
 
         public void GetFilterIndex(int[] currFilter)
@@ -735,19 +733,19 @@ namespace WeldeLin
             this.tbPage_TFTune.SuspendLayout();
             this.TF_panel.SuspendLayout();
             base.SuspendLayout();
-            this.tabControl1.ItemSize = new Size(0, 0x16);
+            this.tabControl1.ItemSize = new Size(0, 22);
             this.tabControl1.Location = new Point(1, 6);
             this.tabControl1.Multiline = true;
             this.tabControl1.Name = "tabControl1";
             this.tabControl1.SelectedIndex = 0;
-            this.tabControl1.Size = new Size(0x3c8, 599);
-            this.tabControl1.TabIndex = 0x12;
+            this.tabControl1.Size = new Size(968, 599);
+            this.tabControl1.TabIndex = 18;
             this.tabControl1.SelectedIndexChanged += new EventHandler(this.tabControl1_SelectedIndexChanged);
             this.label5.AutoSize = true;
             this.label5.ForeColor = SystemColors.ControlDarkDark;
-            this.label5.Location = new Point(0x289, 8);
+            this.label5.Location = new Point(649, 8);
             this.label5.Name = "label5";
-            this.label5.Size = new Size(0x56, 13);
+            this.label5.Size = new Size(86, 13);
             this.label5.TabIndex = 5;
             this.label5.Text = "BIQUAD POOL ";
             this.bt_DownLoad.ArrowUpOrDown = ArrowDirection.Down;
@@ -756,30 +754,30 @@ namespace WeldeLin
             this.bt_DownLoad.ButtonDark = Color.LightSteelBlue;
             this.bt_DownLoad.ButtonLight = Color.White;
             this.bt_DownLoad.Font = new Font("Microsoft Sans Serif", 6.75f);
-            this.bt_DownLoad.Location = new Point(0x346, 2);
+            this.bt_DownLoad.Location = new Point(838, 2);
             this.bt_DownLoad.Name = "bt_DownLoad";
             this.bt_DownLoad.Pressed = false;
             this.bt_DownLoad.ShowArrow = false;
             this.bt_DownLoad.ShowText = true;
-            this.bt_DownLoad.Size = new Size(0x4c, 0x1b);
+            this.bt_DownLoad.Size = new Size(76, 27);
             this.bt_DownLoad.TabIndex = 12;
             this.BPToolTip.SetToolTip(this.bt_DownLoad, "Click here to download!");
             this.bt_DownLoad.Click += new EventHandler(this.bt_DownloadClick);
             this.TabControl_FilterDesign.Controls.Add(this.tbPage_PoolDesign);
             this.TabControl_FilterDesign.Controls.Add(this.tbPage_TFTune);
-            this.TabControl_FilterDesign.ItemSize = new Size(0x2a, 20);
-            this.TabControl_FilterDesign.Location = new Point(4, 0x24);
+            this.TabControl_FilterDesign.ItemSize = new Size(42, 20);
+            this.TabControl_FilterDesign.Location = new Point(4, 36);
             this.TabControl_FilterDesign.Name = "TabControl_FilterDesign";
             this.TabControl_FilterDesign.SelectedIndex = 0;
-            this.TabControl_FilterDesign.Size = new Size(0x1a3, 0x239);
-            this.TabControl_FilterDesign.TabIndex = 0x15;
+            this.TabControl_FilterDesign.Size = new Size(419, 569);
+            this.TabControl_FilterDesign.TabIndex = 21;
             this.TabControl_FilterDesign.SelectedIndexChanged += new EventHandler(this.TabControl_FilterDesign_SelectedIndexChanged);
             this.tbPage_PoolDesign.BackColor = Color.SeaShell;
             this.tbPage_PoolDesign.Controls.Add(this.FilterConfig_panel);
-            this.tbPage_PoolDesign.Location = new Point(4, 0x18);
+            this.tbPage_PoolDesign.Location = new Point(4, 24);
             this.tbPage_PoolDesign.Name = "tbPage_PoolDesign";
             this.tbPage_PoolDesign.Padding = new Padding(3);
-            this.tbPage_PoolDesign.Size = new Size(0x19b, 0x21d);
+            this.tbPage_PoolDesign.Size = new Size(411, 541);
             this.tbPage_PoolDesign.TabIndex = 0;
             this.tbPage_PoolDesign.Text = "Biquad Pool Design";
             this.FilterConfig_panel.Controls.Add(this.paramEQControl1);
@@ -794,8 +792,8 @@ namespace WeldeLin
             this.FilterConfig_panel.ForeColor = Color.Black;
             this.FilterConfig_panel.Location = new Point(2, 3);
             this.FilterConfig_panel.Name = "FilterConfig_panel";
-            this.FilterConfig_panel.Size = new Size(0x196, 0x217);
-            this.FilterConfig_panel.TabIndex = 0x14;
+            this.FilterConfig_panel.Size = new Size(406, 535);
+            this.FilterConfig_panel.TabIndex = 20;
             this.paramEQControl1.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.paramEQControl1.BackColor = Color.SeaShell;
             this.paramEQControl1.Cursor = Cursors.Default;
@@ -804,7 +802,7 @@ namespace WeldeLin
             this.paramEQControl1.GraphBackColor = Color.SeaShell;
             this.paramEQControl1.GraphKey = null;
             this.paramEQControl1.InitialLimits = new Rectangle(0, 0, 0, 0);
-            this.paramEQControl1.Location = new Point(1, 0x4b);
+            this.paramEQControl1.Location = new Point(1, 75);
             this.paramEQControl1.Name = "paramEQControl1";
             this.paramEQControl1.NumFilters = 1;
             this.paramEQControl1.SelectRect = new Rectangle(0, 0, 0, 0);
@@ -816,7 +814,7 @@ namespace WeldeLin
             this.paramEQControl1.ShowRightYScale = false;
             this.paramEQControl1.ShowXGrid = true;
             this.paramEQControl1.ShowYGrid = true;
-            this.paramEQControl1.Size = new Size(0x193, 0x1c9);
+            this.paramEQControl1.Size = new Size(403, 457);
             this.paramEQControl1.TabIndex = 0;
             this.paramEQControl1.XAxisLabel = "";
             this.paramEQControl1.XGridColor = Color.SandyBrown;
@@ -834,23 +832,23 @@ namespace WeldeLin
             this.paramEQControl1.ParameterChanged += new EventHandler(this.paramEQControl1_ParameterChanged);
             this.cb_FilterConfig.FormattingEnabled = true;
             this.cb_FilterConfig.Items.AddRange(new object[] { "LPF", "HPF", "BPF", "NOTCH", "SHELF" });
-            this.cb_FilterConfig.Location = new Point(0x1c, 0x2d);
+            this.cb_FilterConfig.Location = new Point(28, 45);
             this.cb_FilterConfig.Name = "cb_FilterConfig";
-            this.cb_FilterConfig.Size = new Size(0x5c, 0x15);
+            this.cb_FilterConfig.Size = new Size(92, 21);
             this.cb_FilterConfig.TabIndex = 1;
             this.cb_FilterConfig.SelectedIndexChanged += new EventHandler(this.cbFilterConfig_SelectedIndexChanged);
             this.cb_FilterSelection.FormattingEnabled = true;
             this.cb_FilterSelection.SelectedIndexChanged += new EventHandler(this.cbFilterSelection_SelectedIndexChanged);
-            this.cb_FilterSelection.Location = new Point(0x1c, 8);
+            this.cb_FilterSelection.Location = new Point(28, 8);
             this.cb_FilterSelection.Name = "cb_FilterSelection";
-            this.cb_FilterSelection.Size = new Size(0x5c, 0x15);
+            this.cb_FilterSelection.Size = new Size(92, 21);
             this.cb_FilterSelection.TabIndex = 3;
             this.mySpinTextFreq.ButtonPosition = MySpinText.ButtonPos.left;
             this.mySpinTextFreq.CurrentValue = 1000.0;
             this.mySpinTextFreq.Decimals = 0;
             this.mySpinTextFreq.ForeColor = Color.Gray;
             this.mySpinTextFreq.Increment = 1.0;
-            this.mySpinTextFreq.Location = new Point(0x95, 50);
+            this.mySpinTextFreq.Location = new Point(149, 50);
             this.mySpinTextFreq.Name = "mySpinTextFreq";
             this.mySpinTextFreq.SetArrowDirection = MySpinText.Directions.leftright;
             this.mySpinTextFreq.SetButtonColor = Color.LightSeaGreen;
@@ -866,16 +864,16 @@ namespace WeldeLin
             this.mySpinTextFreq.ValueChanged += new EventHandler(this.mySpinTextFreq_ValueChanged);
             this.label1.AutoSize = true;
             this.label1.ForeColor = SystemColors.ControlDarkDark;
-            this.label1.Location = new Point(0xac, 0x22);
+            this.label1.Location = new Point(172, 34);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0x25, 13);
+            this.label1.Size = new Size(37, 13);
             this.label1.TabIndex = 5;
             this.label1.Text = "Freq.";
             this.label3.AutoSize = true;
             this.label3.ForeColor = SystemColors.ControlDarkDark;
-            this.label3.Location = new Point(0x14b, 0x24);
+            this.label3.Location = new Point(331, 36);
             this.label3.Name = "label3";
-            this.label3.Size = new Size(0x22, 13);
+            this.label3.Size = new Size(34, 13);
             this.label3.TabIndex = 9;
             this.label3.Text = "Boost";
             this.mySpinTextQ.ButtonPosition = MySpinText.ButtonPos.left;
@@ -883,7 +881,7 @@ namespace WeldeLin
             this.mySpinTextQ.Decimals = 2;
             this.mySpinTextQ.ForeColor = Color.Gray;
             this.mySpinTextQ.Increment = 0.01;
-            this.mySpinTextQ.Location = new Point(0xe5, 0x33);
+            this.mySpinTextQ.Location = new Point(229, 51);
             this.mySpinTextQ.Name = "mySpinTextQ";
             this.mySpinTextQ.SetArrowDirection = MySpinText.Directions.leftright;
             this.mySpinTextQ.SetButtonColor = Color.Coral;
@@ -902,7 +900,7 @@ namespace WeldeLin
             this.mySpinTextBoost.Decimals = 1;
             this.mySpinTextBoost.ForeColor = Color.Gray;
             this.mySpinTextBoost.Increment = 0.1;
-            this.mySpinTextBoost.Location = new Point(0x134, 0x33);
+            this.mySpinTextBoost.Location = new Point(308, 51);
             this.mySpinTextBoost.Name = "mySpinTextBoost";
             this.mySpinTextBoost.SetArrowDirection = MySpinText.Directions.updown;
             this.mySpinTextBoost.SetButtonColor = Color.CornflowerBlue;
@@ -918,17 +916,17 @@ namespace WeldeLin
             this.mySpinTextBoost.ValueChanged += new EventHandler(this.mySpinTextBoost_ValueChanged);
             this.label2.AutoSize = true;
             this.label2.ForeColor = SystemColors.ControlDarkDark;
-            this.label2.Location = new Point(0x104, 0x24);
+            this.label2.Location = new Point(260, 36);
             this.label2.Name = "label2";
             this.label2.Size = new Size(15, 13);
             this.label2.TabIndex = 7;
             this.label2.Text = "Q";
             this.tbPage_TFTune.BackColor = Color.SeaShell;
             this.tbPage_TFTune.Controls.Add(this.TF_panel);
-            this.tbPage_TFTune.Location = new Point(4, 0x18);
+            this.tbPage_TFTune.Location = new Point(4, 24);
             this.tbPage_TFTune.Name = "tbPage_TFTune";
             this.tbPage_TFTune.Padding = new Padding(3);
-            this.tbPage_TFTune.Size = new Size(0x19b, 0x21d);
+            this.tbPage_TFTune.Size = new Size(411, 541);
             this.tbPage_TFTune.TabIndex = 1;
             this.tbPage_TFTune.Text = "Transfer Function Design";
             this.TF_panel.Controls.Add(this.label7);
@@ -946,14 +944,14 @@ namespace WeldeLin
             this.TF_panel.ForeColor = Color.Black;
             this.TF_panel.Location = new Point(2, 3);
             this.TF_panel.Name = "TF_panel";
-            this.TF_panel.Size = new Size(0x196, 0x217);
-            this.TF_panel.TabIndex = 0x15;
+            this.TF_panel.Size = new Size(406, 535);
+            this.TF_panel.TabIndex = 21;
             this.label7.AutoSize = true;
             this.label7.ForeColor = SystemColors.ControlDarkDark;
-            this.label7.Location = new Point(0x9d, 9);
+            this.label7.Location = new Point(157, 9);
             this.label7.Name = "label7";
-            this.label7.Size = new Size(0x27, 13);
-            this.label7.TabIndex = 0x16;
+            this.label7.Size = new Size(39, 13);
+            this.label7.TabIndex = 22;
             this.label7.Text = "Filter";
             this.paramEQControlTF.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.paramEQControlTF.BackColor = Color.SeaShell;
@@ -963,7 +961,7 @@ namespace WeldeLin
             this.paramEQControlTF.GraphBackColor = Color.SeaShell;
             this.paramEQControlTF.GraphKey = null;
             this.paramEQControlTF.InitialLimits = new Rectangle(0, 0, 0, 0);
-            this.paramEQControlTF.Location = new Point(1, 0x4b);
+            this.paramEQControlTF.Location = new Point(1, 75);
             this.paramEQControlTF.Name = "paramEQControlTF";
             this.paramEQControlTF.NumFilters = 1;
             this.paramEQControlTF.SelectRect = new Rectangle(0, 0, 0, 0);
@@ -975,7 +973,7 @@ namespace WeldeLin
             this.paramEQControlTF.ShowRightYScale = false;
             this.paramEQControlTF.ShowXGrid = true;
             this.paramEQControlTF.ShowYGrid = true;
-            this.paramEQControlTF.Size = new Size(0x193, 0x1c9);
+            this.paramEQControlTF.Size = new Size(403, 457);
             this.paramEQControlTF.TabIndex = 0;
             this.paramEQControlTF.XAxisLabel = "";
             this.paramEQControlTF.XGridColor = Color.SandyBrown;
@@ -993,22 +991,22 @@ namespace WeldeLin
             this.paramEQControlTF.ParameterChanged += new EventHandler(this.paramEQControlTF_ParameterChanged);
             this.cb_TFFilterConfig.FormattingEnabled = true;
             this.cb_TFFilterConfig.Items.AddRange(new object[] { "LPF", "HPF", "BPF", "NOTCH", "SHELF" });
-            this.cb_TFFilterConfig.Location = new Point(0x1c, 0x30);
+            this.cb_TFFilterConfig.Location = new Point(28, 48);
             this.cb_TFFilterConfig.Name = "cb_TFFilterConfig";
-            this.cb_TFFilterConfig.Size = new Size(0x5c, 0x15);
+            this.cb_TFFilterConfig.Size = new Size(92, 21);
             this.cb_TFFilterConfig.TabIndex = 1;
             this.cb_TFFilterConfig.SelectedIndexChanged += new EventHandler(this.cb_TFFilterConfig_SelectedIndexChanged);
             this.cb_TFChannelSel.FormattingEnabled = true;
             this.cb_TFChannelSel.Items.AddRange(new object[] { "CH1", "CH2", "CH3", "CH4", "CH5", "CH6" });
-            this.cb_TFChannelSel.Location = new Point(0xc5, 5);
+            this.cb_TFChannelSel.Location = new Point(197, 5);
             this.cb_TFChannelSel.Name = "cb_TFChannelSel";
-            this.cb_TFChannelSel.Size = new Size(0x5c, 0x15);
+            this.cb_TFChannelSel.Size = new Size(92, 21);
             this.cb_TFChannelSel.TabIndex = 3;
             this.cb_TFChannelSel.SelectedIndexChanged += new EventHandler(this.cb_TFChannelSel_SelectedIndexChanged);
             this.cb_TFFilterSlection.FormattingEnabled = true;
-            this.cb_TFFilterSlection.Location = new Point(0x1c, 6);
+            this.cb_TFFilterSlection.Location = new Point(28, 6);
             this.cb_TFFilterSlection.Name = "cb_TFFilterSlection";
-            this.cb_TFFilterSlection.Size = new Size(0x5c, 0x15);
+            this.cb_TFFilterSlection.Size = new Size(92, 21);
             this.cb_TFFilterSlection.TabIndex = 3;
             this.cb_TFFilterSlection.SelectedIndexChanged += new EventHandler(this.cb_TFFilterSlection_SelectedIndexChanged);
             this.bt_TFRefresh.ArrowUpOrDown = ArrowDirection.Down;
@@ -1017,12 +1015,12 @@ namespace WeldeLin
             this.bt_TFRefresh.ButtonDark = Color.LightSteelBlue;
             this.bt_TFRefresh.ButtonLight = Color.White;
             this.bt_TFRefresh.Font = new Font("Microsoft Sans Serif", 6.75f);
-            this.bt_TFRefresh.Location = new Point(0x140, 4);
+            this.bt_TFRefresh.Location = new Point(320, 4);
             this.bt_TFRefresh.Name = "bt_TFRefresh";
             this.bt_TFRefresh.Pressed = false;
             this.bt_TFRefresh.ShowArrow = false;
             this.bt_TFRefresh.ShowText = true;
-            this.bt_TFRefresh.Size = new Size(0x30, 0x18);
+            this.bt_TFRefresh.Size = new Size(48, 24);
             this.bt_TFRefresh.TabIndex = 12;
             this.bt_TFRefresh.Click += new EventHandler(this.bt_TFRefreshClick);
             this.mySpinTextFreqTF.ButtonPosition = MySpinText.ButtonPos.left;
@@ -1030,7 +1028,7 @@ namespace WeldeLin
             this.mySpinTextFreqTF.Decimals = 0;
             this.mySpinTextFreqTF.ForeColor = Color.Gray;
             this.mySpinTextFreqTF.Increment = 1.0;
-            this.mySpinTextFreqTF.Location = new Point(0x95, 50);
+            this.mySpinTextFreqTF.Location = new Point(149, 50);
             this.mySpinTextFreqTF.Name = "mySpinTextFreqTF";
             this.mySpinTextFreqTF.SetArrowDirection = MySpinText.Directions.leftright;
             this.mySpinTextFreqTF.SetButtonColor = Color.LightSeaGreen;
@@ -1046,16 +1044,16 @@ namespace WeldeLin
             this.mySpinTextFreqTF.ValueChanged += new EventHandler(this.mySpinTextFreqTF_ValueChanged);
             this.label6.AutoSize = true;
             this.label6.ForeColor = SystemColors.ControlDarkDark;
-            this.label6.Location = new Point(0xac, 0x22);
+            this.label6.Location = new Point(172, 34);
             this.label6.Name = "label6";
-            this.label6.Size = new Size(0x25, 13);
+            this.label6.Size = new Size(37, 13);
             this.label6.TabIndex = 5;
             this.label6.Text = "Freq.";
             this.label8.AutoSize = true;
             this.label8.ForeColor = SystemColors.ControlDarkDark;
-            this.label8.Location = new Point(0x14b, 0x24);
+            this.label8.Location = new Point(331, 36);
             this.label8.Name = "label8";
-            this.label8.Size = new Size(0x22, 13);
+            this.label8.Size = new Size(34, 13);
             this.label8.TabIndex = 9;
             this.label8.Text = "Boost";
             this.mySpinTextQTF.ButtonPosition = MySpinText.ButtonPos.left;
@@ -1063,7 +1061,7 @@ namespace WeldeLin
             this.mySpinTextQTF.Decimals = 2;
             this.mySpinTextQTF.ForeColor = Color.Gray;
             this.mySpinTextQTF.Increment = 0.01;
-            this.mySpinTextQTF.Location = new Point(0xe5, 0x33);
+            this.mySpinTextQTF.Location = new Point(229, 51);
             this.mySpinTextQTF.Name = "mySpinTextQTF";
             this.mySpinTextQTF.SetArrowDirection = MySpinText.Directions.leftright;
             this.mySpinTextQTF.SetButtonColor = Color.Coral;
@@ -1082,7 +1080,7 @@ namespace WeldeLin
             this.mySpinTextBoostTF.Decimals = 1;
             this.mySpinTextBoostTF.ForeColor = Color.Gray;
             this.mySpinTextBoostTF.Increment = 0.1;
-            this.mySpinTextBoostTF.Location = new Point(0x134, 0x33);
+            this.mySpinTextBoostTF.Location = new Point(308, 51);
             this.mySpinTextBoostTF.Name = "mySpinTextBoostTF";
             this.mySpinTextBoostTF.SetArrowDirection = MySpinText.Directions.updown;
             this.mySpinTextBoostTF.SetButtonColor = Color.CornflowerBlue;
@@ -1098,17 +1096,17 @@ namespace WeldeLin
             this.mySpinTextBoostTF.ValueChanged += new EventHandler(this.mySpinTextBoostTF_ValueChanged);
             this.label9.AutoSize = true;
             this.label9.ForeColor = SystemColors.ControlDarkDark;
-            this.label9.Location = new Point(0x104, 0x24);
+            this.label9.Location = new Point(260, 36);
             this.label9.Name = "label9";
             this.label9.Size = new Size(15, 13);
             this.label9.TabIndex = 7;
             this.label9.Text = "Q";
             this.label4.AutoSize = true;
             this.label4.ForeColor = SystemColors.ControlDarkDark;
-            this.label4.Location = new Point(0xc9, 0x27);
+            this.label4.Location = new Point(201, 39);
             this.label4.Name = "label4";
-            this.label4.Size = new Size(0x44, 13);
-            this.label4.TabIndex = 0x16;
+            this.label4.Size = new Size(68, 13);
+            this.label4.TabIndex = 22;
             this.label4.Text = "Chanel Sel.";
             this.bt_RemoveTab.ArrowUpOrDown = ArrowDirection.Down;
             this.bt_RemoveTab.BText = "-";
@@ -1121,7 +1119,7 @@ namespace WeldeLin
             this.bt_RemoveTab.Pressed = false;
             this.bt_RemoveTab.ShowArrow = false;
             this.bt_RemoveTab.ShowText = true;
-            this.bt_RemoveTab.Size = new Size(0x1a, 0x1a);
+            this.bt_RemoveTab.Size = new Size(26, 26);
             this.bt_RemoveTab.TabIndex = 14;
             this.bt_RemoveTab.Click += new EventHandler(this.bt_RemoveTabClick);
             this.bt_AddTab.ArrowUpOrDown = ArrowDirection.Down;
@@ -1130,18 +1128,18 @@ namespace WeldeLin
             this.bt_AddTab.ButtonDark = Color.DarkGreen;
             this.bt_AddTab.ButtonLight = Color.White;
             this.bt_AddTab.Font = new Font("Microsoft Sans Serif", 8.25f, FontStyle.Bold, GraphicsUnit.Point, 0);
-            this.bt_AddTab.Location = new Point(0x391, 2);
+            this.bt_AddTab.Location = new Point(913, 2);
             this.bt_AddTab.Name = "bt_AddTab";
             this.bt_AddTab.Pressed = false;
             this.bt_AddTab.ShowArrow = false;
             this.bt_AddTab.ShowText = true;
-            this.bt_AddTab.Size = new Size(0x1a, 0x1a);
+            this.bt_AddTab.Size = new Size(26, 26);
             this.bt_AddTab.TabIndex = 11;
             this.bt_AddTab.Click += new EventHandler(this.bt_AddTabClick);
             base.AutoScaleDimensions = new SizeF(6f, 13f);
             base.AutoScaleMode = AutoScaleMode.Font;
             this.BackColor = Color.SeaShell;
-            base.ClientSize = new Size(0x3c8, 0x25c);
+            base.ClientSize = new Size(968, 604);
             base.Controls.Add(this.label4);
             base.Controls.Add(this.TabControl_FilterDesign);
             base.Controls.Add(this.label5);
@@ -1170,12 +1168,12 @@ namespace WeldeLin
             {
                 this.boostchanged = true;
                 int selectedIndex = this.cb_FilterSelection.SelectedIndex;
-                int num2 = 0;
+                int slot = 0;
                 this.boosts[this.CurrentTabIndex][selectedIndex] = this.mySpinTextBoost.CurrentValue;
-                this.paramEQControl1.Removeindex = num2;
-                this.paramEQControl1.movingindex = num2;
+                this.paramEQControl1.Removeindex = slot;
+                this.paramEQControl1.movingindex = slot;
                 // Only boost changes; the point keeps its current frequency (X).
-                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num2], ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num2]).X, this.mySpinTextBoost.CurrentValue);
+                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot], ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot]).X, this.mySpinTextBoost.CurrentValue);
                 this.paramEQControl1.composite();
                 this.UpdateFilterConfigChange(sender, e);
                 this.boostchanged = false;
@@ -1204,13 +1202,13 @@ namespace WeldeLin
             if (!this.frequencychanged && !this.filterchangedfromgraph)
             {
                 this.frequencychanged = true;
-                int num = 0;
+                int slot = 0;
                 int selectedIndex = this.cb_FilterSelection.SelectedIndex;
                 this.frequencies[this.CurrentTabIndex][selectedIndex] = this.mySpinTextFreq.CurrentValue;
-                this.paramEQControl1.Removeindex = num;
-                this.paramEQControl1.movingindex = num;
+                this.paramEQControl1.Removeindex = slot;
+                this.paramEQControl1.movingindex = slot;
                 // Only frequency changes; the point keeps its current boost (Y).
-                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num], this.mySpinTextFreq.CurrentValue, ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num]).Y);
+                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot], this.mySpinTextFreq.CurrentValue, ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot]).Y);
                 this.paramEQControl1.composite();
                 this.UpdateFilterConfigChange(sender, e);
                 this.frequencychanged = false;
@@ -1239,14 +1237,14 @@ namespace WeldeLin
             if (!this.qchanged && !this.filterchangedfromgraph)
             {
                 this.qchanged = true;
-                int num = 0;
+                int slot = 0;
                 int selectedIndex = this.cb_FilterSelection.SelectedIndex;
                 this.Qs[this.CurrentTabIndex][selectedIndex] = this.mySpinTextQ.CurrentValue;
-                this.paramEQControl1.movingindex = num;
-                this.paramEQControl1.Qarray[num] = this.mySpinTextQ.CurrentValue;
+                this.paramEQControl1.movingindex = slot;
+                this.paramEQControl1.Qarray[slot] = this.mySpinTextQ.CurrentValue;
                 // Q has no coordinate on the graph. The point is placed again at its own position
                 // once Qarray holds the new Q.
-                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num], ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num]).X, ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[num]).Y);
+                this.paramEQControl1.MoveDataPoint((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot], ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot]).X, ((WeldeLin.Graphing.DataPoint)this.paramEQControl1.datapoints[slot]).Y);
                 this.paramEQControl1.composite();
                 this.paramEQControl1.Invalidate();
                 base.Invalidate();
@@ -1288,7 +1286,6 @@ namespace WeldeLin
             // In the pool view only slot 0 exists, so index is always 0 here, and the pool entry
             // to update is taken from cb_FilterSelection.
             int index = this.paramEQControl1.Removeindex;
-            int num2 = this.paramEQControl1.movingindex;
             this.cb_FilterConfig.SelectedIndex = this.paramEQControl1.Typearray[index];
             if ((this.paramEQControl1.Typearray[index] == 3) || (this.paramEQControl1.Typearray[index] == 4))
             {
@@ -1337,7 +1334,6 @@ namespace WeldeLin
             this.TF_boostchanged = true;
             // Removeindex is read as the graph slot that was picked on the graph.
             int index = this.paramEQControlTF.Removeindex;
-            int num2 = this.paramEQControlTF.movingindex;
             // Setting this index fires cb_TFFilterSlection_SelectedIndexChanged, which returns
             // early because the TF guards are set. That is why the colour and the values are
             // applied here as well.
@@ -1451,10 +1447,10 @@ namespace WeldeLin
                 if (this.tabControl1.TabCount < 8)
                 {
                     TabPage page = new TabPage();
-                    page.Location = new Point(4, 0x16);
+                    page.Location = new Point(4, 22);
                     page.Name = "" + this.tabControl1.TabCount;
                     page.Padding = new Padding(3);
-                    page.Size = new Size(0x453, 0x2a3);
+                    page.Size = new Size(1107, 675);
                     page.TabIndex = 0;
                     page.Text = "" + this.tabControl1.TabCount;
                     page.UseVisualStyleBackColor = true;
@@ -1523,8 +1519,8 @@ namespace WeldeLin
                 }
                 for (int j = 0; j < this.ValidCount[0]; j++)
                 {
-                    int num3 = this.ConnectionOrderFilter[j];
-                    this.FilterOrder[num3] = j;
+                    int filterIndex = this.ConnectionOrderFilter[j];
+                    this.FilterOrder[filterIndex] = j;
                 }
                 for (int k = 0; k < this.ValidCount[0]; k++)
                 {
@@ -1550,15 +1546,15 @@ namespace WeldeLin
                 }
                 for (int n = 0; n < this.ValidCount[1]; n++)
                 {
-                    int num6 = this.ConnectionOrderOutput[n];
+                    int outputIndex = this.ConnectionOrderOutput[n];
                     if (FromPort[n] >= this.nNumInput)
                     {
-                        int num7 = FromPort[n] - this.nNumInput;
-                        this.FinalOutputConnection[num6] = this.FilterOrder[num7] + this.nNumInput;
+                        int sourceFilter = FromPort[n] - this.nNumInput;
+                        this.FinalOutputConnection[outputIndex] = this.FilterOrder[sourceFilter] + this.nNumInput;
                     }
                     else
                     {
-                        this.FinalOutputConnection[num6] = FromPort[n];
+                        this.FinalOutputConnection[outputIndex] = FromPort[n];
                     }
                 }
             }
@@ -1579,9 +1575,9 @@ namespace WeldeLin
                 int[] FromPort = new int[this.nNumOutput];
                 int[] ConnectionOrder_Filter = new int[this.MaxFilters];
                 // Up to 16 outputs, matching the 16 lists in FiltersInEachOutput.
-                int[] ConnectionOrder_Output = new int[0x10];
+                int[] ConnectionOrder_Output = new int[16];
                 int[] ValidCount = new int[2];
-                int[] FilterOder = new int[this.MaxFilters];
+                int[] filterOrder = new int[this.MaxFilters];
                 this.FiltersInEachOutput = new List<int>[16];
                 for (int j = 0; j < 16; j++)
                 {
@@ -1590,33 +1586,33 @@ namespace WeldeLin
                 tabletabs.SelectedControl.GenerateCode(ConnectionOrder_Filter, ConnectionOrder_Output, ActiveWires, FromPort, this.nNumInput, this.nNumOutput, this.nNumFilters, ValidCount);
                 for (int k = 0; k < this.nNumFilters; k++)
                 {
-                    FilterOder[k] = 0xff;
+                    filterOrder[k] = 0xff;
                 }
                 for (int m = 0; m < ValidCount[0]; m++)
                 {
-                    int num4 = ConnectionOrder_Filter[m];
-                    FilterOder[num4] = m;
+                    int filterIndex = ConnectionOrder_Filter[m];
+                    filterOrder[filterIndex] = m;
                 }
                 for (int n = 0; n < ValidCount[1]; n++)
                 {
                     int index = ConnectionOrder_Output[n];
                     if (FromPort[n] >= this.nNumInput)
                     {
-                        int num3 = FromPort[n] - this.nNumInput;
-                        this.FiltersInEachOutput[index].Add(num3);
-                        int num6 = FilterOder[num3];
-                        int num7 = ActiveWires[num6];
-                        num3 = num7 - this.nNumInput;
+                        int filter = FromPort[n] - this.nNumInput;
+                        this.FiltersInEachOutput[index].Add(filter);
+                        int orderPosition = filterOrder[filter];
+                        int sourcePort = ActiveWires[orderPosition];
+                        filter = sourcePort - this.nNumInput;
                         // Walks upstream one filter at a time through each filter's source wire.
                         // The walk stops at the first wire that comes from an input port (below
                         // nNumInput). Example: input 0 → filter 4 → filter 1 → output gives the
                         // list {1, 4}.
-                        while (num7 >= this.nNumInput)
+                        while (sourcePort >= this.nNumInput)
                         {
-                            this.FiltersInEachOutput[index].Add(num3);
-                            num6 = FilterOder[num3];
-                            num7 = ActiveWires[num6];
-                            num3 = num7 - this.nNumInput;
+                            this.FiltersInEachOutput[index].Add(filter);
+                            orderPosition = filterOrder[filter];
+                            sourcePort = ActiveWires[orderPosition];
+                            filter = sourcePort - this.nNumInput;
                         }
                     }
                 }
@@ -1642,7 +1638,7 @@ namespace WeldeLin
             this.paramEQControlTF.GraphBackColor = Color.SeaShell;
             this.paramEQControlTF.GraphKey = null;
             this.paramEQControlTF.InitialLimits = new Rectangle(0, 0, 0, 0);
-            this.paramEQControlTF.Location = new Point(1, 0x4b);
+            this.paramEQControlTF.Location = new Point(1, 75);
             this.paramEQControlTF.Name = "paramEQControlTF";
             this.paramEQControlTF.NumFilters = 1;
             this.paramEQControlTF.SelectRect = new Rectangle(0, 0, 0, 0);
@@ -1654,7 +1650,7 @@ namespace WeldeLin
             this.paramEQControlTF.ShowRightYScale = false;
             this.paramEQControlTF.ShowXGrid = true;
             this.paramEQControlTF.ShowYGrid = true;
-            this.paramEQControlTF.Size = new Size(0x193, 0x1c9);
+            this.paramEQControlTF.Size = new Size(403, 457);
             this.paramEQControlTF.TabIndex = 0;
             this.paramEQControlTF.XAxisLabel = "";
             this.paramEQControlTF.XGridColor = Color.SandyBrown;
@@ -1674,24 +1670,21 @@ namespace WeldeLin
         }
 
         /// <summary>
-        /// Stores tab i into file1. The stream must be writable, readable and seekable, because
+        /// Stores tab i into stream. The stream must be writable, readable and seekable, because
         /// Length, Seek and Read are used after storing. Tab i must exist and its child must be
         /// named "" + i, or nothing is stored.
         /// </summary>
-        public void SaveSchematic(int i, System.IO.Stream file1)
+        public void SaveSchematic(int i, System.IO.Stream stream)
         {
             TabPage page = this.tabControl1.TabPages[i];
             if (page.Controls.ContainsKey("" + i))
             {
                 Stud.multipletabs tabletabs = (Stud.multipletabs)page.Controls["" + i];
-                Stud.FxStudCtrl selectedControl = tabletabs.SelectedControl;
-                Stud.FxStudDoc document = selectedControl.fxView1.Document as Stud.FxStudDoc;
                 Stud.FxStudCtrl currentControl = tabletabs.SelectedControl;
-                currentControl.Store(file1, "InMemory");
-                byte[] myString = new byte[file1.Length];
-                int index = 0;
-                file1.Seek(0L, SeekOrigin.Begin);
-                file1.Read(myString, index, (int)file1.Length);
+                currentControl.Store(stream, "InMemory");
+                byte[] storedBytes = new byte[stream.Length];
+                stream.Seek(0L, SeekOrigin.Begin);
+                stream.Read(storedBytes, 0, (int)stream.Length);
             }
         }
 
@@ -1702,7 +1695,7 @@ namespace WeldeLin
         /// </summary>
         private void TabControl_FilterDesign_SelectedIndexChanged(object sender, EventArgs e)
         {
-            if (this.TabControl_FilterDesign.SelectedIndex == 1L)
+            if (this.TabControl_FilterDesign.SelectedIndex == 1)
             {
                 this.TF_DisableEvent();
                 this.Parse_Connection_For_TF();
@@ -1734,10 +1727,10 @@ namespace WeldeLin
                     if (this.cb_TFFilterSlection.SelectedItem != null)
                     {
                         string filterName = this.cb_TFFilterSlection.Items[this.cb_TFFilterSlection.SelectedIndex].ToString();
-                        int num3 = this.GetFilterIndexTF(filterName);
-                        this.mySpinTextFreqTF.CurrentValue = this.frequencies[this.CurrentTabIndex][num3];
-                        this.mySpinTextBoostTF.CurrentValue = this.boosts[this.CurrentTabIndex][num3];
-                        this.mySpinTextQTF.CurrentValue = this.Qs[this.CurrentTabIndex][num3];
+                        int filterIndex = this.GetFilterIndexTF(filterName);
+                        this.mySpinTextFreqTF.CurrentValue = this.frequencies[this.CurrentTabIndex][filterIndex];
+                        this.mySpinTextBoostTF.CurrentValue = this.boosts[this.CurrentTabIndex][filterIndex];
+                        this.mySpinTextQTF.CurrentValue = this.Qs[this.CurrentTabIndex][filterIndex];
                     }
                     this.TF_EnableEvent();
                 }
