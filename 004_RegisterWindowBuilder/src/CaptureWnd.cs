@@ -4,7 +4,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Windows.Forms;
 using Aga.Controls.Tree;
@@ -21,11 +20,11 @@ namespace RegisterWindowBuilder
 			this.InitializeComponent();
 			this._model = new TreeModel();
 			this.treeViewAdv1.Model = this._model;
-			((BaseTextControl)this.nodeTextBox1).DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
-			((BaseTextControl)this.nodeTextBox4).DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
-			((BaseTextControl)this.nodeTextBox5).DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
-			((BaseTextControl)this.nodeTextBox6).DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
-			((BaseTextControl)this.nodeTextBox8).DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
+			this.nodeTextBox1.DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
+			this.nodeTextBox4.DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
+			this.nodeTextBox5.DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
+			this.nodeTextBox6.DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
+			this.nodeTextBox8.DrawText += new EventHandler<DrawEventArgs>(this.nodeTextBox_DrawText);
 			MenuItem menuItem = new MenuItem("Copy to clipboard", new EventHandler(this.copyData_Close));
 			this._rClickMenu.MenuItems.Add(menuItem);
 			menuItem = new MenuItem("Save to file...", new EventHandler(this.saveData_Close));
@@ -274,8 +273,8 @@ namespace RegisterWindowBuilder
 
 		public long BinToDecimal(string binaryNumber)
 		{
-			long num = 1L;
-			long num2 = 0L;
+			long placeValue = 1L;
+			long result = 0L;
 			char[] trimChars = new char[]
 			{
 				'b',
@@ -296,174 +295,169 @@ namespace RegisterWindowBuilder
 			{
 				// Each character is parsed as its own digit. Any character other than 0 or 1 still
 				// adds its value times the place weight.
-				long num3 = Convert.ToInt64(binaryNumber[i].ToString());
-				num2 += num3 * num;
-				num *= 2L;
+				long digit = Convert.ToInt64(binaryNumber[i].ToString());
+				result += digit * placeValue;
+				placeValue *= 2L;
 			}
-			return num2;
+			return result;
 		}
 
 		public string BinToHex(string binaryNumber)
 		{
-			string text = string.Empty;
-			string[] array = new string[0];
-			array = binaryNumber.Split(new char[]
+			string[] array = binaryNumber.Split(new char[]
 			{
 				' '
 			});
-			text = "";
+			string hex = "";
 			for (int i = 0; i < array.Length; i++)
 			{
-				string text2 = array[i];
-				text2 = text2.Replace("b", "");
-				text2 = text2.Replace(" ", "");
-				if (text2.Length != 0)
+				string piece = array[i];
+				piece = piece.Replace("b", "");
+				piece = piece.Replace(" ", "");
+				if (piece.Length != 0)
 				{
 					// Index 0 of the split is the "b" marker. It ends up empty and is skipped, so
 					// the first real byte sits at index 1 and takes no separator. "b 00000001
 					// 00000010" becomes "0x01, 0x02".
 					if (i > 1)
 					{
-						text += ", ";
+						hex += ", ";
 					}
-					long num = Convert.ToInt64(text2, 2);
-					text2 = string.Format("0x{0:X2}", num);
-					text += text2;
+					long byteValue = Convert.ToInt64(piece, 2);
+					piece = string.Format("0x{0:X2}", byteValue);
+					hex += piece;
 				}
 			}
-			return text;
+			return hex;
 		}
 
 		public string HexToDec(string HEX, int numBytes)
 		{
-			string[] array = new string[0];
-			array = HEX.Split(new char[]
+			string[] array = HEX.Split(new char[]
 			{
 				','
 			});
-			string text = "";
+			string digits = "";
 			// Only the first numBytes comma-separated pieces are joined, so the input needs at
 			// least that many pieces. "0x01, 0x2C" with numBytes 2 becomes "012C", which is 300.
 			for (int i = 0; i < numBytes; i++)
 			{
-				string text2 = array[i];
-				text2 = text2.Replace("0x", "");
-				text2 = text2.Replace("\t", "");
-				text2 = text2.Replace("\n", "");
-				text2 = text2.Replace(" ", "");
-				if (text2.Length != 0)
+				string piece = array[i];
+				piece = piece.Replace("0x", "");
+				piece = piece.Replace("\t", "");
+				piece = piece.Replace("\n", "");
+				piece = piece.Replace(" ", "");
+				if (piece.Length != 0)
 				{
-					text += text2;
+					digits += piece;
 				}
 			}
-			long num = long.Parse(text, NumberStyles.HexNumber);
-			return num.ToString();
+			long value = long.Parse(digits, NumberStyles.HexNumber);
+			return value.ToString();
 		}
 
 		public string HexToBin(string Hex, int numBytes)
 		{
-			string text = string.Empty;
-			string[] array = new string[0];
-			array = Hex.Split(new char[]
+			string[] array = Hex.Split(new char[]
 			{
 				','
 			});
-			string text2 = "";
+			string digits = "";
 			// A single piece such as "0x12C" is taken whole. A comma list is joined piece by
 			// piece, up to numBytes pieces.
 			if (array.Length > 1)
 			{
 				for (int i = 0; i < numBytes; i++)
 				{
-					string text3 = array[i];
-					text3 = text3.Replace("0x", "");
-					text3 = text3.Replace("\t", "");
-					text3 = text3.Replace("\n", "");
-					text3 = text3.Replace(" ", "");
-					if (text3.Length != 0)
+					string piece = array[i];
+					piece = piece.Replace("0x", "");
+					piece = piece.Replace("\t", "");
+					piece = piece.Replace("\n", "");
+					piece = piece.Replace(" ", "");
+					if (piece.Length != 0)
 					{
-						text2 += text3;
+						digits += piece;
 					}
 				}
 			}
 			else
 			{
-				text2 = array[0];
-				text2 = text2.Replace("0x", "");
-				text2 = text2.Replace("\t", "");
-				text2 = text2.Replace("\n", "");
-				text2 = text2.Replace(" ", "");
+				digits = array[0];
+				digits = digits.Replace("0x", "");
+				digits = digits.Replace("\t", "");
+				digits = digits.Replace("\n", "");
+				digits = digits.Replace(" ", "");
 			}
-			long value = Convert.ToInt64(text2, 16);
-			text2 = Convert.ToString(value, 2);
+			long value = Convert.ToInt64(digits, 16);
+			digits = Convert.ToString(value, 2);
 			// The result is padded to whole bytes before grouping. "0x12C" with numBytes 2 gives
 			// "0000000100101100", which formats as "b 00000001 00101100".
-			text2 = text2.PadLeft(numBytes * 8, '0');
-			text2 = text2.Insert(0, "b ");
-			return this.FormatIntoEight(text2);
+			digits = digits.PadLeft(numBytes * 8, '0');
+			digits = digits.Insert(0, "b ");
+			return this.FormatIntoEight(digits);
 		}
 
 		public string DecimalToHex(long DecimalNumber, int numBytes)
 		{
 			// Hex digits are left-padded to numBytes*2 and emitted one byte per "0x" pair. For
 			// example 300 with numBytes 2 gives "12C", then "012C", then "0x01, 0x2C".
-			string text = string.Format("0x{0:X2}", DecimalNumber);
-			int num = numBytes * 2;
-			string text2 = text.Replace("0x", "");
-			text2 = text2.Replace("\t", "");
-			text2 = text2.Replace("\n", "");
-			text2 = text2.Replace(" ", "");
-			text2 = text2.PadLeft(num, '0');
-			int num2 = num / 2;
-			string text3 = "";
-			for (int i = 0; i < num2; i++)
+			string hex = string.Format("0x{0:X2}", DecimalNumber);
+			int digitCount = numBytes * 2;
+			string digits = hex.Replace("0x", "");
+			digits = digits.Replace("\t", "");
+			digits = digits.Replace("\n", "");
+			digits = digits.Replace(" ", "");
+			digits = digits.PadLeft(digitCount, '0');
+			int byteCount = digitCount / 2;
+			string result = "";
+			for (int i = 0; i < byteCount; i++)
 			{
-				if (i + 1 == num2)
+				if (i + 1 == byteCount)
 				{
-					text3 += "0x";
-					text3 += text2.Substring(2 * i, 2);
+					result += "0x";
+					result += digits.Substring(2 * i, 2);
 				}
 				else
 				{
-					text3 += "0x";
-					text3 = text3 + text2.Substring(2 * i, 2) + ", ";
+					result += "0x";
+					result = result + digits.Substring(2 * i, 2) + ", ";
 				}
 			}
-			return text3;
+			return result;
 		}
 
 		public string DecimalToBin(long DecimalNumber, int numBytes)
 		{
-			string text = "";
-			int num = 1;
+			string bits = "";
+			int nextBit = 1;
 			// Bits are collected least significant first and reversed at the end. Zero skips the
 			// loop and becomes eight zeros.
 			while (DecimalNumber > 0L)
 			{
-				long num2 = DecimalNumber % 2L;
-				text += num2;
+				long bit = DecimalNumber % 2L;
+				bits += bit;
 				DecimalNumber /= 2L;
-				num++;
+				nextBit++;
 			}
-			if (num <= 8)
+			if (nextBit <= 8)
 			{
 				// This pads the first byte to 8 bits in reversed order. For example, 5 gives "101"
 				// plus five zeros.
-				for (int num2 = 8; num2 >= num; num2--)
+				for (int bit = 8; bit >= nextBit; bit--)
 				{
-					text += "0";
+					bits += "0";
 				}
 			}
 			int count = numBytes * 8;
-			text = text.PadRight(count, '0');
-			text += " ";
-			text += "b";
-			char[] array = text.ToCharArray();
+			bits = bits.PadRight(count, '0');
+			bits += " ";
+			bits += "b";
+			char[] array = bits.ToCharArray();
 			// Reversing the string turns the trailing " b" into the leading "b " marker and puts
 			// the bits in most-significant-first order. 5 with numBytes 1 gives "b 00000101".
 			Array.Reverse(array);
-			text = new string(array);
-			return this.FormatIntoEight(text);
+			bits = new string(array);
+			return this.FormatIntoEight(bits);
 		}
 
 		public string FormatIntoEight(string value)
@@ -477,26 +471,26 @@ namespace RegisterWindowBuilder
 			{
 				' '
 			});
-			string text = "";
+			string result = "";
 			int length = array[0].Length;
 			// Only whole 8-bit groups are emitted, and any remainder bits past a multiple of 8 are
 			// dropped. "b 0000000100101100" becomes "b 00000001 00101100".
-			int num = length / 8;
-			for (int i = 0; i < num; i++)
+			int byteCount = length / 8;
+			for (int i = 0; i < byteCount; i++)
 			{
 				if (i == 0)
 				{
-					text += "b ";
+					result += "b ";
 					// When i is 0, the offset i equals 8*i, so this reads the first byte.
-					text += value.Substring(i, 8);
+					result += value.Substring(i, 8);
 				}
 				else
 				{
-					text += " ";
-					text += value.Substring(8 * i, 8);
+					result += " ";
+					result += value.Substring(8 * i, 8);
 				}
 			}
-			return text;
+			return result;
 		}
 
 		/// <summary>
@@ -514,42 +508,40 @@ namespace RegisterWindowBuilder
 			}
 			else if (value.Contains("x"))
 			{
-				string text = string.Empty;
-				string[] array = new string[0];
-				array = value.Split(new char[]
+				string[] array = value.Split(new char[]
 				{
 					','
 				});
-				string text2 = "";
+				string digits = "";
 				for (int i = 0; i < array.Length; i++)
 				{
-					string text3 = array[i];
-					text3 = text3.Replace("0x", "");
-					text3 = text3.Replace("\t", "");
-					text3 = text3.Replace("\n", "");
-					text3 = text3.Replace(" ", "");
-					if (text3.Length != 0)
+					string piece = array[i];
+					piece = piece.Replace("0x", "");
+					piece = piece.Replace("\t", "");
+					piece = piece.Replace("\n", "");
+					piece = piece.Replace(" ", "");
+					if (piece.Length != 0)
 					{
-						text2 += text3;
+						digits += piece;
 					}
 				}
-				long value2 = Convert.ToInt64(text2, 16);
-				value = Convert.ToString(value2, 2);
+				long hexValue = Convert.ToInt64(digits, 16);
+				value = Convert.ToString(hexValue, 2);
 			}
 			else
 			{
-				long value3 = Convert.ToInt64(value, 10);
-				value = Convert.ToString(value3, 2);
+				long decimalValue = Convert.ToInt64(value, 10);
+				value = Convert.ToString(decimalValue, 2);
 			}
 			int length = value.Length;
 			// length/8 is integer division, so Round receives a whole number. The partial byte is
 			// added by the check below.
-			int num = (int)Math.Round((double)(length / 8), MidpointRounding.ToEven);
+			int byteCount = (int)Math.Round((double)(length / 8), MidpointRounding.ToEven);
 			if (length % 8 != 0)
 			{
-				num++;
+				byteCount++;
 			}
-			return num;
+			return byteCount;
 		}
 
 		private void clearData_Close(object o, EventArgs e)
@@ -651,45 +643,43 @@ namespace RegisterWindowBuilder
 			foreach (Register register in (info as RegisterGroup))
 			{
 				string[] Pname = new string[2];
-				string text = "";
+				string data = "";
 				// DataString is treated as binary digit text and grouped into bytes before any
 				// conversion.
 				if (this.dECToolStripMenuItem1.Checked)
 				{
-					text = this.FormatIntoEight(register.DataString);
-					long num = this.BinToDecimal(text);
-					text = num.ToString();
+					data = this.FormatIntoEight(register.DataString);
+					data = this.BinToDecimal(data).ToString();
 				}
 				else if (this.hEXToolStripMenuItem1.Checked)
 				{
-					text = this.FormatIntoEight(register.DataString);
-					text = this.BinToHex(text);
+					data = this.FormatIntoEight(register.DataString);
+					data = this.BinToHex(data);
 				}
 				else if (this.bINToolStripMenuItem1.Checked)
 				{
-					text = register.DataString;
-					text = this.FormatIntoEight(text);
+					data = register.DataString;
+					data = this.FormatIntoEight(data);
 				}
-				string empty = string.Empty;
+				string address = string.Empty;
 				if (this.dECToolStripMenuItem.Checked)
 				{
-					uint num2 = register.Address;
-					empty = num2.ToString();
+					address = register.Address.ToString();
 				}
 				else if (this.hEXToolStripMenuItem.Checked)
 				{
 					// A hex address is sized by its decimal value. Address 300 needs 2 bytes and
 					// shows as "0x01, 0x2C".
-					empty = this.DecimalToHex((long)((ulong)register.Address), this.GetNumBytes(register.Address.ToString()));
+					address = this.DecimalToHex(register.Address, this.GetNumBytes(register.Address.ToString()));
 				}
 				else if (this.bINToolStripMenuItem.Checked)
 				{
-					empty = this.DecimalToBin((long)register.Address, this.GetNumBytes(register.Address.ToString()));
+					address = this.DecimalToBin(register.Address, this.GetNumBytes(register.Address.ToString()));
 				}
 				Pname[0] = "Register Read";
 				Pname[1] = register.Name;
 				int bytesCount = register.BytesCount;
-				this.node = new CaptureTreeNode(Pname[0], Pname[1], empty, text, bytesCount.ToString());
+				this.node = new CaptureTreeNode(Pname[0], Pname[1], address, data, bytesCount.ToString());
 				this.node.Type = CaptureText.CaptureType.Read;
 				this.node.IsRead = true;
 				this._model.Nodes.Add(this.node);
@@ -698,41 +688,39 @@ namespace RegisterWindowBuilder
 
 		public void DisplayRegisterInfo(Register reg_info)
 		{
-			string text = "";
-			string empty = string.Empty;
+			string data = "";
+			string address = string.Empty;
 			if (this.dECToolStripMenuItem1.Checked)
 			{
-				text = this.FormatIntoEight(reg_info.DataString);
-				long num = this.BinToDecimal(text);
-				text = num.ToString();
+				data = this.FormatIntoEight(reg_info.DataString);
+				data = this.BinToDecimal(data).ToString();
 			}
 			else if (this.hEXToolStripMenuItem1.Checked)
 			{
-				text = this.FormatIntoEight(reg_info.DataString);
-				text = this.BinToHex(text);
+				data = this.FormatIntoEight(reg_info.DataString);
+				data = this.BinToHex(data);
 			}
 			else if (this.bINToolStripMenuItem1.Checked)
 			{
-				text = reg_info.DataString;
-				text = this.FormatIntoEight(text);
+				data = reg_info.DataString;
+				data = this.FormatIntoEight(data);
 			}
 			if (this.dECToolStripMenuItem.Checked)
 			{
-				uint num2 = reg_info.Address;
-				empty = num2.ToString();
+				address = reg_info.Address.ToString();
 			}
 			else if (this.hEXToolStripMenuItem.Checked)
 			{
-				empty = this.DecimalToHex((long)((ulong)reg_info.Address), this.GetNumBytes(reg_info.Address.ToString()));
+				address = this.DecimalToHex(reg_info.Address, this.GetNumBytes(reg_info.Address.ToString()));
 			}
 			else if (this.bINToolStripMenuItem.Checked)
 			{
-				empty = this.DecimalToBin((long)reg_info.Address, this.GetNumBytes(reg_info.Address.ToString()));
+				address = this.DecimalToBin(reg_info.Address, this.GetNumBytes(reg_info.Address.ToString()));
 			}
 			string Pname = "Register Write";
 			string name = reg_info.Name;
 			int bytesCount = reg_info.BytesCount;
-			this.node = new CaptureTreeNode(Pname, name, empty, text, bytesCount.ToString());
+			this.node = new CaptureTreeNode(Pname, name, address, data, bytesCount.ToString());
 			this._model.Nodes.Add(this.node);
 		}
 
@@ -754,121 +742,121 @@ namespace RegisterWindowBuilder
 			{
 				// Batches the node changes into one redraw, which is ended by EndUpdate below.
 				this.treeViewAdv1.BeginUpdate();
-				string[] array = new string[0];
+				string[] dataLines = new string[0];
 				// Only the first line becomes the row's data. Later lines are gathered below.
 				if (captureText.paramData.Contains("\n"))
 				{
-					array = captureText.paramData.Split(new char[]
+					dataLines = captureText.paramData.Split(new char[]
 					{
 						'\n'
 					});
-					if (array.Length > 0)
+					if (dataLines.Length > 0)
 					{
-						captureText.paramData = array[0];
+						captureText.paramData = dataLines[0];
 					}
 				}
-				string[] array2 = new string[0];
+				string[] valueLines = new string[0];
 				if (captureText.paramValue.Contains("\n"))
 				{
-					array2 = captureText.paramValue.Split(new char[]
+					valueLines = captureText.paramValue.Split(new char[]
 					{
 						'\n'
 					});
-					if (array2.Length > 0)
+					if (valueLines.Length > 0)
 					{
-						captureText.paramValue = array2[0];
+						captureText.paramValue = valueLines[0];
 					}
 				}
 				if (this._bBinaryDataDisplay)
 				{
-					string[] array3 = captureText.paramData.Split(new char[]
+					string[] bytes = captureText.paramData.Split(new char[]
 					{
 						','
 					});
 					captureText.paramData = "b";
-					for (int i = 0; i < array3.Length; i++)
+					for (int i = 0; i < bytes.Length; i++)
 					{
-						string text = array3[i];
-						text = text.Replace("0x", "");
-						text = text.Replace("\t", "");
-						text = text.Replace("\n", "");
-						text = text.Replace(" ", "");
-						if (text.Length != 0)
+						string piece = bytes[i];
+						piece = piece.Replace("0x", "");
+						piece = piece.Replace("\t", "");
+						piece = piece.Replace("\n", "");
+						piece = piece.Replace(" ", "");
+						if (piece.Length != 0)
 						{
 							// Each comma-separated hex byte becomes 8 binary digits followed by
 							// two spaces. For example, "0x05" becomes "00000101  ".
-							int value = Convert.ToInt32(text, 16);
-							text = Convert.ToString(value, 2);
-							text = text.PadLeft(8, '0') + "  ";
-							captureText.paramData += text;
+							int value = Convert.ToInt32(piece, 16);
+							piece = Convert.ToString(value, 2);
+							piece = piece.PadLeft(8, '0') + "  ";
+							captureText.paramData += piece;
 						}
 					}
 				}
 				if (this._bHexAddressDisplay)
 				{
-					int value2 = Convert.ToInt32(captureText.paramAddress);
+					int address = Convert.ToInt32(captureText.paramAddress);
 					// For example, 300 becomes "0x012C".
-					captureText.paramAddress = string.Format("0x{0:X4}", value2);
+					captureText.paramAddress = string.Format("0x{0:X4}", address);
 				}
-				string text2 = captureText.paramData.TrimEnd(new char[]
+				string data = captureText.paramData.TrimEnd(new char[]
 				{
 					'\n',
 					'\t',
 					','
 				});
-				string text3 = captureText.paramValue.TrimEnd(new char[]
+				string valueText = captureText.paramValue.TrimEnd(new char[]
 				{
 					'\n',
 					'\t',
 					','
 				});
-				this.node = new CaptureTreeNode(captureText.mode, captureText.paramName, captureText.paramAddress, text2, captureText.numBytes);
+				this.node = new CaptureTreeNode(captureText.mode, captureText.paramName, captureText.paramAddress, data, captureText.numBytes);
 				this.node.Type = captureText.type;
 				this.node.IsRead = captureText.type == CaptureText.CaptureType.Read;
 				this.node.IsSafeLoad = captureText.type == CaptureText.CaptureType.SafeLoad;
 				this._model.Nodes.Add(this.node);
-				List<string> list = new List<string>();
-				for (int j = 1; j < array.Length; j++)
+				List<string> extraData = new List<string>();
+				for (int j = 1; j < dataLines.Length; j++)
 				{
-					text2 = array[j].TrimEnd(new char[]
+					data = dataLines[j].TrimEnd(new char[]
 					{
 						'\n',
 						'\t',
 						','
 					});
-					if (text2.Length != 0)
+					if (data.Length != 0)
 					{
-						list.Add(text2);
+						extraData.Add(data);
 					}
 				}
-				List<string> list2 = new List<string>();
-				for (int k = 1; k < array2.Length; k++)
+				List<string> extraValues = new List<string>();
+				for (int k = 1; k < valueLines.Length; k++)
 				{
-					text3 = array2[k].TrimEnd(new char[]
+					valueText = valueLines[k].TrimEnd(new char[]
 					{
 						'\n',
 						'\t',
 						','
 					});
-					if (text3.Length != 0)
+					if (valueText.Length != 0)
 					{
-						list2.Add(text3);
+						extraValues.Add(valueText);
 					}
 				}
-				int num = Math.Max(list.Count, list2.Count);
-				for (int l = 0; l < num; l++)
+				int lineCount = Math.Max(extraData.Count, extraValues.Count);
+				for (int l = 0; l < lineCount; l++)
 				{
-					text2 = "";
-					text3 = "";
-					if (list.Count > l)
+					data = "";
+					valueText = "";
+					if (extraData.Count > l)
 					{
-						text2 = list[l];
+						data = extraData[l];
 					}
-					if (list2.Count > l)
+					if (extraValues.Count > l)
 					{
-						text3 = list2[l];
+						valueText = extraValues[l];
 					}
-					this.node.Nodes.Add(new CaptureTreeNode("", "", "", text2, ""));
+					this.node.Nodes.Add(new CaptureTreeNode("", "", "", data, ""));
 				}
 				this.treeViewAdv1.EndUpdate();
 				this.treeViewAdv1.EnsureVisible(this.treeViewAdv1.FindNodeByTag(this.node));
@@ -1237,9 +1225,9 @@ namespace RegisterWindowBuilder
 		private void clear()
 		{
 			this._model.Nodes.Clear();
-			if (this.r != null)
+			if (this.CaptureWndCleared != null)
 			{
-				this.r(this, EventArgs.Empty);
+				this.CaptureWndCleared(this, EventArgs.Empty);
 			}
 		}
 
@@ -1361,21 +1349,7 @@ namespace RegisterWindowBuilder
 			}
 		}
 
-		public event EventHandler CaptureWndCleared
-		{
-			// Synchronized accessors lock on this instance while the handler list is combined or
-			// removed.
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			add
-			{
-				this.r = (EventHandler)Delegate.Combine(this.r, value);
-			}
-			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove
-			{
-				this.r = (EventHandler)Delegate.Remove(this.r, value);
-			}
-		}
+		public event EventHandler CaptureWndCleared;
 
 		/// <summary>
 		/// Raised by the "Display Sequence Window" button; the host shows the sequencer.
@@ -1570,7 +1544,6 @@ namespace RegisterWindowBuilder
 
 		private MenuItem colItem;
 
-		private EventHandler r;
 
 		protected delegate void AddTextDelegate(ref CaptureText captureText);
 	}
