@@ -304,14 +304,14 @@ namespace RegisterWindowBuilder
 
 		public string BinToHex(string binaryNumber)
 		{
-			string[] array = binaryNumber.Split(new char[]
+			string[] pieces = binaryNumber.Split(new char[]
 			{
 				' '
 			});
 			string hex = "";
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < pieces.Length; i++)
 			{
-				string piece = array[i];
+				string piece = pieces[i];
 				piece = piece.Replace("b", "");
 				piece = piece.Replace(" ", "");
 				if (piece.Length != 0)
@@ -333,7 +333,7 @@ namespace RegisterWindowBuilder
 
 		public string HexToDec(string HEX, int numBytes)
 		{
-			string[] array = HEX.Split(new char[]
+			string[] pieces = HEX.Split(new char[]
 			{
 				','
 			});
@@ -342,7 +342,7 @@ namespace RegisterWindowBuilder
 			// least that many pieces. "0x01, 0x2C" with numBytes 2 becomes "012C", which is 300.
 			for (int i = 0; i < numBytes; i++)
 			{
-				string piece = array[i];
+				string piece = pieces[i];
 				piece = piece.Replace("0x", "");
 				piece = piece.Replace("\t", "");
 				piece = piece.Replace("\n", "");
@@ -358,18 +358,18 @@ namespace RegisterWindowBuilder
 
 		public string HexToBin(string Hex, int numBytes)
 		{
-			string[] array = Hex.Split(new char[]
+			string[] pieces = Hex.Split(new char[]
 			{
 				','
 			});
 			string digits = "";
 			// A single piece such as "0x12C" is taken whole. A comma list is joined piece by
 			// piece, up to numBytes pieces.
-			if (array.Length > 1)
+			if (pieces.Length > 1)
 			{
 				for (int i = 0; i < numBytes; i++)
 				{
-					string piece = array[i];
+					string piece = pieces[i];
 					piece = piece.Replace("0x", "");
 					piece = piece.Replace("\t", "");
 					piece = piece.Replace("\n", "");
@@ -382,7 +382,7 @@ namespace RegisterWindowBuilder
 			}
 			else
 			{
-				digits = array[0];
+				digits = pieces[0];
 				digits = digits.Replace("0x", "");
 				digits = digits.Replace("\t", "");
 				digits = digits.Replace("\n", "");
@@ -452,11 +452,11 @@ namespace RegisterWindowBuilder
 			bits = bits.PadRight(count, '0');
 			bits += " ";
 			bits += "b";
-			char[] array = bits.ToCharArray();
+			char[] chars = bits.ToCharArray();
 			// Reversing the string turns the trailing " b" into the leading "b " marker and puts
 			// the bits in most-significant-first order. 5 with numBytes 1 gives "b 00000101".
-			Array.Reverse(array);
-			bits = new string(array);
+			Array.Reverse(chars);
+			bits = new string(chars);
 			return this.FormatIntoEight(bits);
 		}
 
@@ -466,13 +466,13 @@ namespace RegisterWindowBuilder
 			value = value.Replace("\t", "");
 			value = value.Replace("\n", "");
 			value = value.Replace(" ", "");
-			// All spaces are already removed at this point, so array[0] is the whole bit string.
-			string[] array = value.Split(new char[]
+			// All spaces are already removed at this point, so groups[0] is the whole bit string.
+			string[] groups = value.Split(new char[]
 			{
 				' '
 			});
 			string result = "";
-			int length = array[0].Length;
+			int length = groups[0].Length;
 			// Only whole 8-bit groups are emitted, and any remainder bits past a multiple of 8 are
 			// dropped. "b 0000000100101100" becomes "b 00000001 00101100".
 			int byteCount = length / 8;
@@ -508,14 +508,14 @@ namespace RegisterWindowBuilder
 			}
 			else if (value.Contains("x"))
 			{
-				string[] array = value.Split(new char[]
+				string[] pieces = value.Split(new char[]
 				{
 					','
 				});
 				string digits = "";
-				for (int i = 0; i < array.Length; i++)
+				for (int i = 0; i < pieces.Length; i++)
 				{
-					string piece = array[i];
+					string piece = pieces[i];
 					piece = piece.Replace("0x", "");
 					piece = piece.Replace("\t", "");
 					piece = piece.Replace("\n", "");
