@@ -26,7 +26,7 @@ namespace RegisterWindowBuilder
         /// </summary>
         public object _assembly_properties = null;
 
-        private CompilerResults ex;
+        private CompilerResults results;
         private CompilerResults cr;
         
         public String _register_Class_Name;
@@ -978,20 +978,20 @@ namespace RegisterWindowBuilder
 
             // Load the file as set it as the source
             StreamReader sr = new StreamReader(currentdir + name[1] + "Registers" + m_Suffix);
-            String makal = sr.ReadToEnd();
+            String registersSource = sr.ReadToEnd();
             sr.Close();
 
-            ex = codecompiler.CompileAssemblyFromSource(cp, makal);
+            results = codecompiler.CompileAssemblyFromSource(cp, registersSource);
 
             cp.OutputAssembly = (currentdir);
             // On compile errors, all messages are shown together and the active MDI child window
             // is closed. _assembly_properties stays null and the source file is left on disk.
-            if (ex.Errors.HasErrors)
+            if (results.Errors.HasErrors)
             {
-                string[] compile_errors = new string[ex.Errors.Count];
-                for (int j2 = 0; j2 < ex.Errors.Count; j2++)
+                string[] compile_errors = new string[results.Errors.Count];
+                for (int j2 = 0; j2 < results.Errors.Count; j2++)
                 {
-                    compile_errors[j2] = ex.Errors[j2].ErrorText + '\n';
+                    compile_errors[j2] = results.Errors[j2].ErrorText + '\n';
                 }
                 String com_er = String.Join("", compile_errors);
                 MessageBox.Show(com_er, "Compilation Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -1000,10 +1000,10 @@ namespace RegisterWindowBuilder
             }
 
             // Create an instance of the class to use with the properties            
-            Object _my_instance = ex.CompiledAssembly.CreateInstance("RegisterWindowBuilderIC.ADAU1761SpecMap");
+            Object _my_instance = results.CompiledAssembly.CreateInstance("RegisterWindowBuilderIC.ADAU1761SpecMap");
             
             // The type name must match settings.Name, built from the same prefixed "first" value.
-            _assembly_properties = ex.CompiledAssembly.CreateInstance("RegisterWindowBuilderIC." + first + "Registers");
+            _assembly_properties = results.CompiledAssembly.CreateInstance("RegisterWindowBuilderIC." + first + "Registers");
 
 
             // This path matches the write path at the top and the read above.
